@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using ZusiFahrpultLib;
+using ZusiMeter.Miscellaneous;
+
+#pragma warning disable CS1591 // Fehlender Sichtbarkeitsmodifizierer oder XML-Kommentar
+
+namespace ZusiMeter.ZusiMeterGaugesLib.Components
+{
+    [DisplayName("Baugruppe Stromabnehmer")]
+    public class ComponentStromabnehmer : ComponentControl
+    {
+        /// <summary>
+        /// Both pantograph objects live for the lifetime of the control; incoming data updates them
+        /// in place so the bound DataContext keeps seeing changes.
+        /// </summary>
+        private readonly Dictionary<ZFtdID, Stromabnehmer> _additionalIDs = new Dictionary<ZFtdID, Stromabnehmer>
+        {
+            {ZFtdID.Stromabnehmer1, new Stromabnehmer() },
+            {ZFtdID.Stromabnehmer2, new Stromabnehmer() }
+        };
+        private bool _lmbDown;
+        private int _curValue;
+
+        private static readonly DependencyPropertyKey _keyMiddleFrameLit;
+        public static readonly DependencyProperty MiddleFrameLitProperty;
+
+        #region properties
+
+        public bool MiddleFrameLit
+        {
+            get => (bool)GetValue(MiddleFrameLitProperty);
+            private set => SetValue(_keyMiddleFrameLit, value);
+        }
+
+        [Browsable(false)]
+        public override ZFtdID FtdID
+        {
+            // Always reports the first pantograph ID; the setter ignores values so the ID cannot
+            // be changed from XAML or the designer.
+            get => _additionalIDs.Keys.ElementAt(0);
+            set
+            {
+            }
+        }
+
+        #endregion properties
+
+        #region construtors
+
+        static ComponentStromabnehmer()
+        {
+            _keyMiddleFrameLit = DependencyProperty.RegisterReadOnly("MiddleFrameLit",
+                typeof(bool),
+                typeof(ComponentStromabnehmer),
+                new PropertyMetadata(false));
+
+            MiddleFrameLitProperty = _keyMiddleFrameLit.DependencyProperty;
+
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ComponentStromabnehmer), new FrameworkPropertyMetadata(typeof(ComponentStromabnehmer)));
+        }
+
+        public ComponentStromabnehmer() : base()
+        {
+            MouseLeftButtonDown += ComponentStromabnehmer_MouseLeftButtonDown;
+            MouseLeftButtonUp += ComponentStromabnehmer_MouseLeftButtonUp;
+
+            DataContext = _additionalIDs[ZFtdID.Stromabnehmer1];
+        }
+
+        #endregion construtors
+
+        public override IEnumerable<ZFtdID> GetAdditionalIDs() => _additionalIDs.Keys;
+
+        public override bool SetFtdData(FtdDataReceivedEventArgs e)
+        {
+            foreach (FtdIdValuePair p in e.Values)
+            {
+                // Values whose ID is not one of the two pantographs, or whose payload is not a
+                // Stromabnehmer, are ignored.
+                if (_additionalIDs.ContainsKey(p.ID) && p.Value is Stromabnehmer var)
+                {
+                    _additionalIDs[p.ID].Update(var);
+                }
+            }
+            // Always returns false, whatever was updated.
+            return false;
+        }
+
+        private void ComponentStromabnehmer_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            // Acts once per press; the flag is cleared only on button up, so repeated down events
+            // without an up do not toggle again.
+            if (!_lmbDown)
+            {
+                _lmbDown = true;
+
+                // Toggles between index 0 and 1: (0+1)&1 = 1, (1+1)&1 = 0. The index selects a key
+                // by insertion order of the dictionary, so Stromabnehmer1 is 0 and Stromabnehmer2
+                // is 1.
+                _curValue = (_curValue + 1) & 1;
+                DataContext = _additionalIDs[_additionalIDs.Keys.ElementAt(_curValue)];
+
+                // The middle frame is lit exactly while the second pantograph is shown.
+                MiddleFrameLit = (_curValue == 1);
+            }
+        }
+
+        private void ComponentStromabnehmer_MouseLeftButtonUp(object s, MouseButtonEventArgs e) => _lmbDown = false;
+    }
+}

@@ -1,0 +1,243 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using ZusiFahrpultLib;
+using ZusiFahrpultLib.ZusiRemote;
+using ZusiKlassenLib;
+using ZusiMeter.Data;
+using ZusiMeter.Miscellaneous;
+
+#pragma warning disable CS1591 // Fehlender Sichtbarkeitsmodifizierer oder XML-Kommentar
+
+namespace ZusiMeter.ZusiMeterGaugesLib.Components
+{
+    public class Tracking : Sovoma.ObservableObject, IUpdateable
+    {
+        #region constructors
+
+        public Tracking() : base() { }
+
+        /// <summary>
+        /// The float from the attribute is truncated to an unsigned integer.
+        /// </summary>
+        internal Tracking(ZusiRemoteControlCommonAttribute attr) : this() => _value = (uint)attr.GetValue<float>();
+
+        #endregion constructors
+
+        private uint _value;
+
+        public void Update(IUpdateable source)
+        {
+            if (source is Tracking var)
+            {
+                _value = var._value;
+            }
+        }
+    }
+
+    [DisplayName("Baugruppe Tracking")]
+    public class ComponentTracking : ComponentControl
+    {
+        private readonly Dictionary<ZFtdID, Tracking> _additionalIDs = new Dictionary<ZFtdID, Tracking>
+        {
+            {ZFtdID.BA_Aktuell, new Tracking() },
+{ZFtdID.BA_X, new Tracking() },
+{ZFtdID.BA_Y, new Tracking() },
+{ZFtdID.BA_Z, new Tracking() },
+{ZFtdID.BA_Rotation, new Tracking() }
+        };
+        public int _utmX = 0;
+        public int _utmY = 0;
+        public int _zone = 0;
+        public char _zoneField = ' ';
+        public string _zone2 = "";
+        public int _xkoordinate = 0;
+        public int _ykoordinate = 0;
+        public double _drehwinkel_z = 0;
+
+        public string _zugDatei = "";
+
+        public static readonly DependencyProperty FtdIDProperty;
+
+        private bool _lmbDown;
+        private int _curValue;
+
+        #region properties
+
+        [Category("Component")]
+        public override ZFtdID FtdID
+        {
+            get => (ZFtdID)GetValue(FtdIDProperty);
+            set => SetValue(FtdIDProperty, value);
+        }
+
+        #endregion properties
+
+        #region construtors
+
+        static ComponentTracking()
+        {
+            FtdIDProperty = DependencyProperty.Register("FtdID", typeof(ZFtdID), typeof(ComponentTracking), new PropertyMetadata(ZFtdID.UTM_Zone));
+
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ComponentTracking), new FrameworkPropertyMetadata(typeof(ComponentTracking)));
+        }
+
+        public ComponentTracking() : base()
+        {
+            MouseLeftButtonDown += new MouseButtonEventHandler(ComponentTracking_MouseLeftButtonDown);
+            MouseLeftButtonUp += new MouseButtonEventHandler(ComponentTracking_MouseLeftButtonUp);
+        }
+
+        #endregion construtors
+
+        public override IEnumerable<ZusiFahrpultLib.ZFtdID> GetAdditionalIDs() => _additionalIDs.Keys;
+
+        public override IEnumerable<ZProgID> GetProgIDs() => new ZProgID[] { ZProgID.Zugdatei };
+
+        private void ComponentTracking_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ExecutedRoutedEventArgs nullarg = null;
+            if (!_lmbDown)
+            {
+                _lmbDown = true;
+                DataManager.Instance.main_window.OnOpenTrackingWindow(sender, nullarg);
+            }
+        }
+
+        public override bool SetFtdData(FtdDataReceivedEventArgs f)
+        {
+            bool XYDR_received = false;
+
+            // Without the route graph control the whole batch is dropped, including the UTM
+            // reference and zone, not only the marker update.
+            if(DataManager.Instance.routeGraph2Control == null)
+            {
+                return false;
+            }
+
+            if (f != null)
+            {
+                foreach (FtdIdValuePair v in f.Values)
+                {
+                    switch (v.ID)
+                    {
+                        case ZFtdID.UTM_RefX:
+                            _utmX = v.GetValue<int>();
+                            break;
+                        case ZFtdID.UTM_RefY:
+                            _utmY = v.GetValue<int>();
+                            break;
+                        case ZFtdID.UTM_Zone:
+                            _zone = v.GetValue<int>();
+                            break;
+                        case ZFtdID.UTM_Zone2:
+                            // The received value is not read; any UTM_Zone2 entry sets the same
+                            // letter.
+                            _zone2 = "U";
+                            break;
+                        case ZFtdID.xKoordinate:
+                            _xkoordinate = v.GetValue<int>();
+                            // Only the x coordinate flags a new position, so a batch carrying y or
+                            // rotation without x leaves both markers unmoved until the next x
+                            // arrives.
+                            XYDR_received = true;
+                            break;
+                        case ZFtdID.yKoordinate:
+                            _ykoordinate = v.GetValue<int>();
+                            break;
+                        case ZFtdID.Drehwinkel_z_Achse:
+                            _drehwinkel_z = v.GetValue<double>();
+                            break;
+                        case ZFtdID.zKoordinate:
+                            break;
+                        default:
+                            break;
+                    }
+
+                }
+                // Markers are moved once per batch, after all values of that batch have been
+                // stored, so x, y and rotation from one batch are used together.
+                if (XYDR_received)
+                {
+                    // map control - update map with current position
+                    Point myP = UTM2LatLon();
+                    DataManager.Instance.osmGmapControl.UpdateMarkerPosition(myP.Y, myP.X);
+                    // routeGrap2Control update
+                    double signalX = (double)_utmX + ((double)_xkoordinate / 1000.0d);
+                    double signalY = (double)_utmY + ((double)(_ykoordinate) / 1000.0d);
+                    DataManager.Instance.routeGraph2Control.UpdateRGMarkerPosition(signalX, signalY, _drehwinkel_z);
+                }
+            }
+
+
+
+            return false;
+        }
+
+        public System.Windows.Point UTM2LatLon()
+        {
+            // Reference plus position divided by 1000, then multiplied by 1000 again for the
+            // conversion: reference 500 and x 250000 give 750, passed on as 750000.
+            double computeX = (double)_utmX + ((double)_xkoordinate / 1000.0d);
+            double computeY = (double)_utmY + ((double)_ykoordinate / 1000.0d);
+            // Passed as 0 for every position, whatever the coordinates.
+            int iNorthHemi = 0;
+            double lat = 0;
+            double lon = 0;
+            UTM.UtmToLatLon(computeX * 1000.0d,
+                           computeY * 1000.0d,
+                           _zone,
+                           iNorthHemi,
+                           out lat,
+                           out lon);
+            // The point holds longitude in X and latitude in Y; callers pass Y first to get
+            // latitude, longitude order.
+            return new System.Windows.Point(lon, lat);
+        }
+
+        private void ComponentTracking_MouseLeftButtonUp(object s, MouseButtonEventArgs e) => _lmbDown = false;
+
+        public override void SetProgData(ProgDataReceivedEventArgs e)
+        {
+            var pair = e.Values.Cast<ProgIdValuePair>().Where(p => p.ID == ZProgID.Zugdatei)
+                .Select(p => p.Value).FirstOrDefault() as string;
+            if (pair != null)
+            {
+                // Paths starting with this temporary timetable prefix are skipped and no route
+                // graph is opened.
+                if (!pair.StartsWith(@"Temp\ZusiStart\TempTimetable\ZusiStartTempTimeTable"))
+                {
+                    if (pair.StartsWith("Temp"))
+                    {
+                        // Replaces every occurrence of "Temp\" in the path, not only the leading
+                        // one.
+                        pair = pair.Replace(@"Temp\", @"Timetables\");
+                    }
+
+                    string fname = Zusi.DataPath[DataPathType.DataDir] + @pair;
+                    // Falls back to the official data path when the file is missing under the data
+                    // directory; the fallback is not checked for existence.
+                    if (!File.Exists(fname))
+                    {
+                        fname = Zusi.DataPath[DataPathType.Official] + @pair;
+                    }
+                    string folder = System.IO.Path.GetDirectoryName(fname);
+                    DirectoryInfo directory = new DirectoryInfo(folder);
+                    string s1 = directory.Name;
+                    string s2 = directory.Name;
+                    string parent = directory.Parent.FullName;
+                    // The timetable file is expected next to its folder, named after that folder:
+                    // for ...\A\B\train.trn the result is ...\A\B.fpn.
+                    DataManager.Instance.routeGraphOpenFile = parent + @"\" + s2 + ".fpn";
+
+                    DataManager.Instance.main_window.UpdateRouteGraph2(@parent + @"\" + s2 + ".fpn");
+                }
+            }
+        }
+    }
+}

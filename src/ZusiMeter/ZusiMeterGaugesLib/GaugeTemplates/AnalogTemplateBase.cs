@@ -1,0 +1,112 @@
+using System.Reflection;
+using System.Windows;
+using System.Windows.Media;
+using System.Xml;
+using System.Xml.Linq;
+using Sovoma;
+using ZusiMeter.ZusiMeterGaugesLib.Enumerations;
+using ZusiMeter.ZusiMeterGaugesLib.Extensions;
+using ZusiMeter.ZusiMeterGaugesLib.Gauges;
+using ZusiMeter.ZusiMeterGaugesLib.Interfaces;
+using ZusiMeter.ZusiMeterGaugesLib.Managers;
+
+
+namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
+{
+	/// <summary>
+	/// Base for analog gauge templates. Each attribute read in the constructor falls back to a
+	/// sentinel (NaN, Unset, Off, 0, null) when absent, so a missing value can be told apart from a
+	/// stored one.
+	/// </summary>
+	public abstract class AnalogTemplateBase : GaugeTemplateBase
+	{
+		public AnalogTemplateBase(XNamespace ns, XElement x, float version) : base(ns, x, version)
+		{
+			_hasOverflowLED = x.GetAttrValue<bool?>("HasOverflowLED");
+			_indicator = x.GetAttrEnum<IndicatorType>("Indicator", IndicatorType.Off);
+			_labelingFrequency = x.GetAttrValue<uint>("LabelingFrequency");
+			_maximum = x.GetAttrValue<double>("Maximum", double.NaN);
+			_minimum = x.GetAttrValue<double>("Minimum", double.NaN);
+			_smallTickFrequency = x.GetAttrValue<double>("SmallTickFrequency", double.NaN);
+			_tickFrequency = x.GetAttrValue<double>("TickFrequency", double.NaN);
+			_defaultTheme = x.GetAttrEnum<GaugeTheme>("DefaultTheme", GaugeTheme.Unset);
+			_theme = x.GetAttrEnum<GaugeTheme>("Theme", GaugeTheme.Unset);
+			_dialScale = x.GetAttrValue<double>("DialScale", double.NaN);
+
+			// An absent or empty colour attribute leaves the brush null rather than being
+			// converted.
+			var converter = new BrushConverter();
+			var s = x.GetAttrValue<string>("Background", "");
+			_background = string.IsNullOrEmpty(s) ? null : converter.ConvertFromString(s) as Brush;
+			s = x.GetAttrValue<string>("Foreground", "");
+			_foreground = string.IsNullOrEmpty(s) ? null : converter.ConvertFromString(s) as Brush;
+			s = x.GetAttrValue<string>("NeedleColor", "");
+			_needleColor = string.IsNullOrEmpty(s) ? null : converter.ConvertFromString(s) as Brush;
+		}
+
+		/// <summary>
+		/// Properties written through the shared name-based writer. Theme, Background and
+		/// Foreground are handled separately below because they are compared against the theme.
+		/// </summary>
+		private static readonly string[] _propertyNames = {
+			"HasOverflowLED",
+			"LabelingFrequency",
+			"Maximum",
+			"Minimum",
+			"SmallTickFrequency",
+			"TickFrequency",
+			"DialScale",
+			"NeedleColor"
+		};
+
+		protected override void WriteAttributes(XmlWriter writer, IGauge g)
+		{
+			base.WriteAttributes(writer, g);
+			WriteAttributes(writer, g, _propertyNames);
+
+			// GaugeTheme
+			var field = typeof(GaugeThemeManager).GetMember("ThemeProperty")[0] as FieldInfo;
+			var dp = field.GetValue((DependencyObject)g) as DependencyProperty;
+			var theme = (GaugeTheme)((DependencyObject)g).GetValue(dp);
+			// An unset theme falls back to the default theme before brushes are compared.
+			if (theme == GaugeTheme.Unset)
+			{
+				field = typeof(GaugeThemeManager).GetMember("DefaultThemeProperty")[0] as FieldInfo;
+				dp = field.GetValue((DependencyObject)g) as DependencyProperty;
+				theme = (GaugeTheme)((DependencyObject)g).GetValue(dp);
+			}
+			var bg = g.GetPropertyValue<Brush>("Background");
+			var fg = g.GetPropertyValue<Brush>("Foreground");
+			// With no theme at all, there is nothing to compare against, so both brushes are
+			// always written.
+			if (theme == GaugeTheme.Unset)
+			{
+				writer.WriteAttribute("Background", bg);
+				writer.WriteAttribute("Foreground", fg);
+				return;
+			}
+			var v = GaugeThemeManager.GetBackground(theme);
+			// A brush is written only when it differs from the theme's brush. A null brush uses ==
+			// so that a null theme brush counts as equal.
+			if (!object.ReferenceEquals(null, bg)) { if (!(bg.Equals(v))) { writer.WriteAttributeIf(true, "Background", bg); } }
+			else { if (!(bg == v)) { writer.WriteAttributeIf(true, "Background", bg); } }
+			v = GaugeThemeManager.GetForeground(theme);
+			if (!object.ReferenceEquals(null, fg)) { if (!(fg.Equals(v))) { writer.WriteAttributeIf(true, "Foreground", fg); } }
+			else { if (!(fg == v)) { writer.WriteAttributeIf(true, "Foreground", fg); } }
+		}
+
+		private readonly Brush _background;
+		private readonly GaugeTheme _defaultTheme;
+		private readonly double _dialScale;
+		private readonly Brush _foreground;
+		private readonly bool? _hasOverflowLED;
+		private readonly IndicatorType _indicator;
+		private readonly uint _labelingFrequency;
+		private readonly double _maximum;
+		private readonly double _minimum;
+		private readonly Brush _needleColor;
+		private readonly double _smallTickFrequency;
+		private readonly GaugeTheme _theme;
+		private readonly double _tickFrequency;
+	}
+}

@@ -1,0 +1,39 @@
+using System.Xml;
+using System.Xml.Linq;
+using Sovoma;
+using ZusiMeter.ZusiMeterGaugesLib.Enumerations;
+using ZusiMeter.ZusiMeterGaugesLib.Interfaces;
+
+namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
+{
+	public class ComponentTemplate : GaugeTemplateBase
+	{
+		/// <summary>
+		/// A missing style attribute means ExtraGaugeStyle.Default.
+		/// </summary>
+		public ComponentTemplate(XNamespace ns, XElement x, float version) : base(ns, x, version)
+		{
+			_gaugeStyle = x.GetAttrEnum<ExtraGaugeStyle>("style", ExtraGaugeStyle.Default);
+		}
+		public override object GetGauge()
+		{
+			object res = base.GetGauge();
+			ApplyStyle(res, _gaugeStyle);
+			return res;
+		}
+
+		protected override void BeginSave(XmlWriter writer)
+		{
+			writer.WriteStartElement("Component");
+		}
+		protected override void WriteAttributes(XmlWriter writer, IGaugeControl gc)
+		{
+			base.WriteAttributes(writer, gc);
+			// Neither Default nor DigitalTextGauge is written, so a DigitalTextGauge style reads
+			// back as Default.
+			writer.WriteAttributeIf(_gaugeStyle != ExtraGaugeStyle.Default && _gaugeStyle != ExtraGaugeStyle.DigitalTextGauge, "style", _gaugeStyle);
+		}
+
+		private readonly ExtraGaugeStyle _gaugeStyle;
+	}
+}

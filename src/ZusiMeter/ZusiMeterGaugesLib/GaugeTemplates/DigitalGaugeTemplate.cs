@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.Linq;
+using Sovoma;
+using ZusiMeter.ZusiMeterGaugesLib.DigitalGauges;
+using ZusiMeter.ZusiMeterGaugesLib.Extensions;
+using ZusiMeter.ZusiMeterGaugesLib.Gauges;
+using ZusiMeter.ZusiMeterGaugesLib.Interfaces;
+
+namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
+{
+	public class DigitalGaugeTemplate : GaugeTemplateBase
+	{
+		public DigitalGaugeTemplate(XNamespace ns, XElement x, float version) : base(ns, x, version)
+		{
+			// NumDecimals defaults to 0, which ApplyTemplate treats as not set, so an explicit 0
+			// is never applied.
+			_numDecimals = x.GetAttrValue<uint>("NumDecimals");
+			_dialScale = x.GetAttrValue<double>("DialScale", double.NaN);
+			_volume = x.GetAttrValue<double>("volume", double.NaN);
+		}
+		public override void ApplyTemplate(object obj)
+		{
+			base.ApplyTemplate(obj);
+			var gns = obj as DigitalNextStopGauge;
+			if (gns != null)
+			{
+				// Volume applies only to DigitalNextStopGauge instances. NaN means not stored.
+				gns.SetPropertyValueIf("Volume", _volume, !double.IsNaN(_volume));
+			}
+			var gg = obj as Gauge;
+			if (gg != null)
+			{
+				gg.SetPropertyValueIf("DialScale", _dialScale, !double.IsNaN(_dialScale));
+				gg.SetPropertyValueIf("NumDecimals", _numDecimals, _numDecimals != 0);
+			}
+		}
+		protected override void BeginSave(XmlWriter writer)
+		{
+			writer.WriteStartElement("DigitalGauge");
+		}
+
+		protected override IGauge CreateGauge() => new DigitalGauge();
+		protected override void WriteAttributes(XmlWriter writer, IGaugeControl gc)
+		{
+			base.WriteAttributes(writer, gc);
+			// Device-level attributes are written only when a device exists.
+			if (gc.Device != null)
+			{
+				var names = new List<string>(new[]{
+				"NumDecimals",
+				"DialScale"
+			});
+				var gns = gc.Device as DigitalNextStopGauge;
+				if (gns != null)
+				{
+					names.Add("volume");
+					// Volume is written here directly, with 0.5 omitted as the default.
+					writer.WriteAttributeDoubleIf(gns.Volume != 0.5, "volume", gns.Volume, 3);
+				}
+				WriteAttributes(writer, gc.Device, names.ToArray());
+			}
+		}
+
+		private readonly uint _numDecimals;
+		private readonly double _dialScale;
+		private readonly double _volume;
+	}
+}

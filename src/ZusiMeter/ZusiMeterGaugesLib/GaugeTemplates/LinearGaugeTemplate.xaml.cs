@@ -1,0 +1,72 @@
+using Sovoma;
+using System.Collections.Generic;
+using System.Windows;
+using System.Xml;
+using System.Xml.Linq;
+using ZusiFahrpultLib;
+using ZusiMeter.ZusiMeterGaugesLib.Enumerations;
+using ZusiMeter.ZusiMeterGaugesLib.Extensions;
+using ZusiMeter.ZusiMeterGaugesLib.Gauges;
+using ZusiMeter.ZusiMeterGaugesLib.Interfaces;
+using ZusiMeter.ZusiMeterGaugesLib.Managers;
+
+namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates;
+
+/// <summary>
+/// Adds alternative data IDs read from AltID child elements, and saves the theme when the colours
+/// still match it.
+/// </summary>
+public abstract class LinearGaugeTemplate : AnalogTemplateBase
+{
+    private readonly List<ZFtdID> _altIds = new List<ZFtdID>();
+
+    public LinearGaugeTemplate(XNamespace ns, XElement x, float version) : base(ns, x, version)
+    {
+        foreach (var el in x.Elements("AltID"))
+        {
+            // Enum.Parse throws for unknown names, so one bad AltID makes the whole template fail
+            // to load.
+            _altIds.Add((ZFtdID)System.Enum.Parse(typeof(ZFtdID), el.Value));
+        }
+    }
+
+    public override void ApplyTemplate(object obj)
+    {
+        base.ApplyTemplate(obj);
+
+        if (obj is Gauge gauge)
+        {
+            gauge.SetAdditionalIDs(_altIds);
+        }
+    }
+
+    protected override void WriteChildren_(XmlWriter writer)
+    {
+        base.WriteChildren_(writer);
+
+        foreach (ZFtdID altId in _altIds)
+        {
+            writer.WriteElementString("AltID", altId.ToString());
+        }
+    }
+
+    protected override void WriteAttributes(XmlWriter writer, IGauge g)
+    {
+        base.WriteAttributes(writer, g);
+
+        var theme = GaugeThemeManager.GetTheme(g as DependencyObject);
+        // Theme is written only if both brushes still equal the theme's brushes. If the user
+        // changed a colour, the theme is left out, so it can't overwrite that colour on reload.
+        if (theme != GaugeTheme.Default)
+        {
+            var bg = g.GetPropertyValue<System.Windows.Media.Brush>("Background");
+            var fg = g.GetPropertyValue<System.Windows.Media.Brush>("Foreground");
+            var bgTheme = GaugeThemeManager.GetBackground(theme);
+            var fgTheme = GaugeThemeManager.GetForeground(theme);
+            if (bgTheme.Equals(bg) && fgTheme.Equals(fg))
+            {
+                writer.WriteAttribute("Theme", theme);
+            }
+        }
+    }
+}
