@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace ZusiMeter;
+
+public partial class MainWindow : Window
+{
+    public MainWindow()
+    {
+        InitializeComponent();
+    }
+}
