@@ -89,5 +89,69 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Editors
         {
             (d as BrushEditor)?.OnIsDialogOpenChanged((bool)e.NewValue);
         }
+
+
+        /// <summary>
+        /// Opening shows the dialog for the edited background, filled with its settings; an
+        /// accepted dialog sets the new background (and, if asked, makes it the default for dial
+        /// or text layouts). The toggle button is released again either way.
+        /// </summary>
+        private void OnIsDialogOpenChanged(bool isOpen)
+        {
+            if (!isOpen) return;
+
+            try
+            {
+                if (_instance is null) return;
+
+                bool isTextMode = _instance.BackgroundMode == BackgroundMode.Text;
+                bool isTexture = _instance.BackgroundMode == BackgroundMode.Burlwood || _instance.BackgroundMode == BackgroundMode.UserImage;
+                var dlg = new BrushEditorDialog
+                {
+                    Owner = Window.GetWindow(this),
+                    IsTextMode = isTextMode,
+                    DefaultSettingOptionsDial = !isTextMode,
+                    DefaultSettingOptionsText = isTextMode,
+                    Filename = _instance.Filename,
+                    UseDefaultTexture = _instance.BackgroundMode != BackgroundMode.UserImage,
+                    UseDefaultColor = isTextMode && _instance.Color is null,
+                    Color = _instance.Color,
+                    UseTexture = isTexture,
+                };
+                dlg.rbtnColor.IsChecked = !isTexture;
+
+                if (dlg.ShowDialog() != true) return;
+
+                if (dlg.UseTexture)
+                {
+                    if (!dlg.UseDefaultTexture) _instance.Filename = dlg.Filename;
+                    _instance.BackgroundMode = dlg.UseDefaultTexture ? BackgroundMode.Burlwood : BackgroundMode.UserImage;
+                }
+                else
+                {
+                    _instance.Color = dlg.Color;
+                    _instance.BackgroundMode = isTextMode ? BackgroundMode.Text : BackgroundMode.Color;
+                }
+
+                if (dlg.DefaultSettingOptions)
+                {
+                    var setting = new BackgroundSetting(_instance.BackgroundMode, _instance.Color, _instance.Filename);
+                    if (isTextMode)
+                    {
+                        BackgroundSettings.DefaultTextBackground = setting;
+                        RaiseEvent(new RoutedEventArgs(DefaultTextBackgroundSettingsChangedEvent, this));
+                    }
+                    else
+                    {
+                        BackgroundSettings.DefaultDialBackground = setting;
+                        RaiseEvent(new RoutedEventArgs(DefaultDialBackgroundSettingsChangedEvent, this));
+                    }
+                }
+            }
+            finally
+            {
+                IsDialogOpen = false;
+            }
+        }
     }
 }

@@ -17,14 +17,14 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Extensions
 
 
         /// <summary>
-        /// Does nothing when condition is false or the property is missing.
+        /// Does nothing when condition is false or the property is missing or read-only.
         /// </summary>
         public static void SetPropertyValueIf(this object obj, string propertyName, object value, bool condition)
         {
             if (condition)
             {
                 PropertyInfo pi = obj.GetType().GetProperty(propertyName);
-                if (pi != null)
+                if (pi != null && pi.CanWrite)
                 {
                     pi.SetValue(obj, value);
                 }

@@ -45,6 +45,33 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 		}
 
 		/// <summary>
+		/// Hands the scale and colour attributes on; themes and brushes go to the gauge (the
+		/// device) only, not to a compound control around it.
+		/// </summary>
+		public override void ApplyTemplate(object obj)
+		{
+			base.ApplyTemplate(obj);
+			obj.SetPropertyValueIf("HasOverflowLED", _hasOverflowLED.GetValueOrDefault(), _hasOverflowLED.HasValue);
+			obj.SetPropertyValueIf("Indicator", _indicator, _indicator != IndicatorType.Off);
+			obj.SetPropertyValueIf("LabelingFrequency", _labelingFrequency, _labelingFrequency != 0);
+			obj.SetPropertyValueIf("Minimum", _minimum, !double.IsNaN(_minimum));
+			obj.SetPropertyValueIf("Maximum", _maximum, !double.IsNaN(_maximum));
+			obj.SetPropertyValueIf("SmallTickFrequency", _smallTickFrequency, !double.IsNaN(_smallTickFrequency));
+			obj.SetPropertyValueIf("TickFrequency", _tickFrequency, !double.IsNaN(_tickFrequency));
+			obj.SetPropertyValueIf("DialScale", _dialScale, !double.IsNaN(_dialScale));
+			obj.SetPropertyValueIf("NeedleColor", _needleColor, _needleColor != null);
+
+			if (obj is IGauge && obj is DependencyObject d)
+			{
+				// The theme comes first, so colours given in the layout win over it.
+				if (_defaultTheme != GaugeTheme.Unset) GaugeThemeManager.SetDefaultTheme(d, _defaultTheme);
+				if (_theme != GaugeTheme.Unset) GaugeThemeManager.SetTheme(d, _theme);
+				obj.SetPropertyValueIf("Background", _background, _background != null);
+				obj.SetPropertyValueIf("Foreground", _foreground, _foreground != null);
+			}
+		}
+
+		/// <summary>
 		/// Properties written through the shared name-based writer. Theme, Background and
 		/// Foreground are handled separately below because they are compared against the theme.
 		/// </summary>

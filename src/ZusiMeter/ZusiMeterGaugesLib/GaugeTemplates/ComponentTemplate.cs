@@ -22,6 +22,14 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 			return res;
 		}
 
+		/// <summary>
+		/// Components have no default class; their element must name one with "type".
+		/// </summary>
+		protected override IGauge CreateGauge()
+		{
+			throw new System.InvalidOperationException("A Component element needs a type attribute.");
+		}
+
 		protected override void BeginSave(XmlWriter writer)
 		{
 			writer.WriteStartElement("Component");

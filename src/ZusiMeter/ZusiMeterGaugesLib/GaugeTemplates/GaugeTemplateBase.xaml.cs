@@ -93,6 +93,25 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
         _valueMultiplier = x.GetAttrValue("ValueMultiplier", double.NaN);
         _isSteuerwagen = x.GetAttrValue<bool?>("IsSteuerwagen", null);
         _selectedVariant = x.GetAttrValue("SelectedVariant", 0u);
+        _selectedMaximum = x.GetAttrValue("SelectedMaximum", 0u);
+    }
+
+    /// <summary>
+    /// Hands the shared attributes to the control or its device; each one is set only where the
+    /// object has that property and the layout gave a value (None, NaN and null mean not given).
+    /// </summary>
+    public virtual void ApplyTemplate(object obj)
+    {
+        obj.SetPropertyValueIf("FtdID", _ftdId, _ftdId != ZFtdID.None);
+        obj.SetPropertyValueIf("GaugeName", _gaugeName, !string.IsNullOrEmpty(_gaugeName));
+        obj.SetPropertyValueIf("Unit", _unit, _unit != MeasuringUnit.None);
+        obj.SetPropertyValueIf("ValueMultiplier", _valueMultiplier, !double.IsNaN(_valueMultiplier));
+        obj.SetPropertyValueIf("IsSteuerwagen", _isSteuerwagen.GetValueOrDefault(), _isSteuerwagen.HasValue);
+        obj.SetPropertyValueIf("SelectedVariant", _selectedVariant, true);
+        if (obj is IDialRange dialRange && _selectedMaximum != 0)
+        {
+            dialRange.SelectedMaximum = _selectedMaximum;
+        }
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using Sovoma;
 using System.Xml;
 using System.Xml.Linq;
 using ZusiMeter.ZusiMeterGaugesLib.Enumerations;
+using ZusiMeter.ZusiMeterGaugesLib.Extensions;
 using ZusiMeter.ZusiMeterGaugesLib.Gauges;
 using ZusiMeter.ZusiMeterGaugesLib.Interfaces;
 
@@ -47,6 +48,25 @@ public class RoundGaugeTemplate : AnalogTemplateBase
         _dialEndAngle = x.GetAttrValue("DialEndAngle", double.NaN);
         _dialStartAngle = x.GetAttrValue("DialStartAngle", double.NaN);
         _dialStrokeThickness = x.GetAttrValue("DialStrokeThickness", double.NaN);
+    }
+
+    /// <summary>
+    /// The classic style is set first, because switching it changes the needle face and other
+    /// settings that the layout may give explicitly.
+    /// </summary>
+    public override void ApplyTemplate(object obj)
+    {
+        base.ApplyTemplate(obj);
+        obj.SetPropertyValueIf("ClassicStyle", _classicStyle.GetValueOrDefault(), _classicStyle.HasValue);
+        obj.SetPropertyValueIf("GaugeNameFontSize", _gaugeNameFontSize, !double.IsNaN(_gaugeNameFontSize));
+        obj.SetPropertyValueIf("HasDigitalDisplay", _hasDigitalDisplay.GetValueOrDefault(), _hasDigitalDisplay.HasValue);
+        obj.SetPropertyValueIf("HasPassepartout", _hasPassepartout.GetValueOrDefault(), _hasPassepartout.HasValue);
+        obj.SetPropertyValueIf("NeedleFace", _needleFace, _needleFace != NeedleFaceType.Simple);
+        obj.SetPropertyValueIf("NumDecimals", _numDecimals, _numDecimals != 0);
+        obj.SetPropertyValueIf("SuppressFirstTickLabel", _suppresFirstTickLabel.GetValueOrDefault(), _suppresFirstTickLabel.HasValue);
+        obj.SetPropertyValueIf("DialStartAngle", _dialStartAngle, !double.IsNaN(_dialStartAngle));
+        obj.SetPropertyValueIf("DialEndAngle", _dialEndAngle, !double.IsNaN(_dialEndAngle));
+        obj.SetPropertyValueIf("DialStrokeThickness", _dialStrokeThickness, !double.IsNaN(_dialStrokeThickness));
     }
 
     protected override void BeginSave(XmlWriter writer)

@@ -1,0 +1,10 @@
+namespace ZusiMeter.ZusiMeterGaugesLib.Components;
+
+/// <summary>
+/// The push buttons of the door component.
+/// </summary>
+public enum DoorButtonType
+{
+    DoorRelease,
+    ForceClosing
+}

@@ -1,0 +1,10 @@
+namespace ZusiMeter.ZusiMeterGaugesLib.Enumerations;
+
+/// <summary>
+/// Where a round dial writes its tick labels.
+/// </summary>
+public enum LabelPosition
+{
+    Outside,
+    Inside
+}

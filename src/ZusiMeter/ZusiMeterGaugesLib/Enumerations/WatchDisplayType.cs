@@ -1,0 +1,10 @@
+namespace ZusiMeter.ZusiMeterGaugesLib.Enumerations;
+
+/// <summary>
+/// What a chronometer shows.
+/// </summary>
+public enum WatchDisplayType
+{
+    Time,
+    Date
+}
