@@ -1,0 +1,74 @@
+using System.ComponentModel;
+
+namespace ZusiFahrpultLib.ATC
+{
+    /// <summary>
+    /// Status Zugbeeinflussung (node 101): the Bauart with its settings and running data.
+    /// </summary>
+    public class AtcObject : ZusiRemoteObject
+    {
+        private string _bauart = string.Empty;
+        protected ZusiRemoteObject _settings;
+        protected ZusiRemoteObject _runningData;
+
+        public string Bauart { get => _bauart; private set => SetValue(ref _bauart, value ?? string.Empty); }
+        public ZusiRemoteObject Settings => _settings;
+        public ZusiRemoteObject RunningData => _runningData;
+
+        public AtcObject()
+        {
+        }
+
+        public AtcObject(ZusiRemoteObject settings, ZusiRemoteObject runningData)
+        {
+            _settings = settings;
+            _runningData = runningData;
+        }
+
+        protected AtcObject(string bauart)
+        {
+            _bauart = bauart ?? string.Empty;
+        }
+
+        internal AtcObject(string bauart, ZusiRemoteObject settings, ZusiRemoteObject runningData) : this(settings, runningData)
+        {
+            _bauart = bauart ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Takes the Bauart, then merges settings and running data of the same type into the ones
+        /// held here (or takes the source's objects) and raises "Settings" / "RunningData" when
+        /// anything in them changed.
+        /// </summary>
+        public override void Update(IUpdateable source)
+        {
+            if (source is AtcObject other && !ReferenceEquals(other, this))
+            {
+                Bauart = other.Bauart;
+                Merge(ref _settings, other._settings, nameof(Settings));
+                Merge(ref _runningData, other._runningData, nameof(RunningData));
+            }
+        }
+
+        private void Merge(ref ZusiRemoteObject mine, ZusiRemoteObject received, string propertyName)
+        {
+            if (received == null)
+                return;
+
+            if (mine == null || mine.GetType() != received.GetType())
+            {
+                mine = received;
+                RaisePropertyChanged(propertyName);
+                return;
+            }
+
+            bool changed = false;
+            PropertyChangedEventHandler handler = (s, e) => changed = true;
+            mine.PropertyChanged += handler;
+            mine.Update(received);
+            mine.PropertyChanged -= handler;
+            if (changed)
+                RaisePropertyChanged(propertyName);
+        }
+    }
+}
