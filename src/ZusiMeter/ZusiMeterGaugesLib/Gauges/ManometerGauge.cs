@@ -2,7 +2,6 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 {
     using System.ComponentModel;
     using System.Windows;
-    using Config;
     using ZusiFahrpultLib;
 
     /// <summary>
