@@ -1,6 +1,6 @@
 // Stand-in for Extended.Wpf.Toolkit's PropertyGrid (not served by any registry here). It lists the
-// browsable properties that SelectedObject's own assembly declares (a control's framework
-// properties are left out), sorted by category and name. A property whose [Editor(typeof(X), …)]
+// browsable properties that SelectedObject's own assembly declares or takes over (the other
+// framework properties of a control are left out), sorted by category and name. A property whose [Editor(typeof(X), …)]
 // names an ITypeEditor gets what X.ResolveEditor returns; any other gets a text box that converts
 // with the property's TypeConverter. A value changed through an editor raises PropertyValueChanged.
 using System;
@@ -52,10 +52,9 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             string category = null;
-            var assembly = obj.GetType().Assembly;
             var properties = TypeDescriptor.GetProperties(obj, new Attribute[] { BrowsableAttribute.Yes })
                 .Cast<PropertyDescriptor>()
-                .Where(p => p.ComponentType.Assembly == assembly)
+                .Where(p => IsOwnProperty(obj.GetType(), p))
                 .OrderBy(p => p.Category).ThenBy(p => p.DisplayName);
             foreach (var descriptor in properties)
             {
@@ -76,6 +75,22 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 AddRow(grid, new TextBlock { Text = descriptor.DisplayName, ToolTip = descriptor.Description, Margin = new Thickness(2) }, CreateEditor(item));
             }
             Content = new ScrollViewer { Content = grid, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+        }
+
+        /// <summary>
+        /// A property the object's own assembly declares, or a framework dependency property whose
+        /// metadata a class of that assembly overrides (as a gauge does with Background).
+        /// </summary>
+        private static bool IsOwnProperty(Type type, PropertyDescriptor descriptor)
+        {
+            if (descriptor.ComponentType.Assembly == type.Assembly)
+                return true;
+            var frameworkType = type;
+            while (frameworkType.Assembly == type.Assembly)
+                frameworkType = frameworkType.BaseType;
+            var dp = DependencyPropertyDescriptor.FromProperty(descriptor)?.DependencyProperty;
+            return dp is not null && frameworkType != type && typeof(DependencyObject).IsAssignableFrom(frameworkType)
+                && dp.GetMetadata(type) != dp.GetMetadata(frameworkType);
         }
 
         private static void AddRow(Grid grid, FrameworkElement label, FrameworkElement editor)
