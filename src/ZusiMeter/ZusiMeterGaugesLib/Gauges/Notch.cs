@@ -27,6 +27,11 @@ public class SelectedNotchEventArgs : EventArgs
 }
 
 /// <summary>
+/// Handles <see cref="Knob.SelectedNotchChanged"/>.
+/// </summary>
+public delegate void SelectedNotchEventHandler(object sender, SelectedNotchEventArgs e);
+
+/// <summary>
 /// Represents a Notch
 /// (useable as an item for the Items property in SlaveAnalogGauges).
 /// </summary>
