@@ -535,6 +535,8 @@ public class FahrpultClient : Disposable
 			// Reset on each (re)connect. Until AckNeededData arrives, every packet is parsed
 			// internally, whatever _parsingMode is, so the handshake can complete.
 			bool needed = false;
+			// Set when the receive loop has raised Disconnected, so it is raised once per connection.
+			bool connectionLost = false;
 			if (_autodetect && _remoteEp == null)
 				TryDetectBeaconAsync();
 			try
@@ -572,6 +574,7 @@ public class FahrpultClient : Disposable
 									if (bytesRead <= 0)
 									{
 										OnDisconnected();
+										connectionLost = true;
 										break;
 									}
 
@@ -704,12 +707,16 @@ public class FahrpultClient : Disposable
 										_log.Warn(ex.ToString());
 									}
 									OnDisconnected();
-									_cancellationRequested = true;
+									connectionLost = true;
+									// Reconnects after WaitLoopTime; with 0 Run ends.
+									_cancellationRequested |= WaitLoopTime == 0;
+									break;
 								}
 								catch (Exception ex)
 								{
 									_log.Error(ex.ToString());
 									OnDisconnected();
+									connectionLost = true;
 									_cancellationRequested = true;
 								}
 							}
@@ -740,9 +747,10 @@ public class FahrpultClient : Disposable
 
 			if (_cancellationRequested || WaitLoopTime == 0)
 			{
-				// On a reconnect pause no event is raised here; Disconnected may already have come
-				// from inside the receive loop.
-				OnDisconnected();
+				// On a reconnect pause no event is raised here, nor when the receive loop has
+				// already raised it.
+				if (!connectionLost)
+					OnDisconnected();
 			}
 			else
 			{

@@ -74,7 +74,7 @@ public class KeyboardCommandGeneric<T> : ZusiRemoteControlNode, IOperation
 
 	#region Methods ========================================================
 
-	public override string ToString() => string.Format("{0}, {1}, {2}, {3}, {3}, {4}", Assignment, Command, Action, Position, Parameter);
+	public override string ToString() => string.Format("{0}, {1}, {2}, {3}, {4}", Assignment, Command, Action, Position, Parameter);
 
 
 	private T GetParameter()

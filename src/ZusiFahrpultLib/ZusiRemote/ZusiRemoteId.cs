@@ -74,7 +74,7 @@ namespace ZusiFahrpultLib.ZusiRemote
         public bool Equals(ZusiRemoteID other)
         {
             // Two ids count as equal when their CRC-32 hashes match.
-            return other != null && (this == other || (GetHashCode() == other.GetHashCode()));
+            return other is not null && (ReferenceEquals(this, other) || GetHashCode() == other.GetHashCode());
         }
 
         public override bool Equals(object obj)
