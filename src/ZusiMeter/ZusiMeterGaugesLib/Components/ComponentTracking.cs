@@ -45,11 +45,13 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
     {
         private readonly Dictionary<ZFtdID, Tracking> _additionalIDs = new Dictionary<ZFtdID, Tracking>
         {
-            {ZFtdID.BA_Aktuell, new Tracking() },
-{ZFtdID.BA_X, new Tracking() },
-{ZFtdID.BA_Y, new Tracking() },
-{ZFtdID.BA_Z, new Tracking() },
-{ZFtdID.BA_Rotation, new Tracking() }
+            {ZFtdID.UTM_RefX, new Tracking() },
+{ZFtdID.UTM_RefY, new Tracking() },
+{ZFtdID.UTM_Zone, new Tracking() },
+{ZFtdID.UTM_Zone2, new Tracking() },
+{ZFtdID.xKoordinate, new Tracking() },
+{ZFtdID.yKoordinate, new Tracking() },
+{ZFtdID.Drehwinkel_z_Achse, new Tracking() }
         };
         public int _utmX = 0;
         public int _utmY = 0;
@@ -185,8 +187,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
             // conversion: reference 500 and x 250000 give 750, passed on as 750000.
             double computeX = (double)_utmX + ((double)_xkoordinate / 1000.0d);
             double computeY = (double)_utmY + ((double)_ykoordinate / 1000.0d);
-            // Passed as 0 for every position, whatever the coordinates.
-            int iNorthHemi = 0;
+            // Zusi's routes lie in the northern hemisphere.
+            int iNorthHemi = 1;
             double lat = 0;
             double lon = 0;
             UTM.UtmToLatLon(computeX * 1000.0d,
