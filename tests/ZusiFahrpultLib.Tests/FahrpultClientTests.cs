@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
+using Sovoma.Network;
 using static ZusiFahrpultLib.Tests.ProtocolBytes;
 
 namespace ZusiFahrpultLib.Tests;
@@ -112,5 +114,30 @@ public class FahrpultClientTests
         Assert.Equal(1, ReadNode(new NetworkStream(second))[4]);  // a new hello
         await Task.Delay(300);
         Assert.Equal(1, Volatile.Read(ref disconnects));
+    }
+    [Fact]
+    public async Task Autodetect_connects_to_the_port_of_the_beacon()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var unused = new TcpListener(IPAddress.Loopback, 0);
+        unused.Start();
+        int closedPort = ((IPEndPoint)unused.LocalEndpoint).Port;
+        unused.Stop();
+        using var client = new FahrpultClient(ParsingMode.Internal, "Test", "1.0") { Autodetect = true, WaitLoopTime = 100 };
+
+        client.OpenAsync("localhost", closedPort);
+        var accept = listener.AcceptSocketAsync();
+        using var udp = new UdpClient();
+        byte[] beacon = Encoding.UTF8.GetBytes($"ZusiSim/{((IPEndPoint)listener.LocalEndpoint).Port}");
+        for (int i = 0; i < 100 && !accept.IsCompleted; i++)
+        {
+            udp.Send(beacon, beacon.Length, new IPEndPoint(IPAddress.Loopback, BeaconReceiver.BeaconPort));
+            await Task.WhenAny(accept, Task.Delay(100));
+        }
+
+        using var sock = await accept.WaitAsync(Timeout);
+        listener.Stop();
+        Assert.Equal(1, ReadNode(new NetworkStream(sock))[4]);  // the hello
     }
 }
