@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using System.Windows.Threading;
 using ZusiFahrpultLib;
 using ZusiMeter.About;
 using ZusiMeter.ZusiMeterGaugesLib.Components;
@@ -54,18 +55,25 @@ public partial class MainWindow : Window
         _port = args.Count > 1 && int.TryParse(args[1], out int p) ? p : FahrpultClient.ZusiDefaultPort;
 
         Layout.AddHandler(GaugeEventsManager.RegisterGaugeEvent, new RoutedEventHandler(Layout_RegisterGauge));
+        Loaded += (s, e) => ShowLayout(layoutFile);
+    }
+
+    /// <summary>
+    /// Shown once the window has its size, so the layout's zoom fits it. The connection waits at
+    /// ContextIdle priority until the new gauges have been loaded and have registered.
+    /// </summary>
+    private void ShowLayout(string layoutFile)
+    {
         try
         {
             Layout.ShowPreview(layoutFile);
         }
         catch (Exception ex)
         {
-            MessageBox.Show($"Das Layout {layoutFile} kann nicht gelesen werden:\n{ex.Message}", Title,
+            MessageBox.Show(this, $"Das Layout {layoutFile} kann nicht gelesen werden:\n{ex.Message}", Title,
                 MessageBoxButton.OK, MessageBoxImage.Error);
         }
-
-        // ContentRendered comes after the Loaded events of all gauges.
-        ContentRendered += (s, e) => Connect();
+        Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(Connect));
     }
 
     /// <summary>
