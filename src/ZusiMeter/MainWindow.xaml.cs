@@ -55,6 +55,7 @@ public partial class MainWindow : Window
         _port = args.Count > 1 && int.TryParse(args[1], out int p) ? p : FahrpultClient.ZusiDefaultPort;
 
         Layout.AddHandler(GaugeEventsManager.RegisterGaugeEvent, new RoutedEventHandler(Layout_RegisterGauge));
+        InitializeEditing();
         Loaded += (s, e) => ShowLayout(layoutFile);
     }
 
@@ -66,7 +67,9 @@ public partial class MainWindow : Window
     {
         try
         {
+            _undoManager.Clear();
             Layout.ShowPreview(layoutFile);
+            _layoutFile = layoutFile;
         }
         catch (Exception ex)
         {

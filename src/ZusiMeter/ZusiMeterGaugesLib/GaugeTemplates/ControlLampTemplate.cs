@@ -61,11 +61,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 		protected override IGauge CreateGauge() => new ControlLamp();
 		protected override void WriteAttributes(XmlWriter writer, IGaugeControl gc)
 		{
+			var cl = gc as ControlLamp;
+			var ftdId = cl?.FtdID ?? _id;
 			(gc as DependencyObject).SetPropertyValueIf("FtdID", ZFtdID.None, true);
 			base.WriteAttributes(writer, gc);
-			(gc as DependencyObject).SetPropertyValueIf("FtdID", _id, true);
+			(gc as DependencyObject).SetPropertyValueIf("FtdID", ftdId, true);
 
-			var cl = gc as ControlLamp;
 			if (cl != null)
 			{
 				writer.WriteAttribute("id", cl.FtdID);
