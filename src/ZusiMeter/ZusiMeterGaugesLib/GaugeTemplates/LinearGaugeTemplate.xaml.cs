@@ -63,7 +63,7 @@ public abstract class LinearGaugeTemplate : AnalogTemplateBase
             var fg = g.GetPropertyValue<System.Windows.Media.Brush>("Foreground");
             var bgTheme = GaugeThemeManager.GetBackground(theme);
             var fgTheme = GaugeThemeManager.GetForeground(theme);
-            if (bgTheme.Equals(bg) && fgTheme.Equals(fg))
+            if (Equals(bgTheme, bg) && Equals(fgTheme, fg))
             {
                 writer.WriteAttribute("Theme", theme);
             }
