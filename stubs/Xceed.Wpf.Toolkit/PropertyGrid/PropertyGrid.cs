@@ -1,8 +1,8 @@
 // Stand-in for Extended.Wpf.Toolkit's PropertyGrid (not served by any registry here). It lists the
-// browsable properties that SelectedObject's own assembly declares or takes over (the other
-// framework properties of a control are left out), sorted by category and name. A property whose [Editor(typeof(X), …)]
-// names an ITypeEditor gets what X.ResolveEditor returns; any other gets a text box that converts
-// with the property's TypeConverter. A value changed through an editor raises PropertyValueChanged.
+// browsable properties of SelectedObject, sorted by category and name. A property whose
+// [Editor(typeof(X), …)] names an ITypeEditor gets what X.ResolveEditor returns; any other gets a
+// text box that converts with the property's TypeConverter. A value changed through an editor
+// raises PropertyValueChanged; [RefreshProperties(All)] builds all rows anew when its value changes.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -54,7 +54,6 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             string category = null;
             var properties = TypeDescriptor.GetProperties(obj, new Attribute[] { BrowsableAttribute.Yes })
                 .Cast<PropertyDescriptor>()
-                .Where(p => IsOwnProperty(obj.GetType(), p))
                 .OrderBy(p => p.Category).ThenBy(p => p.DisplayName);
             foreach (var descriptor in properties)
             {
@@ -65,32 +64,14 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 }
                 var item = new PropertyItem(obj, descriptor);
                 item.Edited += (oldValue, newValue) =>
-                {
                     RaiseEvent(new PropertyValueChangedEventArgs(PropertyValueChangedEvent, item, oldValue, newValue));
-                    // [RefreshProperties(All)]: other rows may depend on this value, so all are built anew.
-                    if (descriptor.Attributes[typeof(RefreshPropertiesAttribute)] is RefreshPropertiesAttribute r && r.RefreshProperties == RefreshProperties.All)
-                        Dispatcher.BeginInvoke(new Action(BuildRows));
-                };
+                // [RefreshProperties(All)]: other rows may depend on this value, so all are built anew.
+                if (descriptor.Attributes[typeof(RefreshPropertiesAttribute)] is RefreshPropertiesAttribute r && r.RefreshProperties == RefreshProperties.All)
+                    item.ValueChanged += () => Dispatcher.BeginInvoke(new Action(BuildRows));
                 _items.Add(item);
                 AddRow(grid, new TextBlock { Text = descriptor.DisplayName, ToolTip = descriptor.Description, Margin = new Thickness(2) }, CreateEditor(item));
             }
             Content = new ScrollViewer { Content = grid, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
-        }
-
-        /// <summary>
-        /// A property the object's own assembly declares, or a framework dependency property whose
-        /// metadata a class of that assembly overrides (as a gauge does with Background).
-        /// </summary>
-        private static bool IsOwnProperty(Type type, PropertyDescriptor descriptor)
-        {
-            if (descriptor.ComponentType.Assembly == type.Assembly)
-                return true;
-            var frameworkType = type;
-            while (frameworkType.Assembly == type.Assembly)
-                frameworkType = frameworkType.BaseType;
-            var dp = DependencyPropertyDescriptor.FromProperty(descriptor)?.DependencyProperty;
-            return dp is not null && frameworkType != type && typeof(DependencyObject).IsAssignableFrom(frameworkType)
-                && dp.GetMetadata(type) != dp.GetMetadata(frameworkType);
         }
 
         private static void AddRow(Grid grid, FrameworkElement label, FrameworkElement editor)
@@ -126,7 +107,8 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
         }
 
         /// <summary>
-        /// Text in the current culture both ways; text the converter rejects leaves the value as it is.
+        /// Text in the current culture both ways; text the converter rejects leaves the value as it is,
+        /// a value it cannot write shows as ToString.
         /// </summary>
         private class TextConverter : IValueConverter
         {
@@ -136,7 +118,14 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
             public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
             {
-                return _converter.ConvertToString(null, CultureInfo.CurrentCulture, value);
+                try
+                {
+                    return _converter.ConvertToString(null, CultureInfo.CurrentCulture, value);
+                }
+                catch (Exception)
+                {
+                    return value?.ToString();
+                }
             }
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

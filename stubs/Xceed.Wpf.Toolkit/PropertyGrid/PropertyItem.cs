@@ -29,6 +29,11 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
         /// </summary>
         internal event Action<object, object> Edited;
 
+        /// <summary>
+        /// Raised on every change of Value, whether an editor or the property made it.
+        /// </summary>
+        internal event Action ValueChanged;
+
         private bool _fromSource;
 
         public PropertyItem(object instance, PropertyDescriptor descriptor)
@@ -50,6 +55,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
         private void OnValueChanged(object oldValue, object newValue)
         {
+            ValueChanged?.Invoke();
             if (_fromSource)
                 return;
             try
