@@ -24,14 +24,27 @@ public static class AppHelper
         var processes = Process.GetProcesses();
         try
         {
-            var zusi = processes.FirstOrDefault(p => p.Id != self.Id
-                && p.ProcessName.StartsWith("Zusi", StringComparison.OrdinalIgnoreCase)
-                && p.MainWindowHandle != IntPtr.Zero);
+            var zusi = processes.FirstOrDefault(p => p.Id != self.Id && IsZusiWindow(p));
             if (zusi != null) SetForegroundWindow(zusi.MainWindowHandle);
         }
         finally
         {
             foreach (var p in processes) p.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A process that ends while it is looked at is passed over.
+    /// </summary>
+    private static bool IsZusiWindow(Process p)
+    {
+        try
+        {
+            return p.ProcessName.StartsWith("Zusi", StringComparison.OrdinalIgnoreCase) && p.MainWindowHandle != IntPtr.Zero;
+        }
+        catch (InvalidOperationException)
+        {
+            return false;
         }
     }
 }
