@@ -160,7 +160,7 @@ namespace ZusiCLIProject.Routegraph2
     public class BeschriftungText : TextBlock, IIgnoreTransformation
     {
         /// <summary>Screen pixels per km below which the names are hidden.</summary>
-        private const double MinMassstab = 20;
+        private const double MinMassstab = 5;
 
         public BeschriftungText(string name)
         {
