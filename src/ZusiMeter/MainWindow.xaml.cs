@@ -56,6 +56,7 @@ public partial class MainWindow : Window
 
         Layout.AddHandler(GaugeEventsManager.RegisterGaugeEvent, new RoutedEventHandler(Layout_RegisterGauge));
         InitializeEditing();
+        InitializeTracking();
         Loaded += (s, e) => ShowLayout(layoutFile);
     }
 
