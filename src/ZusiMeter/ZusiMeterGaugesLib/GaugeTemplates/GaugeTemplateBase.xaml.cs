@@ -226,7 +226,8 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
         writer.WriteAttribute("sizeX", _sizeX);
         writer.WriteAttribute("sizeY", _sizeY);
         writer.WriteAttributeStringIfNotEmpty("type", _typeName_);
-        writer.WriteAttributeStringIfNotEmpty("Name", _gaugeName);
+        // A gauge's name may have been changed in the editor since it was read.
+        writer.WriteAttributeStringIfNotEmpty("Name", gc is Gauge gauge ? gauge.GaugeName : _gaugeName);
 
         WriteAttributes(writer, gc, _attributeNames1);
 
