@@ -59,6 +59,13 @@ public sealed class SimScript
         return script;
     }
 
+    /// <summary>A message 2{ITEMS} (Fahrpult root) written in the script's item notation.</summary>
+    public static SimNode Message(string items, string baseDir = ".")
+    {
+        int pos = 0;
+        return new SimNode(2, new Reader(items, baseDir).Items(ref pos));
+    }
+
     private sealed class Reader(string text, string baseDir)
     {
         public List<SimNode> Items(ref int pos)
