@@ -29,13 +29,11 @@ public static class Program
 
         using var server = new SimServer(SimScript.Load(script), port, Console.Out) { Reject = reject }.Start();
         if (beacon)
-            server.StartBeacon(BeaconPort);
+            server.StartBeacon(Sovoma.Network.BeaconReceiver.BeaconPort);
         Console.WriteLine("Ctrl+C ends the stand-in.");
         var quit = new ManualResetEvent(false);
         Console.CancelKeyPress += (_, e) => { e.Cancel = true; quit.Set(); };
         quit.WaitOne();
         return 0;
     }
-
-    private const int BeaconPort = 0;
 }

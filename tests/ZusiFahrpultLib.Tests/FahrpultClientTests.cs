@@ -42,7 +42,9 @@ public class FahrpultClientTests : IDisposable
     private ClientConnectedEventArgs Connect(FahrpultClient client, params string[] script)
     {
         StartSim(script);
-        client.OpenAsync("127.0.0.1", _sim.Port);
+        // Started off the test's synchronization context: xunit would wait for the async void
+        // OpenAsync, which runs until the client is disposed.
+        Task.Run(() => client.OpenAsync("127.0.0.1", _sim.Port));
         Assert.True(_connected.TryTake(out var e, Timeout), "no ClientConnected");
         return e;
     }
@@ -69,7 +71,7 @@ public class FahrpultClientTests : IDisposable
     }
 
     [Fact]
-    public void RejectedHello_RaisesClientConnectedWithoutAckNeededData_AndRunEnds()
+    public async Task RejectedHello_RaisesClientConnectedWithoutAckNeededData_AndRunEnds()
     {
         StartSim();
         _sim.Reject = true;
@@ -79,7 +81,7 @@ public class FahrpultClientTests : IDisposable
         var e = Take(_connected);
         Assert.False(e.AckHello.Accepted);
         Assert.Null(e.AckNeededData);
-        Assert.True(run.Wait(Timeout), "Run did not end");
+        Assert.True(await Task.WhenAny(run, Task.Delay(Timeout)) == run, "Run did not end");
     }
 
     [Fact]
@@ -209,7 +211,7 @@ public class FahrpultClientTests : IDisposable
         _client.WaitLoopTime = 100;
 
         // The given endpoint has no listener; only the beacon leads to the stand-in.
-        _client.OpenAsync("127.0.0.1", FreePort());
+        Task.Run(() => _client.OpenAsync("127.0.0.1", FreePort()));
 
         Assert.True(_connected.TryTake(out var e, 3 * Timeout), "not found by beacon");
         Assert.True(e.AckHello.Accepted);
@@ -233,7 +235,7 @@ public class FahrpultClientTests : IDisposable
             foreach (var id in ids)
             {
                 Assert.True(parser.TryParse() > 0);
-                Assert.Equal(id, parser.Parse()[0].UniqueID);
+                Assert.Equal(id, parser.Parse().Children.Single().UniqueID);
             }
         }
 
