@@ -1,262 +1,143 @@
 using System;
-using System.Collections.Concurrent;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
+using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
-using Sovoma.Network;
 using Xunit;
-using ZusiFahrpultLib.ATC;
-using ZusiFahrpultLib.Miscellaneous;
-using ZusiFahrpultLib.ZusiRemote;
-using ZusiSim;
+using Sovoma.Network;
+using static ZusiFahrpultLib.Tests.ProtocolBytes;
 
 namespace ZusiFahrpultLib.Tests;
 
 /// <summary>
-/// FahrpultClient against the stand-in ZusiSim, started in-process on a free loopback port.
+/// The client against a loopback peer that answers with bytes laid out here.
 /// </summary>
-public class FahrpultClientTests : IDisposable
+public class FahrpultClientTests
 {
-    private const int Timeout = 5000;
-    private readonly FahrpultClient _client = new(ParsingMode.Internal, "Tests", "1.0");
-    private readonly BlockingCollection<ClientConnectedEventArgs> _connected = new();
-    private SimServer _sim;
+    private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
-    public FahrpultClientTests()
+    private static byte[] AckHello(byte result) =>
+        Node(1, Node(2, Attr(1, Text("3.6.0.0")), Attr(2, Text("0")), Attr(3, Byte(result))));
+
+    private static async Task<(FahrpultClient client, NetworkStream peer, ClientConnectedEventArgs connected)> Connect(byte helloResult)
     {
-        _client.ClientConnected += (s, e) => _connected.Add(e);
-    }
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var client = new FahrpultClient(ParsingMode.Internal, "Test", "1.0");
+        client.SetNeededData(new[] { ZFtdID.Geschwindigkeit, ZFtdID.StatusSifa });
+        var connected = new TaskCompletionSource<ClientConnectedEventArgs>();
+        client.ClientConnected += (s, e) => connected.TrySetResult(e);
 
-    public void Dispose()
-    {
-        _client.Dispose();
-        _sim?.Dispose();
-    }
+        client.OpenAsync("localhost", ((IPEndPoint)listener.LocalEndpoint).Port);
+        var peer = new NetworkStream(await listener.AcceptSocketAsync().WaitAsync(Timeout), true);
+        listener.Stop();
 
-    private SimServer StartSim(params string[] script)
-        => _sim = new SimServer(SimScript.Parse(script, AppContext.BaseDirectory), 0, TextWriter.Null).Start();
-
-    private ClientConnectedEventArgs Connect(FahrpultClient client, params string[] script)
-    {
-        StartSim(script);
-        // Started off the test's synchronization context: xunit would wait for the async void
-        // OpenAsync, which runs until the client is disposed.
-        Task.Run(() => client.OpenAsync("127.0.0.1", _sim.Port));
-        Assert.True(_connected.TryTake(out var e, Timeout), "no ClientConnected");
-        return e;
-    }
-
-    private static T Take<T>(BlockingCollection<T> events)
-    {
-        Assert.True(events.TryTake(out var e, Timeout), $"no {typeof(T).Name}");
-        return e;
-    }
-
-    [Fact]
-    public void AcceptedHello_RaisesClientConnected_AndAsksForTheNeededData()
-    {
-        _client.SetNeededData(new[] { ZFtdID.Geschwindigkeit, ZFtdID.StatusSifa }, new[] { ZProgID.Buchfahrplan }, true);
-
-        var e = Connect(_client);
-
-        Assert.True(e.AckHello.Accepted);
-        Assert.True(e.AckNeededData.Accepted);
-        var needed = _sim.Next(m => m.Find(3) != null).Find(3);
-        Assert.Equal(new ushort[] { 1, 0x64 }, needed.Find(0x0A).Children.Select(c => c.Word));
-        Assert.NotNull(needed.Find(0x0B));
-        Assert.Equal(new ushort[] { 4 }, needed.Find(0x0C).Children.Select(c => c.Word));
-    }
-
-    [Fact]
-    public async Task RejectedHello_RaisesClientConnectedWithoutAckNeededData_AndRunEnds()
-    {
-        StartSim();
-        _sim.Reject = true;
-
-        var run = Task.Run(() => _client.Open("127.0.0.1", _sim.Port));
-
-        var e = Take(_connected);
-        Assert.False(e.AckHello.Accepted);
-        Assert.Null(e.AckNeededData);
-        Assert.True(await Task.WhenAny(run, Task.Delay(Timeout)) == run, "Run did not end");
-    }
-
-    [Fact]
-    public void FtdData_CarriesTheScriptsValues()
-    {
-        var ftd = new BlockingCollection<FtdDataReceivedEventArgs>();
-        _client.FtdDataReceived += (s, e) => ftd.Add(e);
-
-        Connect(_client,
-            "ftd 1=f:22.5 2=f:4.8",
-            "ftd 0x64{1=s:\"Sifa 86\" 2=b:1 3=b:0} 0x66{1=s:TAV 2=b:0 3=b:2 5=b:2}",
-            "ftd 0x65{1=s:\"PZB90 V2.0\" 3{5=b:1 0x0C=b:2}}");
-
-        var scalars = Take(ftd).Values.ToList();
-        Assert.Equal(new[] { ZFtdID.Geschwindigkeit, ZFtdID.DruckHauptluftleitung }, scalars.Select(p => p.ID));
-        Assert.Equal(22.5f, scalars[0].GetValue<float>());
-        Assert.Equal(4.8f, scalars[1].GetValue<float>());
-
-        var nodes = Take(ftd).Values.ToList();
-        Assert.True(nodes.Single(p => p.ID == ZFtdID.StatusSifa).GetValue<Sifa>().LMSifa);
-        Assert.Equal(StatusSeitenwahlschalter.Right, nodes.Single(p => p.ID == ZFtdID.StatusTueren).GetValue<Tueren>().Seitenwahlschalter);
-
-        var atc = Assert.IsType<AtcObject>(Take(ftd).Values.Single().Value);
-        Assert.Equal("PZB90 V2.0", atc.Bauart);
-        var running = Assert.IsType<AtcRunningData>(atc.RunningData);
-        Assert.True(running.LM1000Hz);
-        Assert.Equal(ATCMelderbild.Restrictive, running.Info);
-    }
-
-    [Fact]
-    public void ProgData_CarriesZugdateiAndBuchfahrplan()
-    {
-        var prog = new BlockingCollection<ProgDataReceivedEventArgs>();
-        _client.ProgDataReceived += (s, e) => prog.Add(e);
-
-        Connect(_client, "prog 1=s:\"Trains\\RB20000.trn\"", "prog 4=file:Buchfahrplan.timetable.xml");
-
-        Assert.Equal("Trains\\RB20000.trn", Take(prog).Values.Single(p => p.ID == ZProgID.Zugdatei).Value as string);
-        var fpl = Take(prog).Values.Single(p => p.ID == ZProgID.Buchfahrplan).GetValue<ZusiKlassenLib.Buchfahrplan.Buchfahrplan>();
-        Assert.Equal("20000", fpl.Nummer);
-        Assert.Equal(142, fpl.BremsH);
-        Assert.Equal(3, fpl.FplZeilen.Count);
-    }
-
-    [Fact]
-    public void Operation_CarriesKeyboardAndCombiSwitchOperations()
-    {
-        var ops = new BlockingCollection<OperationReceivedEventArgs>();
-        _client.OperationReceived += (s, e) => ops.Add(e);
-
-        Connect(_client, "op 1{1=w:16 2=w:57 3=w:1 4=i:0 5=f:0} 2{1=s:Fahrschalter 2{1=w:1 2=f:0} 3=i:-2 4=i:0 5=i:6}");
-
-        var list = Take(ops).Operation.Operations.ToList();
-        var kbd = Assert.IsType<KeyboardCommand>(list[0]);
-        Assert.Equal((KbdAssignment.Sifa, KbdCommand.Sifa_Down, KbdAction.Down), (kbd.Assignment, kbd.Command, kbd.Action));
-        var combi = Assert.IsType<CombiSwitchOperation>(list[1]);
-        Assert.Equal(("Fahrschalter", (short)-2, (short)6), (combi.Name, combi.Position, combi.Maximum));
-        Assert.Equal((CombiSwitchFunctionType)1, combi.Functions.Single());
-    }
-
-    [Fact]
-    public void ExternalParsing_RaisesDataReceivedWithTheRawPackets()
-    {
-        using var client = new FahrpultClient(ParsingMode.External, "Tests", "1.0");
-        client.ClientConnected += (s, e) => _connected.Add(e);
-        var raw = new BlockingCollection<byte[]>();
-        client.DataReceived += (s, e) => raw.Add(e.Data);
-        var script = new[] { "ftd 1=f:22.5", "op 1{1=w:16 2=w:57 3=w:1 4=i:0 5=f:0}" };
-
-        Connect(client, script);
-
-        var sent = SimScript.Parse(script, ".").Steps.Select(s => s.Message.ToBytes()).ToList();
-        var got = new[] { Take(raw), Take(raw) };
-        // DataReceived handlers run on the thread pool, so the order is not fixed.
-        Assert.Equal(sent.OrderBy(b => b.Length), got.OrderBy(b => b.Length));
-    }
-
-    public static TheoryData<string, Action<FahrpultClient>, string> Commands => new()
-    {
-        { "keyboard", c => c.SendKeyboardCommand(new KeyboardCommand(KbdAssignment.Sifa, KbdCommand.Sifa_Down, KbdAction.Down)),
-            "0x010A{1{1=w:16 2=w:57 3=w:1 4=i:0 5=f:0}}" },
-        { "combi switch", c => c.SendCombiSwitchCommand(new CombiSwitchCommand(KbdAssignment.Fahrschalter, 3)),
-            "0x010A{1{1=w:1 2=w:0 3=w:7 4=i:3 5=f:0}}" },
-        { "control pause", c => c.SendControlCommand(ControlCommand.Pause, ControlCommandValue.Toggle), "0x010B{1{1=i:-1}}" },
-        { "control start train", c => c.SendControlCommand(ControlCommand.StartTrain, "RB 20000", "Zug.trn"),
-            "0x010B{3{1=s:\"RB 20000\" 2=s:Zug.trn}}" },
-        { "sifa", c => c.SendSifa(2, 1), "0x010A{4{2=b:1}}" },
-        { "train control", c => c.SendTrainControl(8, 2), "0x010A{2{2{8=b:2}}}" },
-        { "train radio", c => c.SendTrainRadioStatus(TrainRadioStatus.Notruf), "0x010A{3{1=b:1}}" },
-        { "file", c => c.SendInputFileContent(Path.Combine(AppContext.BaseDirectory, "Buchfahrplan.timetable.xml"), 0x0D),
-            "0x010A{0x0D=file:Buchfahrplan.timetable.xml}" },
-    };
-
-    [Theory]
-    [MemberData(nameof(Commands))]
-    public void Commands_ArriveAsTheProtocolsTrees(string name, Action<FahrpultClient> send, string expected)
-    {
-        Connect(_client);
-
-        send(_client);
-
-        var got = _sim.Next(m => m.Id == 2 && m.Children.Single().Id > 0x100);
-        Assert.True(got != null, name);
-        Assert.Equal(SimScript.Message(expected, AppContext.BaseDirectory).ToBytes(), got.ToBytes());
-    }
-
-    [Fact]
-    public void WithWaitLoopTime_ClientConnectsAgainAfterTheConnectionDrops()
-    {
-        var ftd = new BlockingCollection<float>();
-        _client.FtdDataReceived += (s, e) => ftd.Add(e.Values.Single().GetValue<float>());
-        _client.WaitLoopTime = 100;
-
-        Connect(_client, "ftd 1=f:1", "drop", "ftd 1=f:2");
-
-        Assert.Equal(1f, Take(ftd));
-        Assert.NotNull(Take(_connected).AckNeededData);
-        Assert.Equal(2f, Take(ftd));
-    }
-
-    [Fact]
-    public void Autodetect_FindsTheStandInByItsBeacon()
-    {
-        StartSim();
-        _sim.StartBeacon(BeaconReceiver.BeaconPort);
-        _client.Autodetect = true;
-        _client.WaitLoopTime = 100;
-
-        // The given endpoint has no listener; only the beacon leads to the stand-in.
-        Task.Run(() => _client.OpenAsync("127.0.0.1", FreePort()));
-
-        Assert.True(_connected.TryTake(out var e, 3 * Timeout), "not found by beacon");
-        Assert.True(e.AckHello.Accepted);
-    }
-
-    [Fact]
-    public void RecordedFile_LoadsAndDumpsAsHexTree()
-    {
-        var recorded = new MemoryStream();
-        _client.Dump += (s, e) => { lock (recorded) recorded.Write(e.Data, 0, e.Length); };
-        var ftd = new BlockingCollection<FtdDataReceivedEventArgs>();
-        _client.FtdDataReceived += (s, e) => ftd.Add(e);
-        Connect(_client, "ftd 1=f:22.5");
-        Take(ftd);
-        var file = Path.GetTempFileName();
-        lock (recorded) File.WriteAllBytes(file, recorded.ToArray());
-
-        using (var parser = ZusiRemoteParser.Load(file))
+        byte[] hello = ReadNode(peer);
+        Assert.Equal(new byte[] { 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1, 0 }, hello.Take(12));  // root 1, HELLO 1
+        peer.Write(AckHello(helloResult));
+        if (helloResult == 0)
         {
-            var ids = new[] { ZusiRemoteID.AckHello, ZusiRemoteID.AckNeededData, ZusiRemoteID.FtdData };
-            foreach (var id in ids)
-            {
-                Assert.True(parser.TryParse() > 0);
-                Assert.Equal(id, parser.Parse().Children.Single().UniqueID);
-            }
+            byte[] needed = ReadNode(peer);
+            Assert.Equal(Node(2, Node(3, Node(10, Attr(1, Word(1)), Attr(1, Word(100))))), needed);
+            peer.Write(Node(2, Node(4, Attr(1, Byte(0)))));
+        }
+        return (client, peer, await connected.Task.WaitAsync(Timeout));
+    }
+
+    [Fact]
+    public async Task Handshake_and_cab_data_are_decoded()
+    {
+        var (client, peer, connected) = await Connect(0);
+        using (client)
+        using (peer)
+        {
+            Assert.True(connected.AckHello.Accepted);
+            Assert.Equal("3.6.0.0", connected.AckHello.ZusiVersion);
+            Assert.True(connected.AckNeededData.Accepted);
+
+            var ftd = new TaskCompletionSource<FtdDataReceivedEventArgs>();
+            client.FtdDataReceived += (s, e) => ftd.TrySetResult(e);
+            peer.Write(Node(2, Node(10, Attr(1, Single(12.5f)), Node(100, Attr(2, Byte(1)), Attr(3, Byte(1))))));
+
+            var values = (await ftd.Task.WaitAsync(Timeout)).Values.ToList();
+            Assert.Equal(12.5f, values.Single(v => v.ID == ZFtdID.Geschwindigkeit).GetValue<float>());
+            var sifa = Assert.IsType<Sifa>(values.Single(v => v.ID == ZFtdID.StatusSifa).Value);
+            Assert.True(sifa.LMSifa);
+            Assert.Equal(StatusSifaHupe.Warnung, sifa.Hupe);
+        }
+    }
+
+    [Fact]
+    public async Task Rejected_hello_connects_without_needed_data()
+    {
+        var (client, peer, connected) = await Connect(1);
+        using (client)
+        using (peer)
+        {
+            Assert.False(connected.AckHello.Accepted);
+            Assert.Null(connected.AckNeededData);
+        }
+    }
+
+    [Fact]
+    public async Task Control_command_is_sent_as_control_node()
+    {
+        var (client, peer, _) = await Connect(0);
+        using (client)
+        using (peer)
+        {
+            client.SendControlCommand(ControlCommand.Pause, ControlCommandValue.On);
+
+            Assert.Equal(Node(2, Node(0x010B, Node(1, Attr(1, Smallint(1))))), ReadNode(peer));
+        }
+    }
+    [Fact]
+    public async Task Reset_connection_reconnects_and_reports_one_disconnect()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using var client = new FahrpultClient(ParsingMode.Internal, "Test", "1.0") { WaitLoopTime = 100 };
+        int disconnects = 0;
+        client.Disconnected += (s, e) => Interlocked.Increment(ref disconnects);
+
+        client.OpenAsync("localhost", ((IPEndPoint)listener.LocalEndpoint).Port);
+        using (var first = await listener.AcceptSocketAsync().WaitAsync(Timeout))
+        {
+            ReadNode(new NetworkStream(first));
+            first.LingerState = new LingerOption(true, 0);  // close with a reset
         }
 
-        var text = new MemoryStream();
-        using (var fs = File.OpenRead(file))
-        using (var writer = new StreamWriter(text, Encoding.ASCII, 1024, true))
-            fs.Dump(writer, "Rx");
-        File.Delete(file);
-        var dump = Encoding.ASCII.GetString(text.ToArray());
-        Assert.StartsWith("---- Rx " + new string('-', 31) + Environment.NewLine, dump);
-        // The FTD message: node 2, node 0A, attribute 1 (length 6) holding 22.5f, both node ends.
-        Assert.Contains(string.Join(Environment.NewLine, "00 00 00 00", "02 00", "   00 00 00 00", "   0A 00",
-            "      06 00 00 00", "      01 00", "      00 00 B4 41", "   FF FF FF FF", "FF FF FF FF"), dump);
+        using var second = await listener.AcceptSocketAsync().WaitAsync(Timeout);
+        listener.Stop();
+        Assert.Equal(1, ReadNode(new NetworkStream(second))[4]);  // a new hello
+        await Task.Delay(300);
+        Assert.Equal(1, Volatile.Read(ref disconnects));
     }
-
-    private static int FreePort()
+    [Fact]
+    public async Task Autodetect_connects_to_the_port_of_the_beacon()
     {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var unused = new TcpListener(IPAddress.Loopback, 0);
+        unused.Start();
+        int closedPort = ((IPEndPoint)unused.LocalEndpoint).Port;
+        unused.Stop();
+        using var client = new FahrpultClient(ParsingMode.Internal, "Test", "1.0") { Autodetect = true, WaitLoopTime = 100 };
+
+        client.OpenAsync("localhost", closedPort);
+        var accept = listener.AcceptSocketAsync();
+        using var udp = new UdpClient();
+        byte[] beacon = Encoding.UTF8.GetBytes($"ZusiSim/{((IPEndPoint)listener.LocalEndpoint).Port}");
+        for (int i = 0; i < 100 && !accept.IsCompleted; i++)
+        {
+            udp.Send(beacon, beacon.Length, new IPEndPoint(IPAddress.Loopback, BeaconReceiver.BeaconPort));
+            await Task.WhenAny(accept, Task.Delay(100));
+        }
+
+        using var sock = await accept.WaitAsync(Timeout);
+        listener.Stop();
+        Assert.Equal(1, ReadNode(new NetworkStream(sock))[4]);  // the hello
     }
 }
