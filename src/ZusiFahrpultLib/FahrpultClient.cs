@@ -282,7 +282,7 @@ public class FahrpultClient : Disposable
 
 	public void SendSifa(int attr, int param)
 	{
-		var a = new ZusiRemoteControlNode(3);
+		var a = new ZusiRemoteControlNode(4);
 		// The value is truncated to a byte, so param must lie in 0..255.
 		a.AddChild(new ZusiRemoteControlAttribute<byte>(attr, (byte)param));
 		TransmitCommand(_socket, ZCommands.Input, a);
