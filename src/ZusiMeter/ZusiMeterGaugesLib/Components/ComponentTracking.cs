@@ -115,13 +115,6 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
         {
             bool XYDR_received = false;
 
-            // Without the route graph control the whole batch is dropped, including the UTM
-            // reference and zone, not only the marker update.
-            if(DataManager.Instance.routeGraph2Control == null)
-            {
-                return false;
-            }
-
             if (f != null)
             {
                 foreach (FtdIdValuePair v in f.Values)
@@ -144,16 +137,15 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                             break;
                         case ZFtdID.xKoordinate:
                             _xkoordinate = v.GetValue<int>();
-                            // Only the x coordinate flags a new position, so a batch carrying y or
-                            // rotation without x leaves both markers unmoved until the next x
-                            // arrives.
                             XYDR_received = true;
                             break;
                         case ZFtdID.yKoordinate:
                             _ykoordinate = v.GetValue<int>();
+                            XYDR_received = true;
                             break;
                         case ZFtdID.Drehwinkel_z_Achse:
                             _drehwinkel_z = v.GetValue<double>();
+                            XYDR_received = true;
                             break;
                         case ZFtdID.zKoordinate:
                             break;
@@ -164,7 +156,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 }
                 // Markers are moved once per batch, after all values of that batch have been
                 // stored, so x, y and rotation from one batch are used together.
-                if (XYDR_received)
+                // The UTM reference and zone are kept while no tracking window is open.
+                if (XYDR_received && DataManager.Instance.routeGraph2Control != null)
                 {
                     // map control - update map with current position
                     Point myP = UTM2LatLon();
