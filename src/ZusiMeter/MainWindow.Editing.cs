@@ -30,6 +30,8 @@ public partial class MainWindow
     /// </summary>
     private string _layoutFile;
 
+    private IGaugeControl _selectedGauge;
+
     /// <summary>
     /// Own command rather than ApplicationCommands.Undo, which a focused text box of the property
     /// grid would take for its text.
@@ -59,6 +61,9 @@ public partial class MainWindow
             .Where(c => new Rect(c.TranslatePoint(new Point(), Layout), c.RenderSize).Contains(e.GetPosition(Layout)))
             .OfType<IGaugeControl>()
             .FirstOrDefault();
+        if (control == _selectedGauge)
+            return;
+        _selectedGauge = control;
         SelectedGaugeChanged?.Invoke(this, new SelectedGaugeChangedEventArgs(control));
     }
 

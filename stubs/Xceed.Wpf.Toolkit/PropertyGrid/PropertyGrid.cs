@@ -101,7 +101,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             {
                 Source = item,
                 Mode = item.PropertyDescriptor.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
-                Converter = new TextConverter(item.PropertyDescriptor.Converter)
+                Converter = new TextConverter(item.PropertyDescriptor)
             });
             return textBox;
         }
@@ -113,8 +113,13 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
         private class TextConverter : IValueConverter
         {
             private readonly TypeConverter _converter;
+            private readonly Type _type;
 
-            public TextConverter(TypeConverter converter) => _converter = converter;
+            public TextConverter(PropertyDescriptor descriptor)
+            {
+                _converter = descriptor.Converter;
+                _type = descriptor.PropertyType;
+            }
 
             public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
             {
@@ -132,7 +137,8 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             {
                 try
                 {
-                    return _converter.ConvertFromString(null, CultureInfo.CurrentCulture, (string)value);
+                    // A property of type object (a control's Content) takes the text itself.
+                    return _type == typeof(object) ? value : _converter.ConvertFromString(null, CultureInfo.CurrentCulture, (string)value);
                 }
                 catch (Exception)
                 {
