@@ -50,6 +50,28 @@ public class StreckennetzTests
     }
 
     [Fact]
+    public void PathsAreResolvedBesideTheFileOrInTheUserDataBeforeTheOfficialData()
+    {
+        var root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        var user = Path.Combine(root, "user");
+        var official = Path.Combine(root, "official");
+        Directory.CreateDirectory(Path.Combine(user, "Routes"));
+        File.WriteAllText(Path.Combine(user, "Routes", "A.st3"), "");
+        try
+        {
+            var fpn = Path.Combine(root, "Timetables", "Test.fpn");
+
+            Assert.Equal(Path.Combine(root, "Timetables", "A.st3"), Streckennetz.PfadAufloesen("A.st3", fpn, user, official));
+            Assert.Equal(Path.Combine(user, "Routes", "A.st3"), Streckennetz.PfadAufloesen("Routes\\A.st3", fpn, user, official));
+            Assert.Equal(Path.Combine(official, "Routes", "B.st3"), Streckennetz.PfadAufloesen("Routes\\B.st3", fpn, user, official));
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
+    [Fact]
     public void UtmInZone32GivesLatitudeAndLongitudeInGermany()
     {
         UTM.UtmToLatLon(524659.0497, 5772221.7218, 32, 1, out var lat, out var lon);
