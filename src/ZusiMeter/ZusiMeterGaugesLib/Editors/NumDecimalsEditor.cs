@@ -16,8 +16,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Editors;
 public class NumDecimalsEditor : ITypeEditor
 {
 	/// <summary>
-	/// Bridges the uint property to the int-typed IntegerUpDown. Negative ints wrap to large uints
-	/// on the way back.
+	/// Bridges the uint property to the int-typed IntegerUpDown. A negative or emptied value leaves
+	/// the property as it is.
 	/// </summary>
 	private static readonly UInt2IntConverter _uic = new();
 
@@ -30,7 +30,7 @@ public class NumDecimalsEditor : ITypeEditor
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			return (uint)(int)value;
+			return value is int i && i >= 0 ? (uint)i : Binding.DoNothing;
 		}
 	}
 
