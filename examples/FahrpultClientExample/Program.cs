@@ -74,13 +74,12 @@ Thread.Sleep(500);
 client.Close();
 return 0;
 
-// Scalars and strings as they are; objects as their public properties.
+// Scalars, strings and lists as they are; the library's objects as their public properties.
 static string Describe(object v)
 {
-    if (v == null || v is float || v is string || v is Enum || v is KeyboardCommandGeneric<float>)
-        return $"{v}";
-    return string.Join(", ", v.GetType().GetProperties()
+    if (v == null || v is Enum || v is KeyboardCommandGeneric<float> || v.GetType().Namespace?.StartsWith("Zusi") != true)
+        return v is ICollection c ? $"[{c.Count}]" : $"{v}";
+    return "{" + string.Join(", ", v.GetType().GetProperties()
         .Where(p => p.GetIndexParameters().Length == 0)
-        .Select(p => (p.Name, Value: p.GetValue(v)))
-        .Select(p => $"{p.Name}={(p.Value is ICollection c && p.Value is not string ? $"[{c.Count}]" : p.Value)}"));
+        .Select(p => $"{p.Name}={Describe(p.GetValue(v))}")) + "}";
 }
