@@ -150,13 +150,6 @@ namespace ZusiFahrpultLib
         PressureZB = DruckZeitbehaelter,
         PressureRef = Solldruck_Hauptluftleitung,
         Luftstrombremse = LuftstromFbv,
-        Luftstromzuschlag = LuftstromZbv,
-
-        // the tracking window's own ids, outside the protocol's range
-        BA_Aktuell = 0x7F00,
-        BA_X = 0x7F01,
-        BA_Y = 0x7F02,
-        BA_Z = 0x7F03,
-        BA_Rotation = 0x7F04
+        Luftstromzuschlag = LuftstromZbv
     }
 }

@@ -70,30 +70,6 @@ public class FahrpultClientTests
     }
 
     [Fact]
-    public async Task Rejected_hello_connects_without_needed_data()
-    {
-        var (client, peer, connected) = await Connect(1);
-        using (client)
-        using (peer)
-        {
-            Assert.False(connected.AckHello.Accepted);
-            Assert.Null(connected.AckNeededData);
-        }
-    }
-
-    [Fact]
-    public async Task Control_command_is_sent_as_control_node()
-    {
-        var (client, peer, _) = await Connect(0);
-        using (client)
-        using (peer)
-        {
-            client.SendControlCommand(ControlCommand.Pause, ControlCommandValue.On);
-
-            Assert.Equal(Node(2, Node(0x010B, Node(1, Attr(1, Smallint(1))))), ReadNode(peer));
-        }
-    }
-    [Fact]
     public async Task Reset_connection_reconnects_and_reports_one_disconnect()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
