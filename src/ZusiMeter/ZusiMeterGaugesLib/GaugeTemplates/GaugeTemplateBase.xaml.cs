@@ -226,8 +226,9 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
         writer.WriteAttribute("sizeX", _sizeX);
         writer.WriteAttribute("sizeY", _sizeY);
         writer.WriteAttributeStringIfNotEmpty("type", _typeName_);
-        // A gauge's name may have been changed in the editor since it was read.
-        writer.WriteAttributeStringIfNotEmpty("Name", gc is Gauge gauge ? gauge.GaugeName : _gaugeName);
+        // A gauge's name may have been changed in the editor since it was read; the editor shows
+        // a compound control's device.
+        writer.WriteAttributeStringIfNotEmpty("Name", gc.Device is Gauge gauge ? gauge.GaugeName : _gaugeName);
 
         WriteAttributes(writer, gc, _attributeNames1);
 

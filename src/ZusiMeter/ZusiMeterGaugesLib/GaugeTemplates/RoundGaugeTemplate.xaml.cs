@@ -1,10 +1,12 @@
 using Sovoma;
+using System.Windows;
 using System.Xml;
 using System.Xml.Linq;
 using ZusiMeter.ZusiMeterGaugesLib.Enumerations;
 using ZusiMeter.ZusiMeterGaugesLib.Extensions;
 using ZusiMeter.ZusiMeterGaugesLib.Gauges;
 using ZusiMeter.ZusiMeterGaugesLib.Interfaces;
+using ZusiMeter.ZusiMeterGaugesLib.Managers;
 
 namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates;
 
@@ -56,8 +58,8 @@ public class RoundGaugeTemplate : AnalogTemplateBase
     /// </summary>
     public override void ApplyTemplate(object obj)
     {
-        base.ApplyTemplate(obj);
         obj.SetPropertyValueIf("ClassicStyle", _classicStyle.GetValueOrDefault(), _classicStyle.HasValue);
+        base.ApplyTemplate(obj);
         obj.SetPropertyValueIf("GaugeNameFontSize", _gaugeNameFontSize, !double.IsNaN(_gaugeNameFontSize));
         obj.SetPropertyValueIf("HasDigitalDisplay", _hasDigitalDisplay.GetValueOrDefault(), _hasDigitalDisplay.HasValue);
         obj.SetPropertyValueIf("HasPassepartout", _hasPassepartout.GetValueOrDefault(), _hasPassepartout.HasValue);
@@ -81,5 +83,8 @@ public class RoundGaugeTemplate : AnalogTemplateBase
         base.WriteAttributes(writer, g);
 
         WriteAttributes(writer, g, _propertyNames);
+        // The colours are left out where they equal the theme's, so the theme itself is kept.
+        var theme = GaugeThemeManager.GetTheme((DependencyObject)g);
+        writer.WriteAttributeIf(theme != GaugeTheme.Unset, "Theme", theme);
     }
 }
