@@ -98,6 +98,25 @@ public class ProtocolDecodingTests
     }
 
     [Fact]
+    public void Two_panels_taking_the_same_PZB_data_both_see_its_change()
+    {
+        IUpdateable Pzb(byte lm1000Hz) => (IUpdateable)Ftd(Node(101, Attr(1, Text("PZB90 V2.0")), Node(3, Attr(5, Byte(lm1000Hz))))).Single().Value;
+        var panels = new[] { new AtcObject(), new AtcObject() };
+        var raised = new List<string>();
+        foreach (var p in panels)
+            p.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+
+        var first = Pzb(0);
+        foreach (var p in panels) p.Update(first);
+        raised.Clear();
+        var second = Pzb(1);
+        foreach (var p in panels) p.Update(second);
+
+        Assert.Equal(new[] { "RunningData", "RunningData" }, raised);
+        Assert.All(panels, p => Assert.True(((AtcRunningData)p.RunningData).LM1000Hz));
+    }
+
+    [Fact]
     public void Buchfahrplan_xml_gives_its_rows()
     {
         const string xml = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Zusi><Info DateiTyp=\"Buchfahrplan\"/>"

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 
 namespace ZusiFahrpultLib.ATC
@@ -37,8 +38,8 @@ namespace ZusiFahrpultLib.ATC
 
         /// <summary>
         /// Takes the Bauart, then merges settings and running data of the same type into the ones
-        /// held here (or takes the source's objects) and raises "Settings" / "RunningData" when
-        /// anything in them changed.
+        /// held here (or into new ones of the source's type) and raises "Settings" / "RunningData"
+        /// when anything in them changed.
         /// </summary>
         public override void Update(IUpdateable source)
         {
@@ -57,7 +58,9 @@ namespace ZusiFahrpultLib.ATC
 
             if (mine == null || mine.GetType() != received.GetType())
             {
-                mine = received;
+                // A copy of its own: several panels take over the same received object.
+                mine = (ZusiRemoteObject)Activator.CreateInstance(received.GetType());
+                mine.Update(received);
                 RaisePropertyChanged(propertyName);
                 return;
             }
