@@ -110,17 +110,15 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         {
             // einmal Wert reuglär geholt -> Fahrzeugvarianten können nicht mehr auftreten
             _idsChangeable = false;
-            // Fahrzeugintern (149..158): Index 0..9 -> ID
-            // Fahrpult intern (159..168)
             foreach (FtdIdValuePair item in e.Values)
             {
-                // Only IDs 149..158 are mapped here, by offset, onto rows 0..9. Values that fail
-                // to convert are skipped quietly.
-                if ((short)item.ID >= 149 && (short)item.ID <= 158)
+                // Each value goes to the row that shows its ID. Values that fail to convert are
+                // skipped quietly.
+                if (_values.Any(v => v.FtdID == item.ID))
                 {
                     try
                     {
-                        int index = (short)item.ID - 149;
+                        int index = _values.IndexOf(_values.First(v => v.FtdID == item.ID));
                         if (index >= 0 && index < _values.Count)
                         {
                             _values[index].Value = item.GetValue<float>() * ValueMultiplier;
