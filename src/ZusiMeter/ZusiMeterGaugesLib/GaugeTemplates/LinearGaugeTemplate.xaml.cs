@@ -55,18 +55,11 @@ public abstract class LinearGaugeTemplate : AnalogTemplateBase
         base.WriteAttributes(writer, g);
 
         var theme = GaugeThemeManager.GetTheme(g as DependencyObject);
-        // Theme is written only if both brushes still equal the theme's brushes. If the user
-        // changed a colour, the theme is left out, so it can't overwrite that colour on reload.
-        if (theme != GaugeTheme.Default)
+        // The theme is applied before the colours on reload, and a colour is written only where
+        // it differs from the theme's, so the theme is kept even when the user changed a colour.
+        if (theme != GaugeTheme.Default && theme != GaugeTheme.Unset)
         {
-            var bg = g.GetPropertyValue<System.Windows.Media.Brush>("Background");
-            var fg = g.GetPropertyValue<System.Windows.Media.Brush>("Foreground");
-            var bgTheme = GaugeThemeManager.GetBackground(theme);
-            var fgTheme = GaugeThemeManager.GetForeground(theme);
-            if (Equals(bgTheme, bg) && Equals(fgTheme, fg))
-            {
-                writer.WriteAttribute("Theme", theme);
-            }
+            writer.WriteAttribute("Theme", theme);
         }
     }
 }
