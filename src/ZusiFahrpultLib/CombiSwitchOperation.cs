@@ -12,7 +12,6 @@ namespace ZusiFahrpultLib
         public string Name { get; }
         public List<CombiSwitchFunctionType> Functions { get; } = new List<CombiSwitchFunctionType>();
         public short Position { get; }
-        public short Middle { get; }
         public short Maximum { get; }
 
         internal CombiSwitchOperation(ZusiRemoteControlNode node)
@@ -31,7 +30,6 @@ namespace ZusiFahrpultLib
                     {
                         case 1: Name = a.GetValue<string>(); break;
                         case 3: Position = a.GetValue<short>(); break;
-                        case 4: Middle = a.GetValue<short>(); break;
                         case 5: Maximum = a.GetValue<short>(); break;
                     }
                 }

@@ -4,7 +4,7 @@ namespace ZusiFahrpultLib
     using ZusiFahrpultLib.ZusiRemote;
 
     /// <summary>
-    /// Status Sifa (node 100): Bauart, lamp, horn and the switches (1 off, 2 on).
+    /// Status Sifa (node 100): Bauart, lamp, horn and the main switch (1 off, 2 on).
     /// </summary>
     public class Sifa : ZusiRemoteObject
     {
@@ -12,15 +12,11 @@ namespace ZusiFahrpultLib
         private bool _lmSifa;
         private StatusSifaHupe _hupe;
         private bool? _hauptschalter;
-        private bool? _stoerschalter;
-        private bool? _luftabsperrhahn;
 
         public string Bauart { get => _bauart; private set => SetValue(ref _bauart, value); }
         public bool LMSifa { get => _lmSifa; private set => SetValue(ref _lmSifa, value); }
         public StatusSifaHupe Hupe { get => _hupe; private set => SetValue(ref _hupe, value); }
         public bool? Hauptschalter { get => _hauptschalter; private set => SetValue(ref _hauptschalter, value); }
-        public bool? Stoerschalter { get => _stoerschalter; private set => SetValue(ref _stoerschalter, value); }
-        public bool? Luftabsperrhahn { get => _luftabsperrhahn; private set => SetValue(ref _luftabsperrhahn, value); }
 
         public Sifa() { }
 
@@ -40,8 +36,6 @@ namespace ZusiFahrpultLib
                     case 2: LMSifa = a.GetValue<bool>(); break;
                     case 3: Hupe = (StatusSifaHupe)a.GetValue<byte>(); break;
                     case 4: Hauptschalter = a.GetValue<bool?>(); break;
-                    case 5: Stoerschalter = a.GetValue<bool?>(); break;
-                    case 6: Luftabsperrhahn = a.GetValue<bool?>(); break;
                 }
             }
         }

@@ -2,17 +2,14 @@ namespace ZusiFahrpultLib
 {
     /// <summary>
     /// Pantograph state from the bit-coded value of Stromabnehmer1/2: the low four bits tell which
-    /// pantographs (1…4) are up, the next four which are rising.
+    /// pantographs (1…4) are up.
     /// </summary>
     public class Stromabnehmer : ZusiRemoteObject
     {
         private int _oben;
-        private int _hebt;
 
         /// <summary>Bit n set: pantograph n+1 is up.</summary>
         public int Oben { get => _oben; private set => SetValue(ref _oben, value); }
-        /// <summary>Bit n set: pantograph n+1 is rising.</summary>
-        public int Hebt { get => _hebt; private set => SetValue(ref _hebt, value); }
 
         public Stromabnehmer() { }
 
@@ -20,7 +17,6 @@ namespace ZusiFahrpultLib
         {
             int bits = (int)value;
             _oben = bits & 0x0F;
-            _hebt = (bits >> 4) & 0x0F;
         }
 
         public override void Update(IUpdateable source)
@@ -28,7 +24,6 @@ namespace ZusiFahrpultLib
             if (source is Stromabnehmer other)
             {
                 Oben = other.Oben;
-                Hebt = other.Hebt;
             }
         }
     }

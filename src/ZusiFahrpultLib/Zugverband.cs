@@ -43,12 +43,11 @@ namespace ZusiFahrpultLib
     }
 
     /// <summary>
-    /// One vehicle of the Zugverband: its file, description and length (m).
+    /// One vehicle of the Zugverband: its file and length (m).
     /// </summary>
     public class ZugverbandFahrzeug
     {
         public string Datei { get; }
-        public string Beschreibung { get; }
         public float Length { get; }
 
         internal ZugverbandFahrzeug(ZusiRemoteControlNode node)
@@ -58,7 +57,6 @@ namespace ZusiFahrpultLib
                 switch (a.ID)
                 {
                     case 1: Datei = a.GetValue<string>(); break;
-                    case 2: Beschreibung = a.GetValue<string>(); break;
                     case 0x11: Length = a.GetValue<float>(); break;
                 }
             }

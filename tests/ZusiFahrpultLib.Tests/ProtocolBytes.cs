@@ -18,7 +18,6 @@ internal static class ProtocolBytes
 
     public static byte[] Byte(byte v) => new[] { v };
     public static byte[] Word(ushort v) => BitConverter.GetBytes(v);
-    public static byte[] Smallint(short v) => BitConverter.GetBytes(v);
     public static byte[] Single(float v) => BitConverter.GetBytes(v);
     public static byte[] Text(string v) => Encoding.ASCII.GetBytes(v);
 

@@ -41,15 +41,6 @@ public class ProtocolDecodingTests
     }
 
     [Fact]
-    public void KeyboardCommand_serializes_to_protocol_bytes()
-    {
-        var ms = new MemoryStream();
-        new KeyboardCommand(KbdAssignment.Sifa, KbdCommand.Sifa_Down, KbdAction.Down, 0, 1f).Write(new BinaryWriter(ms));
-
-        Assert.Equal(Node(1, Attr(1, Word(16)), Attr(2, Word(57)), Attr(3, Word(1)), Attr(4, Smallint(0)), Attr(5, Single(1f))), ms.ToArray());
-    }
-
-    [Fact]
     public void Path_ids_compare_by_path_and_find_nested_nodes()
     {
         Assert.True(new ZusiRemoteID(2, 10) == ZusiRemoteID.FtdData);

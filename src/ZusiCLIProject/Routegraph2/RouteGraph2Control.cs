@@ -11,7 +11,7 @@ namespace ZusiCLIProject.Routegraph2
 {
     /// <summary>
     /// Draws a timetable's route in UTM km, north up, with its station names and the train's
-    /// marker. The mouse wheel zooms around the pointer; dragging with the left button pans.
+    /// marker. The mouse wheel zooms around the pointer.
     /// </summary>
     public class RouteGraph2Control : Border
     {
@@ -23,7 +23,6 @@ namespace ZusiCLIProject.Routegraph2
         private Point _ursprung;
         private Point _zug;
         private Rect _fitPending = Rect.Empty;
-        private Point? _dragStart;
 
         public RouteGraph2Control()
         {
@@ -38,9 +37,6 @@ namespace ZusiCLIProject.Routegraph2
 
             SizeChanged += (s, e) => Fit(_fitPending);
             MouseWheel += OnMouseWheel;
-            MouseLeftButtonDown += (s, e) => { _dragStart = e.GetPosition(this); CaptureMouse(); };
-            MouseLeftButtonUp += (s, e) => { _dragStart = null; ReleaseMouseCapture(); };
-            MouseMove += OnMouseMove;
         }
 
         /// <summary>
@@ -139,18 +135,6 @@ namespace ZusiCLIProject.Routegraph2
             var m = _view.Matrix;
             m.ScaleAt(f, f, p.X, p.Y);
             SetView(m);
-        }
-
-        private void OnMouseMove(object sender, MouseEventArgs e)
-        {
-            if (_dragStart is Point start)
-            {
-                var p = e.GetPosition(this);
-                var m = _view.Matrix;
-                m.Translate(p.X - start.X, p.Y - start.Y);
-                _dragStart = p;
-                SetView(m);
-            }
         }
     }
 

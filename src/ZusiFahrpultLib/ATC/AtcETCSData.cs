@@ -4,15 +4,12 @@ using ZusiFahrpultLib.ZusiRemote;
 namespace ZusiFahrpultLib.ATC
 {
     /// <summary>
-    /// ETCS settings (101.4): state and level.
+    /// ETCS settings (101.4): the level.
     /// </summary>
     public class AtcETCSSettings : ZusiRemoteObject
     {
-        private byte _zustand;
         private ETCSLevel _level;
 
-        /// <summary>0 undefined, 1 input needed, 2 done, 3 Start of Mission.</summary>
-        public byte Zustand { get => _zustand; private set => SetValue(ref _zustand, value); }
         public ETCSLevel Level { get => _level; private set => SetValue(ref _level, value); }
 
         public AtcETCSSettings()
@@ -33,7 +30,6 @@ namespace ZusiFahrpultLib.ATC
                     {
                         switch (a.ID)
                         {
-                            case 1: Zustand = a.GetValue<byte>(); break;
                             case 0x0B: Level = (ETCSLevel)a.GetValue<ushort>(); break;
                         }
                     }
@@ -43,18 +39,15 @@ namespace ZusiFahrpultLib.ATC
     }
 
     /// <summary>
-    /// ETCS running data (101.5): active level, target speed and distance, EL order and function
+    /// ETCS running data (101.5): active level, target distance, EL order and function
     /// check.
     /// </summary>
     public class AtcETCSRunningData : ZusiRemoteObject
     {
         private ETCSLevel _level;
-        private float _zielgeschwindigkeit;
         private float _zielweg;
 
         public ETCSLevel Level { get => _level; private set => SetValue(ref _level, value); }
-        /// <summary>m/s</summary>
-        public float Zielgeschwindigkeit { get => _zielgeschwindigkeit; private set => SetValue(ref _zielgeschwindigkeit, value); }
         /// <summary>m</summary>
         public float Zielweg { get => _zielweg; private set => SetValue(ref _zielweg, value); }
         public AtcETCSELOrder ELOrder { get; } = new AtcETCSELOrder();
@@ -79,7 +72,6 @@ namespace ZusiFahrpultLib.ATC
                         switch (a.ID)
                         {
                             case 1: Level = (ETCSLevel)a.GetValue<ushort>(); break;
-                            case 9: Zielgeschwindigkeit = a.GetValue<float>(); break;
                             case 0x0A: Zielweg = a.GetValue<float>(); break;
                         }
                     }

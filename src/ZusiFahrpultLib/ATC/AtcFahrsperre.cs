@@ -5,18 +5,16 @@ using ZusiFahrpultLib.ZusiRemote;
 namespace ZusiFahrpultLib.ATC
 {
     /// <summary>
-    /// Status Zugbeeinflussung of the Bauart Fahrsperre (101): system state from the settings node
-    /// 0x0A, lamp and forced braking from the running-data node 0x0B.
+    /// Status Zugbeeinflussung of the Bauart Fahrsperre (101): lamp and forced braking from the
+    /// running-data node 0x0B.
     /// </summary>
     public class AtcFahrsperre : ZusiRemoteObject
     {
         private string _bauart;
-        private byte _systemstatus;
         private bool _melder;
         private bool _zwangsbremsung;
 
         public string Bauart { get => _bauart; private set => SetValue(ref _bauart, value); }
-        public byte Systemstatus { get => _systemstatus; private set => SetValue(ref _systemstatus, value); }
         public bool Melder { get => _melder; private set => SetValue(ref _melder, value); }
         public bool Zwangsbremsung { get => _zwangsbremsung; private set => SetValue(ref _zwangsbremsung, value); }
 
@@ -39,15 +37,13 @@ namespace ZusiFahrpultLib.ATC
                 {
                     Bauart = a.GetValue<string>();
                 }
-                else if (i is ZusiRemoteControlNode n && (n.ID == 0x0A || n.ID == 0x0B))
+                else if (i is ZusiRemoteControlNode n && n.ID == 0x0B)
                 {
                     foreach (var b in n.Children.OfType<ZusiRemoteControlCommonAttribute>())
                     {
-                        if (n.ID == 0x0A && b.ID == 3)
-                            Systemstatus = b.GetValue<byte>();
-                        else if (n.ID == 0x0B && b.ID == 1)
+                        if (b.ID == 1)
                             Melder = b.GetValue<bool>();
-                        else if (n.ID == 0x0B && b.ID == 2)
+                        else if (b.ID == 2)
                             Zwangsbremsung = b.GetValue<bool>();
                     }
                 }

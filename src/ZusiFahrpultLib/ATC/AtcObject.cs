@@ -13,7 +13,6 @@ namespace ZusiFahrpultLib.ATC
         protected ZusiRemoteObject _runningData;
 
         public string Bauart { get => _bauart; private set => SetValue(ref _bauart, value ?? string.Empty); }
-        public ZusiRemoteObject Settings => _settings;
         public ZusiRemoteObject RunningData => _runningData;
 
         public AtcObject()
@@ -37,16 +36,14 @@ namespace ZusiFahrpultLib.ATC
         }
 
         /// <summary>
-        /// Takes the Bauart, then merges settings and running data of the same type into the ones
-        /// held here (or into new ones of the source's type) and raises "Settings" / "RunningData"
-        /// when anything in them changed.
+        /// Takes the Bauart, then merges running data of the same type into the one held here (or
+        /// into a new one of the source's type) and raises "RunningData" when anything in it changed.
         /// </summary>
         public override void Update(IUpdateable source)
         {
             if (source is AtcObject other && !ReferenceEquals(other, this))
             {
                 Bauart = other.Bauart;
-                Merge(ref _settings, other._settings, nameof(Settings));
                 Merge(ref _runningData, other._runningData, nameof(RunningData));
             }
         }
