@@ -10,8 +10,8 @@ namespace ZusiFahrpultLib
     {
         private string _bauart;
         private byte _status;
-        private StatusMelder _lmSystemBereit = StatusMelder.Unknown;
-        private StatusMelder _lmNotbremsung = StatusMelder.Unknown;
+        private StatusMelder _lmSystemBereit;
+        private StatusMelder _lmNotbremsung;
 
         public string Bauart { get => _bauart; private set => SetValue(ref _bauart, value); }
         /// <summary>0 NBÜ off, 1 NBÜ ready, 2 emergency brake pulled, 3 brake acts (NBÜ ready), 4 NBÜ activated, 5 brake acts (NBÜ off), 6 permanently activated.</summary>

@@ -17,9 +17,9 @@ namespace ZusiFahrpultLib
         private byte _statusRechts;
         private bool _traktionssperre;
         private StatusSeitenwahlschalter _seitenwahlschalter;
-        private StatusMelder _lmLinks = StatusMelder.Unknown;
-        private StatusMelder _lmRechts = StatusMelder.Unknown;
-        private StatusMelder _lmZwangsschliessen = StatusMelder.Unknown;
+        private StatusMelder _lmLinks;
+        private StatusMelder _lmRechts;
+        private StatusMelder _lmZwangsschliessen;
 
         public string Bauart { get => _bauart; private set => SetValue(ref _bauart, value); }
         public DoorSystem DoorSystem { get => _doorSystem; private set => SetValue(ref _doorSystem, value); }

@@ -72,6 +72,17 @@ public class ProtocolDecodingTests
     }
 
     [Fact]
+    public void Panel_lamps_stay_dark_until_Zusi_reports_them()
+    {
+        var tueren = new Tueren();
+        tueren.Update((IUpdateable)Ftd(Node(102, Attr(8, Byte(1)))).Single().Value);
+
+        Assert.Equal((StatusMelder.On, StatusMelder.Off, StatusMelder.Off), (tueren.LMLinks, tueren.LMRechts, tueren.LMZwangsschliessen));
+        var notbremse = new Notbremssystem();
+        Assert.Equal((StatusMelder.Off, StatusMelder.Off), (notbremse.LMSystemBereit, notbremse.LMNotbremsung));
+    }
+
+    [Fact]
     public void AtcETCS_update_raises_only_on_change()
     {
         var atc = new AtcObject(new AtcETCSSettings(), new AtcETCSRunningData());
