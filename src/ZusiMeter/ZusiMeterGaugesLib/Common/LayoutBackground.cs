@@ -206,7 +206,10 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Common
         {
             _color = bs.Color;
             _filename = bs.Filename;
+            _locked = true;
             BackgroundMode = bs.BackgroundMode;
+            _locked = false;
+            UpdateBrush();
         }
 
         /// <summary>

@@ -255,9 +255,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 else
                 {
                     // The property pattern is false when FunctionCheck is null, so a missing check
-                    // means nothing flashes.
+                    // means nothing flashes; a check that asks for it flashes every lamp, Ue too.
                     anyFlashing = rd.FunctionCheck is { AllFlashing: true };
-                    ueFlashing = false;
+                    ueFlashing = anyFlashing;
                 }
                 LmFlashB = anyFlashing;
                 LmFlashBefehl = anyFlashing;

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 using log4net;
 using System.Windows;
 using ZusiFahrpultLib;
@@ -307,10 +308,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
             }
             else if (e.PropertyName == nameof(AtcObject.Bauart))
             {
-                // This is a substring test against one combined string, not an exact match. Any
-                // Bauart that appears inside the text, including a shorter fragment, selects mode
-                // 3.
-                if ("Indusi I54 - Indusi I60 - Indusi I60DR - Indusi I60M".Contains(_atc.Bauart))
+                // Only these Bauarten select mode 3, by exact name; an empty or missing Bauart does
+                // not.
+                if (new[] { "Indusi I54", "Indusi I60", "Indusi I60DR", "Indusi I60M" }.Contains(_atc.Bauart))
                 {
                     DisplayMode = 3;
 
@@ -359,8 +359,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 }
                 else
                 {
+                    // A function check that asks for it flashes every lamp, Ue too.
                     anyFlashing = rd.FunctionCheck is { AllFlashing: true };
-                    ueFlashing = false;
+                    ueFlashing = anyFlashing;
                 }
                 LmFlashB = anyFlashing;
                 LmFlashBefehl = anyFlashing;
@@ -374,12 +375,21 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 LmFlashV40 = anyFlashing;
                 // Nothing in this panel ever sets 1000Hz to true, so it stays false.
                 LmFlash1000Hz = false;
+                // Lamp pairing is removed first; a restrictive indication pairs its lamp again.
+                if (_clZAU != null)
+                    _clZAU.DependentLamp = null;
+                if (_clZAM != null)
+                    _clZAM.DependentLamp = null;
+                if (_clZAO != null)
+                    _clZAO.DependentLamp = null;
                 // In a restrictive indication only the first active lamp in U, M, O order flashes
-                // and is paired with a partner lamp. Flags for the others are not cleared, so a
-                // lamp that flashed earlier keeps flashing.
+                // and is paired with a partner lamp; the others stop flashing.
                 if (rd.Info == ATCMelderbild.Restrictive || rd.Info == ATCMelderbild.Restrictive_1000Hz ||
                     rd.Info == ATCMelderbild.Restrictive_500Hz)
                 {
+                    LmFlashU = rd.LMU;
+                    LmFlashM = rd.LMM && !rd.LMU;
+                    LmFlashO = rd.LMO && !rd.LMU && !rd.LMM;
                     if (rd.LMU)
                     {
                         if (_clZAU != null)
@@ -401,13 +411,6 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 }
                 else
                 {
-                    // Outside restrictive indications, lamp pairing is removed.
-                    if (_clZAU != null)
-                        _clZAU.DependentLamp = null;
-                    if (_clZAM != null)
-                        _clZAM.DependentLamp = null;
-                    if (_clZAO != null)
-                        _clZAO.DependentLamp = null;
                     // A lamp flashes only if it is lit while 1000Hz is active, and only with no
                     // indication or the 1000Hz-after-700m indication. Example: LMM and LM1000Hz
                     // true with Info None sets only M to flash.

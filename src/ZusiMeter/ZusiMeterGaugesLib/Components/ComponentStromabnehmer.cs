@@ -67,6 +67,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
         {
             MouseLeftButtonDown += ComponentStromabnehmer_MouseLeftButtonDown;
             MouseLeftButtonUp += ComponentStromabnehmer_MouseLeftButtonUp;
+            // A button released outside sends no up event here, so leaving ends the press.
+            MouseLeave += (s, e) => _lmbDown = false;
 
             DataContext = _additionalIDs[ZFtdID.Stromabnehmer1];
         }

@@ -93,6 +93,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
         {
             MouseLeftButtonDown += new MouseButtonEventHandler(ComponentTracking_MouseLeftButtonDown);
             MouseLeftButtonUp += new MouseButtonEventHandler(ComponentTracking_MouseLeftButtonUp);
+            // A button released outside sends no up event here, so leaving ends the press.
+            MouseLeave += (s, e) => _lmbDown = false;
         }
 
         #endregion construtors

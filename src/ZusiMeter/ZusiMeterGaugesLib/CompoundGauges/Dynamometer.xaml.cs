@@ -41,9 +41,10 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
 
             device.ClearOverflow();
 
-            // Values above 8 are clamped to 8, so any larger variant reads the same additional ID
-            // as value 8; the list must hold at least nine entries.
-            var index = Math.Min(value, 8u);
+            // The braking variant 5 reads the total traction force, which is negative while the
+            // electric brake acts, of the train or the control car; the autopilot variant 4 has
+            // one source for both, so 9 reads value 8's ID.
+            var index = (value >> 1) == 5 ? value & 1 : Math.Min(value, 8u);
 
             // The ID is picked by the full packed value, so each variant has a normal and a
             // control-car entry side by side.

@@ -16,8 +16,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
     public partial class Tachometer : IGaugeControl, IDialRange
     {
         /// <summary>
-        /// Selectable top speeds in km/h order; SelectedMaximum is an index into this array, so
-        /// index 0 is 100 and index 6 is 300.
+        /// Default Maxima, the selectable top speeds in km/h order; SelectedMaximum is an index
+        /// into Maxima, so with these index 0 is 100 and index 6 is 300.
         /// </summary>
         private static readonly double[] _maxima = [100, 120, 140, 160, 200, 250, 300];
 
@@ -100,12 +100,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
 
             if (e.Upwards)
             {
-                // Stops at the last entry; pressing up at 300 does nothing.
-                if (SelectedMaximum < _maxima.Length - 1)
+                // Stops at the last entry of Maxima; pressing up at 300 does nothing.
+                if (SelectedMaximum < Maxima.Count - 1)
                 {
                     // Setting SelectedMaximum also runs OnSelectedMaximumChanged, which assigns
                     // the same maximum and raises Dirty.
-                    device.Maximum = _maxima[++SelectedMaximum];
+                    device.Maximum = Maxima[(int)++SelectedMaximum];
                 }
             }
             else
@@ -114,7 +114,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
                 // below zero.
                 if (SelectedMaximum != 0)
                 {
-                    device.Maximum = _maxima[--SelectedMaximum];
+                    device.Maximum = Maxima[(int)--SelectedMaximum];
                 }
             }
         }
@@ -129,12 +129,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
             var value = device.Maximum;
             // Synchronises the index with a device maximum that the template may have set, e.g.
             // 160 selects index 3.
-            if (value != _maxima[SelectedMaximum])
+            if (value != Maxima[(int)SelectedMaximum])
             {
                 bool found = false;
-                for (int i = 0; i < _maxima.Length; i++)
+                for (int i = 0; i < Maxima.Count; i++)
                 {
-                    if (_maxima[i] == value)
+                    if (Maxima[i] == value)
                     {
                         SelectedMaximum = (uint)i;
                         found = true;
@@ -144,9 +144,10 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
 
                 if (!found)
                 {
-                    // A maximum not in the table falls back to 100; SelectedMaximum is left
-                    // unchanged here.
-                    device.Maximum = _maxima[0];
+                    // A maximum not in the list falls back to its first entry, and the index
+                    // with it.
+                    SelectedMaximum = 0;
+                    device.Maximum = Maxima[0];
                 }
             }
         }
@@ -190,9 +191,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
         private void OnSelectedMaximumChanged(uint value)
         {
             OnDirty();
-            // Indexes the built-in array rather than Maxima, so a custom Maxima list only bounds
-            // the index and does not supply the values.
-            device.Maximum = _maxima[value];
+            device.Maximum = Maxima[(int)value];
         }
     }
 }

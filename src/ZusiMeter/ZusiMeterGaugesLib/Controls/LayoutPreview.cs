@@ -115,8 +115,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Controls
                 Control c = gt.GetGauge() as Control;
                 if (c != null)
                 {
-                    // The gauge's enabled state follows IsReadOnly directly.
-                    c.IsEnabled = IsReadOnly;
+                    // A read-only preview shows its gauges disabled.
+                    c.IsEnabled = !IsReadOnly;
 
                     Grid.SetColumn(c, position.Value.C);
                     // Spans come from the template size, so a gauge with SizeX 3 at column 2

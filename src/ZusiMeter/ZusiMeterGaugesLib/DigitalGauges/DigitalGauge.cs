@@ -97,9 +97,13 @@ partial class DigitalGauge
 		Dispatcher.Invoke(() =>
 		{
 			_pendingAction?.Invoke();
+			// A parked switch that ran blocks the next one for another 2 s, like any switch.
+			_unitSwitchEnabled = _pendingAction == null;
+			if (!_unitSwitchEnabled)
+			{
+				_timerUnitSwitch.Start();
+			}
 			_pendingAction = null;
-
-			_unitSwitchEnabled = true;
 		});
 	}
 
@@ -134,10 +138,12 @@ partial class DigitalGauge
 
 	/// <summary>
 	/// Under 1000 N shows N, otherwise kN (1234 N shows 1.23). A switch blocks further switches for
-	/// 2 s; a request in that window is parked and only the latest one runs when the timer expires.
+	/// 2 s; a request in that window is parked and runs when the timer expires, unless a later value
+	/// no longer asks for it.
 	/// </summary>
 	private void SwitchUnit()
 	{
+		_pendingAction = null;
 		if (Math.Abs(Value) < 1000)
 		{
 			if (DialScale == 1000)

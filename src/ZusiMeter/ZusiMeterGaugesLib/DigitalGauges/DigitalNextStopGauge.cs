@@ -165,10 +165,11 @@ partial class DigitalNextStopGauge
 		if (e.Values.Cast<ProgIdValuePair>().Where(p => p.ID == ZProgID.Buchfahrplan)
 			.Select(p => p.Value).FirstOrDefault() is Buchfahrplan plan)
 		{
-			// The previous list is emptied before being replaced.
+			// The previous list is emptied before being replaced; it is the gauge's own copy, so
+			// the timetable and its other holders keep their lines.
 			_allLines?.Clear();
 
-			_allLines = plan.FplZeilen;
+			_allLines = new List<FplZeile>(plan.FplZeilen);
 			UpdateLines(IsGegengleis);
 		}
 	}
@@ -238,10 +239,10 @@ partial class DigitalNextStopGauge
 	{
 		string message = string.Empty;
 		double nextStopDist = double.NaN;
-		// Stops once the train is level with a stop, or when the sign of the distance changes
-		// between two neighbouring stops, which means the train lies between them and the later
-		// one is next. With fewer than two stops the loop does nothing and "Kein Halt" is shown.
-		for (int i = 0; i < _lines.Count - 1; i++)
+		// Stops once the train is level with a stop, the last one included, or when the sign of
+		// the distance changes between two neighbouring stops, which means the train lies between
+		// them and the later one is next. Without stops "Kein Halt" is shown.
+		for (int i = 0; i < _lines.Count; i++)
 		{
 			var line_i = _lines[i];
 			var dist_i = line_i.Laufweg - _coveredTrack;
@@ -250,6 +251,11 @@ partial class DigitalNextStopGauge
 			{
 				message = line_i.Name?.Text;
 				nextStopDist = 0;
+				break;
+			}
+
+			if (i == _lines.Count - 1)
+			{
 				break;
 			}
 

@@ -64,8 +64,8 @@ public class OperatorTemplate : DependencyObject, IGaugeTemplate
     }
 
     /// <summary>
-    /// Operators have no default class: without a "type" attribute nothing is created and null is
-    /// returned.
+    /// Operators have no default class: without a "type" attribute, or with one that names no
+    /// class of the program, nothing is created and null is returned.
     /// </summary>
     public object GetGauge()
     {
@@ -76,6 +76,10 @@ public class OperatorTemplate : DependencyObject, IGaugeTemplate
                 .SelectMany(a => a.GetTypes())
                 .Where(t => t.Name == _typeName)
                 .FirstOrDefault();
+            if (ct == null)
+            {
+                return null;
+            }
             var op = Activator.CreateInstance(ct);
 
             GaugeTemplateBase.SetGaugeTemplate(op as DependencyObject, this);

@@ -43,9 +43,7 @@ public class RoundGaugeTemplate : AnalogTemplateBase
         _hasDigitalDisplay = x.GetAttrValue<bool?>("HasDigitalDisplay", null);
         _hasPassepartout = x.GetAttrValue<bool?>("HasPassepartout", null);
         _needleFace = x.GetAttrEnum("NeedleFace", NeedleFaceType.Simple);
-        // This one attribute is read in namespace ns, while the others are unqualified, so
-        // NumDecimals without that namespace is ignored.
-        _numDecimals = x.GetAttrValue(ns + "NumDecimals", 0u);
+        _numDecimals = x.GetAttrValue("NumDecimals", 0u);
         _suppresFirstTickLabel = x.GetAttrValue<bool?>("SuppressFirstTickLabel", null);
         _dialEndAngle = x.GetAttrValue("DialEndAngle", double.NaN);
         _dialStartAngle = x.GetAttrValue("DialStartAngle", double.NaN);

@@ -155,6 +155,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         {
             _realtimeTimer.AutoReset = true;
             _realtimeTimer.Elapsed += RealtimeTimer_Elapsed;
+            // Stopped while unloaded; DidLoad starts it again as long as no simulator data came.
+            Unloaded += (s, e) => _realtimeTimer.Stop();
 
             SetAdditionalIDs(_ids);
         }
@@ -186,6 +188,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                     this.Minute = elapsedSecondsToday % 60;
                     elapsedSecondsToday /= 60;
                     this.Hour = elapsedSecondsToday % 24;
+                    // OnValueChanged ran before the new time was split up, so the text is built
+                    // again from it.
+                    if (this.WatchDisplay == WatchDisplayType.Time)
+                    {
+                        UpdateTimeString();
+                    }
                 }
                 else if (val.ID == _ids[1])
                 {

@@ -233,6 +233,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             this.Loaded += (s, e) => DidLoad();
             this.MouseLeftButtonDown += ControlLamp_MouseLeftButtonDown;
             this.MouseLeftButtonUp += ControlLamp_MouseLeftButtonUp;
+            // A button released outside the lamp sends no up event here, so leaving it ends the press.
+            this.MouseLeave += (s, e) => _lmbDown = false;
         }
 
         public virtual IEnumerable<ZFtdID> GetAdditionalIDs()

@@ -119,20 +119,20 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 		protected override double CalcNeedlePos(double value)
 		{
 			double position = 0.0;
-			// Braking maps 0..Neutral-1 onto 0..1; with Neutral at 1 the divisor is 0 and the
-			// position is clamped.
+			// Braking maps 0..Neutral-1 onto 0..1; with Neutral at 1 the one brake notch 0 stays at
+			// the left.
 			if (State == DriveLeverState.EmergencyBrake || State == DriveLeverState.Brake)
 			{
 				double maxBrake = Neutral - 1.0;
-				position = value / maxBrake;
+				position = maxBrake > 0 ? value / maxBrake : 0.0;
 			}
 			else if (State == DriveLeverState.Drive)
 			{
 				// Drive maps Neutral+1..Maximum onto 0..1, e.g. Neutral 8 and Maximum 22 give
-				// (value - 9) / 13. Any other state, including Neutral, leaves the needle at the
-				// left.
+				// (value - 9) / 13; with Neutral at Maximum-1 the one drive notch is full right. Any
+				// other state, including Neutral, leaves the needle at the left.
 				double minDrive = Neutral + 1.0;
-				position = (value - minDrive) / (this.Maximum - minDrive);
+				position = this.Maximum > minDrive ? (value - minDrive) / (this.Maximum - minDrive) : 1.0;
 			}
 
 			position = Math.Max(0, Math.Min(1, position));
@@ -146,9 +146,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 			if (State == DriveLeverState.SettingMaximum)
 			{
 				ValueString = value.ToString();
-				// Neutral's coercion ran against the old Maximum, so lowering Maximum below it is
-				// corrected here.
-				if (Neutral > Maximum) Neutral = Maximum;
+				// Neutral's coercion ran against the old Maximum, so lowering Maximum to or below it
+				// is corrected here, keeping one drive notch.
+				if (Neutral > Maximum - 1) Neutral = Maximum - 1;
 			}
 		}
 

@@ -92,7 +92,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         protected Dictionary<ZFtdID, double> _additionalIDs = new Dictionary<ZFtdID, double>();
 
         private Dial _dial;
-        private bool _bakHasDigitalDisplay;
+        private bool? _bakHasDigitalDisplay;
 
         public Gauge()
         {
@@ -485,9 +485,16 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 if (_additionalIDs.ContainsKey(pair.ID))
                 {
                     // Additional values are stored with the same ValueMultiplier scaling as the
-                    // main Value.
-                    _additionalIDs[pair.ID] = pair.GetValue<float>() * ValueMultiplier;
-                    additionalValueIsChanged = true;
+                    // main Value, and a conversion failure is swallowed the same way.
+                    try
+                    {
+                        _additionalIDs[pair.ID] = pair.GetValue<float>() * ValueMultiplier;
+                        additionalValueIsChanged = true;
+                    }
+                    catch
+                    {
+                        // Ignoriere ungültige Werte
+                    }
                 }
             }
 
@@ -577,15 +584,16 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
         protected virtual void OnMaximumChanged(double value)
         {
-            // Clamping Value fires OnValueChanged, which already recalculates NeedlePos. The else
-            // branch covers the case where Value stays the same but the scale, and with it the
-            // needle angle, changed. IndicatorValue follows the same rule.
+            // Clamping Value fires OnValueChanged, which already recalculates NeedlePos; it sets the
+            // current value, so a binding on Value stays. The else branch covers the case where
+            // Value stays the same but the scale, and with it the needle angle, changed.
+            // IndicatorValue follows the same rule.
             if (Value > value)
-                Value = value;
+                SetCurrentValue(ValueProperty, value);
             else
                 NeedlePos = CalcNeedlePos(Value);
             if (IndicatorValue > value)
-                IndicatorValue = value;
+                SetCurrentValue(IndicatorValueProperty, value);
             else
                 IndicatorPos = CalcNeedlePos(IndicatorValue);
         }
@@ -600,11 +608,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             // This mirrors OnMaximumChanged: Value is raised to the new minimum, or the needle is
             // re-placed on the rescaled dial.
             if (Value < value)
-                Value = value;
+                SetCurrentValue(ValueProperty, value);
             else
                 NeedlePos = CalcNeedlePos(Value);
             if (IndicatorValue < value)
-                IndicatorValue = value;
+                SetCurrentValue(IndicatorValueProperty, value);
             else
                 IndicatorPos = CalcNeedlePos(IndicatorValue);
         }
@@ -725,7 +733,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 // is in the classic branch.
                 GaugeThemeManager.ApplyTheme_(this, GaugeThemeManager.GetDefaultTheme(this));
 
-                HasDigitalDisplay = _bakHasDigitalDisplay;
+                // Without a backup the classic style was never applied, and the flag stays.
+                HasDigitalDisplay = _bakHasDigitalDisplay ?? HasDigitalDisplay;
 
                 // Padding switches between 40 for the default look and 2 for the classic look. The
                 // tick lengths and name and unit placement switch between the pairs of values set

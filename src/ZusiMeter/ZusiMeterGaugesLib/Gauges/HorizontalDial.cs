@@ -69,8 +69,9 @@ public class HorizontalDial : Dial
                 var top = height - _dial.SmallTickLength;
 
                 // Starts one spacing in and stops before right, because the major tick loop draws
-                // the end positions.
-                for (double smallTickX = left + smallTickSpacing; smallTickX < right; smallTickX += smallTickSpacing)
+                // the end positions. The spacing > 0 check stops an endless loop when the dial is
+                // narrower than its insets or Maximum is not above Minimum.
+                for (double smallTickX = left + smallTickSpacing; smallTickSpacing > 0 && smallTickX < right; smallTickX += smallTickSpacing)
                 {
                     _dc.DrawLine(penSmall, new Point(smallTickX, height), new Point(smallTickX, top));
                 }

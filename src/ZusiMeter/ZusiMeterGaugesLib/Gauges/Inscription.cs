@@ -28,6 +28,14 @@ public class Inscription : TextBlock
         TextProperty.AddOwner(typeof(Inscription), new FrameworkPropertyMetadata(new PropertyChangedCallback(OnTextChanged)));
     }
 
+    /// <summary>
+    /// Text set before layout is measured again once the control has its size.
+    /// </summary>
+    public Inscription()
+    {
+        Loaded += (s, e) => Adjust(Text, AutoAdjust);
+    }
+
     [System.ComponentModel.Category("Allgemein")]
     public bool AutoAdjust
     {
@@ -77,8 +85,8 @@ public class Inscription : TextBlock
 
     /// <summary>
     /// Text wider or taller than the control gets line height tied to the font size, squeezing
-    /// spacing; disabled or empty text restores automatic line height. Before layout ActualWidth is
-    /// 0, so any text counts as too big.
+    /// spacing; text that fits, disabled or empty text restores automatic line height. Before
+    /// layout ActualWidth is 0, so any text counts as too big until Loaded measures it again.
     /// </summary>
     private void Adjust(string text, bool enabled)
     {
@@ -91,12 +99,10 @@ public class Inscription : TextBlock
             {
                 LineHeight = FontSize;
                 LineStackingStrategy = LineStackingStrategy.BlockLineHeight;
+                return;
             }
         }
-        else
-        {
-            LineHeight = double.NaN;
-            LineStackingStrategy = LineStackingStrategy.MaxHeight;
-        }
+        LineHeight = double.NaN;
+        LineStackingStrategy = LineStackingStrategy.MaxHeight;
     }
 }

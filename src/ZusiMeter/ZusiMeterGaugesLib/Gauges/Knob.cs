@@ -329,7 +329,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             MouseLeftButtonDown += Knob_MouseLeftButtonDown;
             MouseRightButtonDown += Knob_MouseRightButtonDown;
             // CollectionChanged is subscribed at Loaded, on whatever collection Notches holds at
-            // that moment.
+            // that moment, and only once however often the knob is loaded again.
             Loaded += Knob_Loaded;
         }
 
@@ -337,6 +337,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         {
             if (Notches != null)
             {
+                Notches.CollectionChanged -= Notches_CollectionChanged;
                 Notches.CollectionChanged += Notches_CollectionChanged;
             }
 
@@ -770,12 +771,6 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 {
                     val++;
 
-                    if (val == origin)
-                    {
-                        //can't turn
-                        return;
-                    }
-
                     // Wraps past the last notch to 0 only when CanRoundAbout is set; otherwise the
                     // knob stays put.
                     if (val >= Notches.Count)
@@ -786,6 +781,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                         }
 
                         val = 0;
+                    }
+
+                    if (val == origin)
+                    {
+                        //can't turn
+                        return;
                     }
                 } while (Notches[val].IsLocked);
 
@@ -809,12 +810,6 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 {
                     val--;
 
-                    if (val == origin)
-                    {
-                        //can't turn
-                        return;
-                    }
-
                     // Mirrors the right turn: going below 0 wraps to the last notch, and only when
                     // CanRoundAbout is set.
                     if (val < 0)
@@ -825,6 +820,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                         }
 
                         val = Notches.Count - 1;
+                    }
+
+                    if (val == origin)
+                    {
+                        //can't turn
+                        return;
                     }
                 } while (Notches[val].IsLocked);
 

@@ -84,7 +84,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             {
                 try
                 {
-                    _sifaReader = new NAudio.Wave.WaveFileReader(_sifaPath);
+                    // Read into memory, so the file is not held open for the control's lifetime.
+                    _sifaReader = new NAudio.Wave.WaveFileReader(new MemoryStream(File.ReadAllBytes(_sifaPath)));
                 }
                 catch
                 {

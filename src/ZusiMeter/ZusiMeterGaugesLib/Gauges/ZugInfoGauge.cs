@@ -73,9 +73,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
 
         /// <summary>
-        /// Only the brake setting is stored here and the text is not refreshed; it appears the next
-        /// time the variant is applied. Always returns false, so no change is reported to the
-        /// caller.
+        /// Stores the brake setting and re-applies the current variant, so a shown brake setting
+        /// updates at once. Always returns false, so no change is reported to the caller.
         /// </summary>
         public override bool SetFtdData(FtdDataReceivedEventArgs e)
         {
@@ -84,6 +83,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             if (_value is Zugverband)
             {
                 _bremsstellung = (_value as Zugverband).EffectiveBrakeSetting;
+                OnSelectedVariantChanged(SelectedVariant);
             }
 
             return false;
