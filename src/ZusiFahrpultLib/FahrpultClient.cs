@@ -575,6 +575,7 @@ public class FahrpultClient : Disposable
 									{
 										OnDisconnected();
 										connectionLost = true;
+										_cancellationRequested |= WaitLoopTime == 0;
 										break;
 									}
 

@@ -200,6 +200,17 @@ public class FahrpultClientEndToEndTests : IDisposable
     }
 
     [Fact]
+    public async Task WithoutWaitLoopTime_RunEndsWhenTheConnectionDrops()
+    {
+        StartSim("ftd 1=f:1", "drop", "ftd 1=f:2");
+
+        var run = Task.Run(() => _client.Open("127.0.0.1", _sim.Port));
+
+        Assert.NotNull(Take(_connected).AckNeededData);
+        Assert.True(await Task.WhenAny(run, Task.Delay(Timeout)) == run, "Run did not end");
+    }
+
+    [Fact]
     public void RecordedFile_LoadsAndDumpsAsHexTree()
     {
         var recorded = new MemoryStream();
