@@ -184,10 +184,10 @@ public class FahrpultClient : Disposable
 	/// opens the connection to the specified host, asynchronous and returns immediately
 	/// </summary>
 	/// <param name="hostname">the host name or IP address</param>
-	public async void OpenAsync(string hostname)
+	public void OpenAsync(string hostname)
 	{
 		Connect(hostname, ZusiDefaultPort);
-		await Task.Run(() => Run());
+		Task.Run(() => Run());
 	}
 
 
@@ -196,10 +196,10 @@ public class FahrpultClient : Disposable
 	/// </summary>
 	/// <param name="hostname">the host name or IP address</param>
 	/// <param name="port">the port number</param>
-	public async void OpenAsync(string hostname, int port)
+	public void OpenAsync(string hostname, int port)
 	{
 		Connect(hostname, port);
-		await Task.Run(() => Run());
+		Task.Run(() => Run());
 	}
 
 

@@ -39,9 +39,7 @@ public class FahrpultClientEndToEndTests : IDisposable
     private ClientConnectedEventArgs Connect(FahrpultClient client, params string[] script)
     {
         StartSim(script);
-        // Started off the test's synchronization context: xunit would wait for the async void
-        // OpenAsync, which runs until the client is disposed.
-        Task.Run(() => client.OpenAsync("127.0.0.1", _sim.Port));
+        client.OpenAsync("127.0.0.1", _sim.Port);
         Assert.True(_connected.TryTake(out var e, Timeout), "no ClientConnected");
         return e;
     }

@@ -40,6 +40,14 @@ public class FahrpultClientTests
         Assert.Equal(1, Volatile.Read(ref disconnects));
     }
     [Fact]
+    public void OpenAsync_with_an_unknown_host_throws_to_the_caller()
+    {
+        using var client = new FahrpultClient(ParsingMode.Internal, "Test", "1.0");
+
+        Assert.ThrowsAny<SocketException>(() => client.OpenAsync("unknown.invalid", 1436));
+    }
+
+    [Fact]
     public async Task Autodetect_connects_to_the_port_of_the_beacon()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
