@@ -407,8 +407,9 @@ public class FahrpultClient : Disposable
 
 
 	/// <summary>
-	/// These handlers run on the thread pool, so they can run out of order with the parse-thread
-	/// events FtdDataReceived, OperationReceived and ProgDataReceived.
+	/// The ClientConnected and Disconnected handlers run on the thread pool, so they can run out of
+	/// order with the parse-thread events DataReceived, FtdDataReceived, OperationReceived and
+	/// ProgDataReceived.
 	/// </summary>
 	private async void OnClientConnected(AckHello ackHello, AckNeededData ackNeededData)
 	{
@@ -419,12 +420,13 @@ public class FahrpultClient : Disposable
 	}
 
 
-	private async void OnDataReceived(byte[] data)
+	/// <summary>
+	/// Raised on the receive thread, so an external parser gets the packets one at a time and in
+	/// the order they came.
+	/// </summary>
+	private void OnDataReceived(byte[] data)
 	{
-		await Task.Run(() =>
-		{
-			DataReceived?.Invoke(this, new DataReceivedEventArgs(data));
-		});
+		DataReceived?.Invoke(this, new DataReceivedEventArgs(data));
 	}
 
 

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 using ZusiFahrpultLib.ATC;
@@ -143,15 +144,24 @@ public class FahrpultClientEndToEndTests : IDisposable
         using var client = new FahrpultClient(ParsingMode.External, "Tests", "1.0");
         client.ClientConnected += (s, e) => _connected.Add(e);
         var raw = new BlockingCollection<byte[]>();
-        client.DataReceived += (s, e) => raw.Add(e.Data);
+        int inside = 0, overlaps = 0;
+        client.DataReceived += (s, e) =>
+        {
+            if (Interlocked.Increment(ref inside) > 1)
+                Interlocked.Increment(ref overlaps);
+            Thread.Sleep(100);
+            Interlocked.Decrement(ref inside);
+            raw.Add(e.Data);
+        };
         var script = new[] { "ftd 1=f:22.5", "op 1{1=w:16 2=w:57 3=w:1 4=i:0 5=f:0}" };
 
         Connect(client, script);
 
         var sent = SimScript.Parse(script, ".").Steps.Select(s => s.Message.ToBytes()).ToList();
         var got = new[] { Take(raw), Take(raw) };
-        // DataReceived handlers run on the thread pool, so the order is not fixed.
-        Assert.Equal(sent.OrderBy(b => b.Length), got.OrderBy(b => b.Length));
+        // One packet after the other, in the order they came.
+        Assert.Equal(sent, got);
+        Assert.Equal(0, overlaps);
     }
 
     public static TheoryData<string, Action<FahrpultClient>, string> Commands => new()
