@@ -54,6 +54,14 @@ public class ProtocolDecodingTests
     }
 
     [Fact]
+    public void String_attribute_without_value_writes_an_empty_record()
+    {
+        var ms = new MemoryStream();
+        new ZusiRemoteControlAttributeString(3).Write(new BinaryWriter(ms));
+        Assert.Equal(Attr(3, new byte[0]), ms.ToArray());
+    }
+
+    [Fact]
     public void Fahrzeug_update_raises_only_changed_properties()
     {
         var fahrzeug = new Fahrzeug();

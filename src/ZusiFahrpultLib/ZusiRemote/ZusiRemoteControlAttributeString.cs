@@ -35,11 +35,11 @@ namespace ZusiFahrpultLib.ZusiRemote
             if (_isCP1252)
             {
                 // Both branches produce code page 1252 bytes.
-                bw.Write(Utils.Encoding1252.GetBytes(Value));
+                bw.Write(Utils.Encoding1252.GetBytes(Value ?? string.Empty));
             }
             else
             {
-                bw.Write(Encoding.Convert(Encoding.UTF8, Utils.Encoding1252, Encoding.UTF8.GetBytes(Value)));
+                bw.Write(Encoding.Convert(Encoding.UTF8, Utils.Encoding1252, Encoding.UTF8.GetBytes(Value ?? string.Empty)));
             }
         }
     }
