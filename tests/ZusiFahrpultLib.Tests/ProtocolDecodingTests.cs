@@ -54,6 +54,12 @@ public class ProtocolDecodingTests
     }
 
     [Fact]
+    public void Hello_reads_back_its_client_type()
+    {
+        Assert.Equal(ZusiRemoteClientType.Zusi, new ZusiRemoteHello(ZusiRemoteClientType.Zusi, "Zusi", "3.5").ClientType);
+    }
+
+    [Fact]
     public void String_attribute_without_value_writes_an_empty_record()
     {
         var ms = new MemoryStream();

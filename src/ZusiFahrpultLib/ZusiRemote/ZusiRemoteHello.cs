@@ -12,7 +12,7 @@ namespace ZusiFahrpultLib.ZusiRemote
         /// The index is the child position, starting at 0. Index 1 is the attribute with id 2
         /// (client type), 2 is the name, 3 the version.
         /// </summary>
-        public ZusiRemoteClientType ClientType => GetValue<ZusiRemoteClientType>(1);
+        public ZusiRemoteClientType ClientType => (ZusiRemoteClientType)GetValue<UInt16>(1);
         public string ClientName => GetValue<string>(2);
         public string ClientVersion => GetValue<string>(3);
 
