@@ -105,11 +105,14 @@ namespace ZusiFahrpultLib.Miscellaneous
             r.BaseStream.Seek(len, SeekOrigin.Current);
         }
 
+        /// <summary>
+        /// A null buffer reads the bytes and drops them.
+        /// </summary>
         public static bool TryReadBuffer(this BinaryReader r, byte[] buffer, int index, int count)
         {
             if (r.BaseStream.Remain() >= count)
             {
-                buffer ??= new byte[count];
+                buffer ??= new byte[index + count];
                 r.Read(buffer, index, count);
                 return true;
             }
