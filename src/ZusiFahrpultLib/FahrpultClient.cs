@@ -738,8 +738,9 @@ public class FahrpultClient : Disposable
 
 					_log.Error(ex1.ToString());
 				}
-				// A failed connect is retried only when WaitLoopTime is non-zero.
-				_cancellationRequested = WaitLoopTime == 0;
+				// A failed connect is retried only when WaitLoopTime is non-zero, and not once Dispose
+				// has closed the socket to cut the connect short.
+				_cancellationRequested |= WaitLoopTime == 0;
 			}
 			catch (Exception ex)
 			{

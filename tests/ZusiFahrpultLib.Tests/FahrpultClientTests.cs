@@ -48,6 +48,30 @@ public class FahrpultClientTests
     }
 
     [Fact]
+    public async Task Close_while_reconnecting_ends_Run()
+    {
+        using var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        listener.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        listener.Listen(0);
+        var client = new FahrpultClient(ParsingMode.Internal, "Test", "1.0") { WaitLoopTime = 100 };
+        var disconnected = new SemaphoreSlim(0);
+        client.Disconnected += (s, e) => disconnected.Release();
+
+        client.OpenAsync("localhost", ((IPEndPoint)listener.LocalEndPoint).Port);
+        using var waiting = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        using (var first = await listener.AcceptAsync().WaitAsync(Timeout))
+        {
+            ReadNode(new NetworkStream(first));
+            waiting.Connect(listener.LocalEndPoint);  // fills the backlog, so the reconnect waits
+        }
+        Assert.True(await disconnected.WaitAsync(Timeout));
+        await Task.Delay(500);
+        client.Close();
+
+        Assert.True(await disconnected.WaitAsync(Timeout), "Run did not end");
+    }
+
+    [Fact]
     public async Task Autodetect_connects_to_the_port_of_the_beacon()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
