@@ -499,8 +499,8 @@ public class FahrpultClient : Disposable
 	{
 		// A null or empty host means localhost. Only the first IPv4 address is used, because the
 		// socket is InterNetwork.
-		var hostEntry = Dns.GetHostEntry(string.IsNullOrEmpty(host) ? "localhost" : host);
-		var addrs = hostEntry.AddressList.Where(a => a.AddressFamily == AddressFamily.InterNetwork);
+		var hostAddrs = Dns.GetHostAddresses(string.IsNullOrEmpty(host) ? "localhost" : host);
+		var addrs = hostAddrs.Where(a => a.AddressFamily == AddressFamily.InterNetwork);
 		if (addrs.Any())
 			_zusiEp = new IPEndPoint(addrs.ElementAt(0), port);
 		else

@@ -48,6 +48,20 @@ public class FahrpultClientTests
     }
 
     [Fact]
+    public async Task Connects_to_an_IP_address_that_has_no_host_name()
+    {
+        var listener = new TcpListener(IPAddress.Parse("127.0.0.2"), 0);
+        listener.Start();
+        using var client = new FahrpultClient(ParsingMode.Internal, "Test", "1.0");
+
+        client.OpenAsync("127.0.0.2", ((IPEndPoint)listener.LocalEndpoint).Port);
+
+        using var sock = await listener.AcceptSocketAsync().WaitAsync(Timeout);
+        listener.Stop();
+        Assert.Equal(1, ReadNode(new NetworkStream(sock))[4]);  // the hello
+    }
+
+    [Fact]
     public async Task Close_while_reconnecting_ends_Run()
     {
         using var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
