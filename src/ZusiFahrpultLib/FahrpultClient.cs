@@ -184,10 +184,10 @@ public class FahrpultClient : Disposable
 	/// opens the connection to the specified host, asynchronous and returns immediately
 	/// </summary>
 	/// <param name="hostname">the host name or IP address</param>
-	public async void OpenAsync(string hostname)
+	public void OpenAsync(string hostname)
 	{
 		Connect(hostname, ZusiDefaultPort);
-		await Task.Run(() => Run());
+		Task.Run(() => Run());
 	}
 
 
@@ -196,10 +196,10 @@ public class FahrpultClient : Disposable
 	/// </summary>
 	/// <param name="hostname">the host name or IP address</param>
 	/// <param name="port">the port number</param>
-	public async void OpenAsync(string hostname, int port)
+	public void OpenAsync(string hostname, int port)
 	{
 		Connect(hostname, port);
-		await Task.Run(() => Run());
+		Task.Run(() => Run());
 	}
 
 
@@ -407,8 +407,9 @@ public class FahrpultClient : Disposable
 
 
 	/// <summary>
-	/// These handlers run on the thread pool, so they can run out of order with the parse-thread
-	/// events FtdDataReceived, OperationReceived and ProgDataReceived.
+	/// The ClientConnected and Disconnected handlers run on the thread pool, so they can run out of
+	/// order with the parse-thread events DataReceived, FtdDataReceived, OperationReceived and
+	/// ProgDataReceived.
 	/// </summary>
 	private async void OnClientConnected(AckHello ackHello, AckNeededData ackNeededData)
 	{
@@ -419,12 +420,13 @@ public class FahrpultClient : Disposable
 	}
 
 
-	private async void OnDataReceived(byte[] data)
+	/// <summary>
+	/// Raised on the receive thread, so an external parser gets the packets one at a time and in
+	/// the order they came.
+	/// </summary>
+	private void OnDataReceived(byte[] data)
 	{
-		await Task.Run(() =>
-		{
-			DataReceived?.Invoke(this, new DataReceivedEventArgs(data));
-		});
+		DataReceived?.Invoke(this, new DataReceivedEventArgs(data));
 	}
 
 
@@ -497,8 +499,8 @@ public class FahrpultClient : Disposable
 	{
 		// A null or empty host means localhost. Only the first IPv4 address is used, because the
 		// socket is InterNetwork.
-		var hostEntry = Dns.GetHostEntry(string.IsNullOrEmpty(host) ? "localhost" : host);
-		var addrs = hostEntry.AddressList.Where(a => a.AddressFamily == AddressFamily.InterNetwork);
+		var hostAddrs = Dns.GetHostAddresses(string.IsNullOrEmpty(host) ? "localhost" : host);
+		var addrs = hostAddrs.Where(a => a.AddressFamily == AddressFamily.InterNetwork);
 		if (addrs.Any())
 			_zusiEp = new IPEndPoint(addrs.ElementAt(0), port);
 		else
@@ -575,6 +577,7 @@ public class FahrpultClient : Disposable
 									{
 										OnDisconnected();
 										connectionLost = true;
+										_cancellationRequested |= WaitLoopTime == 0;
 										break;
 									}
 
@@ -735,8 +738,9 @@ public class FahrpultClient : Disposable
 
 					_log.Error(ex1.ToString());
 				}
-				// A failed connect is retried only when WaitLoopTime is non-zero.
-				_cancellationRequested = WaitLoopTime == 0;
+				// A failed connect is retried only when WaitLoopTime is non-zero, and not once Dispose
+				// has closed the socket to cut the connect short.
+				_cancellationRequested |= WaitLoopTime == 0;
 			}
 			catch (Exception ex)
 			{

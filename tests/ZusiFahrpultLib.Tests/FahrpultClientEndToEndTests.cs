@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 using ZusiFahrpultLib.ATC;
@@ -39,9 +40,7 @@ public class FahrpultClientEndToEndTests : IDisposable
     private ClientConnectedEventArgs Connect(FahrpultClient client, params string[] script)
     {
         StartSim(script);
-        // Started off the test's synchronization context: xunit would wait for the async void
-        // OpenAsync, which runs until the client is disposed.
-        Task.Run(() => client.OpenAsync("127.0.0.1", _sim.Port));
+        client.OpenAsync("127.0.0.1", _sim.Port);
         Assert.True(_connected.TryTake(out var e, Timeout), "no ClientConnected");
         return e;
     }
@@ -145,15 +144,24 @@ public class FahrpultClientEndToEndTests : IDisposable
         using var client = new FahrpultClient(ParsingMode.External, "Tests", "1.0");
         client.ClientConnected += (s, e) => _connected.Add(e);
         var raw = new BlockingCollection<byte[]>();
-        client.DataReceived += (s, e) => raw.Add(e.Data);
+        int inside = 0, overlaps = 0;
+        client.DataReceived += (s, e) =>
+        {
+            if (Interlocked.Increment(ref inside) > 1)
+                Interlocked.Increment(ref overlaps);
+            Thread.Sleep(100);
+            Interlocked.Decrement(ref inside);
+            raw.Add(e.Data);
+        };
         var script = new[] { "ftd 1=f:22.5", "op 1{1=w:16 2=w:57 3=w:1 4=i:0 5=f:0}" };
 
         Connect(client, script);
 
         var sent = SimScript.Parse(script, ".").Steps.Select(s => s.Message.ToBytes()).ToList();
         var got = new[] { Take(raw), Take(raw) };
-        // DataReceived handlers run on the thread pool, so the order is not fixed.
-        Assert.Equal(sent.OrderBy(b => b.Length), got.OrderBy(b => b.Length));
+        // One packet after the other, in the order they came.
+        Assert.Equal(sent, got);
+        Assert.Equal(0, overlaps);
     }
 
     public static TheoryData<string, Action<FahrpultClient>, string> Commands => new()
@@ -197,6 +205,17 @@ public class FahrpultClientEndToEndTests : IDisposable
         Assert.Equal(1f, Take(ftd));
         Assert.NotNull(Take(_connected).AckNeededData);
         Assert.Equal(2f, Take(ftd));
+    }
+
+    [Fact]
+    public async Task WithoutWaitLoopTime_RunEndsWhenTheConnectionDrops()
+    {
+        StartSim("ftd 1=f:1", "drop", "ftd 1=f:2");
+
+        var run = Task.Run(() => _client.Open("127.0.0.1", _sim.Port));
+
+        Assert.NotNull(Take(_connected).AckNeededData);
+        Assert.True(await Task.WhenAny(run, Task.Delay(Timeout)) == run, "Run did not end");
     }
 
     [Fact]

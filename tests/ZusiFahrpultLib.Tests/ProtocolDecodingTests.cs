@@ -54,6 +54,20 @@ public class ProtocolDecodingTests
     }
 
     [Fact]
+    public void Hello_reads_back_its_client_type()
+    {
+        Assert.Equal(ZusiRemoteClientType.Zusi, new ZusiRemoteHello(ZusiRemoteClientType.Zusi, "Zusi", "3.5").ClientType);
+    }
+
+    [Fact]
+    public void String_attribute_without_value_writes_an_empty_record()
+    {
+        var ms = new MemoryStream();
+        new ZusiRemoteControlAttributeString(3).Write(new BinaryWriter(ms));
+        Assert.Equal(Attr(3, new byte[0]), ms.ToArray());
+    }
+
+    [Fact]
     public void Fahrzeug_update_raises_only_changed_properties()
     {
         var fahrzeug = new Fahrzeug();
