@@ -121,10 +121,10 @@ public class Fahrzeug : ZusiRemoteObject
 	/// </summary>
 	public override void Update(IUpdateable source)
 	{
-		var fondsData = source as Fahrzeug;
-		if (fondsData != null)
+		var other = source as Fahrzeug;
+		if (other != null)
 		{
-			foreach (IZusiRemoteControlItem subNode in fondsData._receivedData)
+			foreach (IZusiRemoteControlItem subNode in other._receivedData)
 			{
 				var attr = subNode as ZusiRemoteControlCommonAttribute;
 				if (attr != null)
