@@ -262,7 +262,7 @@ public class FahrpultClient : Disposable
 				// A single Read call; the byte count it returns is not checked.
 				fs.Read(data, 0, data.Length);
 
-				ZusiRemoteControlNode n = new ZusiRemoteControlNode(266);
+				ZusiRemoteControlNode n = new ZusiRemoteControlNode((int)ZCommands.Input);
 				n.AddChild(new ZusiRemoteControlAttributeBlob(attributeId, data));
 
 				Transmit(_socket, n);
