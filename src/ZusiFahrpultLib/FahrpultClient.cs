@@ -638,7 +638,7 @@ public class FahrpultClient : Disposable
 														{
 															vals = new ZusiRemoteControlNode(10);
 															foreach (var v in _neededFtds)
-																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)((short)v)));
+																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)v));
 
 															neededVals.AddChild(vals);
 														}
@@ -650,7 +650,7 @@ public class FahrpultClient : Disposable
 														{
 															vals = new ZusiRemoteControlNode(12);
 															foreach (var v in _neededProgs)
-																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)((short)v)));
+																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)v));
 
 															neededVals.AddChild(vals);
 														}
