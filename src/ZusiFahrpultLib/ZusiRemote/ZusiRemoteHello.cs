@@ -16,8 +16,8 @@ namespace ZusiFahrpultLib.ZusiRemote
         public string ClientName => GetValue<string>(2);
         public string ClientVersion => GetValue<string>(3);
 
-        public ZusiRemoteHello(string clientString, string clientVersion) :
-            this(ZusiRemoteClientType.Fahrpult, clientString, clientVersion)
+        public ZusiRemoteHello(string clientName, string clientVersion) :
+            this(ZusiRemoteClientType.Fahrpult, clientName, clientVersion)
         { }
 
         public ZusiRemoteHello(ZusiRemoteClientType clientType, string clientName, string clientVersion) :
