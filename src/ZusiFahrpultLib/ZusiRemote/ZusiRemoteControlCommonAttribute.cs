@@ -46,8 +46,8 @@ namespace ZusiFahrpultLib.ZusiRemote
                 return string.Empty;
             }
 
-            var go = 0;
-            var glen = Value.Length;
+            var offset = 0;
+            var count = Value.Length;
 
             // At least three bytes are needed before comparing against the BOM bytes EF BB BF.
             if (Value.Length >= 3)
@@ -55,12 +55,12 @@ namespace ZusiFahrpultLib.ZusiRemote
                 // remove UTF-8 BOM from string
                 if (Value[0] == 239 && Value[1] == 187 && Value[2] == 191)
                 {
-                    go += 3;
-                    glen -= 3;
+                    offset += 3;
+                    count -= 3;
                 }
             }
 
-            return Encoding.UTF8.GetString(Value, go, glen);
+            return Encoding.UTF8.GetString(Value, offset, count);
         }
 
         public T GetValue<T>()
