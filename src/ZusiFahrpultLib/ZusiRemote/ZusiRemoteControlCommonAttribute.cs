@@ -79,9 +79,9 @@ namespace ZusiFahrpultLib.ZusiRemote
                     switch (Value[0])
                     {
                         case 1:
-                            return (T)(object)(bool)false;
+                            return (T)(object)false;
                         case 2:
-                            return (T)(object)(bool)true;
+                            return (T)(object)true;
                         default:
                             return default;
                     }

@@ -23,7 +23,7 @@ namespace ZusiFahrpultLib.ZusiRemote
         public ZusiRemoteHello(ZusiRemoteClientType clientType, string clientName, string clientVersion) :
             base(1)
         {
-            AddChild(new ZusiRemoteControlAttribute<UInt16>(1, (ushort)2)); // Protokollversion, aktuell "2"
+            AddChild(new ZusiRemoteControlAttribute<UInt16>(1, 2)); // Protokollversion, aktuell "2"
             AddChild(new ZusiRemoteControlAttribute<UInt16>(2, (ushort)clientType));
             AddChild(new ZusiRemoteControlAttributeString(3, clientName));
             AddChild(new ZusiRemoteControlAttributeString(4, clientVersion));
