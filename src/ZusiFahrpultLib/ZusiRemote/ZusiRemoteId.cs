@@ -88,7 +88,7 @@ namespace ZusiFahrpultLib.ZusiRemote
             {
                 // Only the used part is hashed, 4 bytes per id. A path of 4 ids hashes 16 bytes.
                 var dat = new byte[_position * 4];
-                Buffer.BlockCopy(_idPath.ToArray(), 0, dat, 0, dat.Length);
+                Buffer.BlockCopy(_idPath, 0, dat, 0, dat.Length);
                 _hash = CRC.Crc32(dat);
             }
             return _hash.Value;
