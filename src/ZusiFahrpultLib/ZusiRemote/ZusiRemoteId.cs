@@ -97,18 +97,18 @@ namespace ZusiFahrpultLib.ZusiRemote
         public override string ToString()
         {
             var sb = new StringBuilder();
-            bool flag = false;
+            bool needsSeparator = false;
 
             // Prints from the root down to the leaf in hex. The path 2, 10, 101 prints as
             // "2.A.65".
             for (int i = _position - 1; i >= 0; i--)
             {
-                if (flag)
+                if (needsSeparator)
                 {
                     sb.Append('.');
                 }
                 sb.AppendFormat("{0:X}", _idPath[i]);
-                flag = true;
+                needsSeparator = true;
             }
 
             return sb.ToString();
