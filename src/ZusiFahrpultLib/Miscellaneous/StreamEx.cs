@@ -47,7 +47,7 @@ namespace ZusiFahrpultLib.Miscellaneous
             while (s.Position < s.Length)
             {
                 using var br = new BinaryReader(s, Encoding.UTF8, true);
-                if (br.Dump(writer, 0, 0) == false)
+                if (!br.Dump(writer, 0, 0))
                 {
                     writer.WriteLine("cancelled due to protocol error");
                     break;

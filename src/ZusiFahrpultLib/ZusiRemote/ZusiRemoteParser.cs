@@ -115,7 +115,7 @@ namespace ZusiFahrpultLib.ZusiRemote
             try
             {
                 using var br = new BinaryReader(_dataStream, Encoding.UTF8, true);
-                if (TryParse(br, 0) == true)
+                if (TryParse(br, 0))
                 {
                     // Returns the size of one complete message, or 0 while it is still incomplete.
                     return (int)(_dataStream.Position - pos);
