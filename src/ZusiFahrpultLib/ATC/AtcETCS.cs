@@ -34,7 +34,7 @@ namespace ZusiFahrpultLib.ATC
                 if (_order != value)
                 {
                     _order = value;
-                    RaisePropertyChanged("Order");
+                    RaisePropertyChanged(nameof(Order));
                 }
             }
         }
@@ -89,7 +89,7 @@ namespace ZusiFahrpultLib.ATC
                 if (_status != value)
                 {
                     _status = value;
-                    RaisePropertyChanged("Status");
+                    RaisePropertyChanged(nameof(Status));
                 }
             }
         }
