@@ -209,7 +209,7 @@ public class FahrpultClient : Disposable
 
 	public void SendControlCommand(ControlCommand cmd, params object[] attributes)
 	{
-		var childs = new List<IZusiRemoteControlItem>();
+		var children = new List<IZusiRemoteControlItem>();
 		switch (cmd)
 		{
 			case ControlCommand.Pause:
@@ -217,15 +217,15 @@ public class FahrpultClient : Disposable
 			case ControlCommand.TimeJump:
 				// Expects attributes[0] to be a ControlCommandValue. Missing or mistyped
 				// attributes throw here, before anything is sent.
-				childs.Add(new ZusiRemoteControlAttribute<Int16>(1, (Int16)(ControlCommandValue)attributes[0]));
+				children.Add(new ZusiRemoteControlAttribute<Int16>(1, (Int16)(ControlCommandValue)attributes[0]));
 				break;
 			case ControlCommand.Restart:
 			case ControlCommand.SelectTrain:
-				childs.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
+				children.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
 				break;
 			case ControlCommand.StartTrain:
-				childs.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
-				childs.Add(new ZusiRemoteControlAttributeString(2, (string)attributes[1]));
+				children.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
+				children.Add(new ZusiRemoteControlAttributeString(2, (string)attributes[1]));
 				break;
 			case ControlCommand.Quit:
 			case ControlCommand.RestartTimeTable:
@@ -238,7 +238,7 @@ public class FahrpultClient : Disposable
 		}
 
 		ZusiRemoteControlNode n = new ZusiRemoteControlNode((int)cmd);
-		childs.ForEach(a => n.AddChild(a));
+		children.ForEach(a => n.AddChild(a));
 
 		TransmitCommand(_socket, ZCommands.Control, n);
 	}
