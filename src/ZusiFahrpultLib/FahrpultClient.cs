@@ -563,7 +563,7 @@ public class FahrpultClient : Disposable
 								{
 									//synchroner Socket-Empfang; blockiert bis Daten angekommen sind.
 									//Bei Abbruch der Netzwerkverbindung (z.B. durch schließen der Zusi-GUI) wird die Exception SocketError.ConnectionReset (WSAECONNRESET) ausgelöst.
-									int bytesRead = sock.Receive(buffer, 0, buffer.Length, System.Net.Sockets.SocketFlags.None);
+									int bytesRead = sock.Receive(buffer, 0, buffer.Length, SocketFlags.None);
 
 									if (_cancellationRequested)
 										break;
