@@ -209,7 +209,7 @@ public class FahrpultClient : Disposable
 
 	public void SendControlCommand(ControlCommand cmd, params object[] attributes)
 	{
-		var childs = new List<IZusiRemoteControlItem>();
+		var children = new List<IZusiRemoteControlItem>();
 		switch (cmd)
 		{
 			case ControlCommand.Pause:
@@ -217,15 +217,15 @@ public class FahrpultClient : Disposable
 			case ControlCommand.TimeJump:
 				// Expects attributes[0] to be a ControlCommandValue. Missing or mistyped
 				// attributes throw here, before anything is sent.
-				childs.Add(new ZusiRemoteControlAttribute<Int16>(1, (Int16)(ControlCommandValue)attributes[0]));
+				children.Add(new ZusiRemoteControlAttribute<Int16>(1, (Int16)(ControlCommandValue)attributes[0]));
 				break;
 			case ControlCommand.Restart:
 			case ControlCommand.SelectTrain:
-				childs.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
+				children.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
 				break;
 			case ControlCommand.StartTrain:
-				childs.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
-				childs.Add(new ZusiRemoteControlAttributeString(2, (string)attributes[1]));
+				children.Add(new ZusiRemoteControlAttributeString(1, (string)attributes[0]));
+				children.Add(new ZusiRemoteControlAttributeString(2, (string)attributes[1]));
 				break;
 			case ControlCommand.Quit:
 			case ControlCommand.RestartTimeTable:
@@ -238,7 +238,7 @@ public class FahrpultClient : Disposable
 		}
 
 		ZusiRemoteControlNode n = new ZusiRemoteControlNode((int)cmd);
-		childs.ForEach(a => n.AddChild(a));
+		children.ForEach(a => n.AddChild(a));
 
 		TransmitCommand(_socket, ZCommands.Control, n);
 	}
@@ -262,7 +262,7 @@ public class FahrpultClient : Disposable
 				// A single Read call; the byte count it returns is not checked.
 				fs.Read(data, 0, data.Length);
 
-				ZusiRemoteControlNode n = new ZusiRemoteControlNode(266);
+				ZusiRemoteControlNode n = new ZusiRemoteControlNode((int)ZCommands.Input);
 				n.AddChild(new ZusiRemoteControlAttributeBlob(attributeId, data));
 
 				Transmit(_socket, n);
@@ -563,7 +563,7 @@ public class FahrpultClient : Disposable
 								{
 									//synchroner Socket-Empfang; blockiert bis Daten angekommen sind.
 									//Bei Abbruch der Netzwerkverbindung (z.B. durch schließen der Zusi-GUI) wird die Exception SocketError.ConnectionReset (WSAECONNRESET) ausgelöst.
-									int bytesRead = sock.Receive(buffer, 0, buffer.Length, System.Net.Sockets.SocketFlags.None);
+									int bytesRead = sock.Receive(buffer, 0, buffer.Length, SocketFlags.None);
 
 									if (_cancellationRequested)
 										break;
@@ -638,7 +638,7 @@ public class FahrpultClient : Disposable
 														{
 															vals = new ZusiRemoteControlNode(10);
 															foreach (var v in _neededFtds)
-																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)((short)v)));
+																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)v));
 
 															neededVals.AddChild(vals);
 														}
@@ -650,7 +650,7 @@ public class FahrpultClient : Disposable
 														{
 															vals = new ZusiRemoteControlNode(12);
 															foreach (var v in _neededProgs)
-																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)((short)v)));
+																vals.AddChild(new ZusiRemoteControlAttribute<ushort>(1, (ushort)v));
 
 															neededVals.AddChild(vals);
 														}

@@ -16,14 +16,14 @@ namespace ZusiFahrpultLib.ZusiRemote
         public string ClientName => GetValue<string>(2);
         public string ClientVersion => GetValue<string>(3);
 
-        public ZusiRemoteHello(string clientString, string clientVersion) :
-            this(ZusiRemoteClientType.Fahrpult, clientString, clientVersion)
+        public ZusiRemoteHello(string clientName, string clientVersion) :
+            this(ZusiRemoteClientType.Fahrpult, clientName, clientVersion)
         { }
 
         public ZusiRemoteHello(ZusiRemoteClientType clientType, string clientName, string clientVersion) :
             base(1)
         {
-            AddChild(new ZusiRemoteControlAttribute<UInt16>(1, (ushort)2)); // Protokollversion, aktuell "2"
+            AddChild(new ZusiRemoteControlAttribute<UInt16>(1, 2)); // Protokollversion, aktuell "2"
             AddChild(new ZusiRemoteControlAttribute<UInt16>(2, (ushort)clientType));
             AddChild(new ZusiRemoteControlAttributeString(3, clientName));
             AddChild(new ZusiRemoteControlAttributeString(4, clientVersion));

@@ -88,7 +88,7 @@ namespace ZusiFahrpultLib.ZusiRemote
             {
                 // Only the used part is hashed, 4 bytes per id. A path of 4 ids hashes 16 bytes.
                 var dat = new byte[_position * 4];
-                Buffer.BlockCopy(_idPath.ToArray(), 0, dat, 0, dat.Length);
+                Buffer.BlockCopy(_idPath, 0, dat, 0, dat.Length);
                 _hash = CRC.Crc32(dat);
             }
             return _hash.Value;
@@ -97,18 +97,18 @@ namespace ZusiFahrpultLib.ZusiRemote
         public override string ToString()
         {
             var sb = new StringBuilder();
-            bool flag = false;
+            bool needsSeparator = false;
 
             // Prints from the root down to the leaf in hex. The path 2, 10, 101 prints as
             // "2.A.65".
             for (int i = _position - 1; i >= 0; i--)
             {
-                if (flag)
+                if (needsSeparator)
                 {
                     sb.Append('.');
                 }
                 sb.AppendFormat("{0:X}", _idPath[i]);
-                flag = true;
+                needsSeparator = true;
             }
 
             return sb.ToString();
