@@ -142,8 +142,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Common
             get { return _color; }
             set
             {
-                System.Windows.Media.Color? c = _color;
-                if (c != value)
+                if (_color != value)
                 {
                     _color = value;
                     UpdateBrush();
@@ -193,7 +192,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Common
                     Viewport = new Rect(0, 0, bmp.Width, bmp.Height),
                     ViewportUnits = BrushMappingMode.Absolute
                 };
-                return (System.Windows.Media.Brush)img;
+                return img;
             }
             return null;
         }
