@@ -694,7 +694,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 rd.DrawDialRange = false;
                 rd.LabelPosition = LabelPosition.Inside;
 
-                GaugeThemeManager.ApplyTheme_(this, GaugeTheme.WhiteOnBlack);
+                GaugeThemeManager.ApplyTheme(this, GaugeTheme.WhiteOnBlack);
 
                 // HasDigitalDisplay is saved so that ApplyDefaultStyle can restore it.
                 // ApplyDefaultStyle restores only this flag from the backup; the other properties
@@ -731,7 +731,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
                 // The default theme is looked up per gauge instead of being a fixed theme, as it
                 // is in the classic branch.
-                GaugeThemeManager.ApplyTheme_(this, GaugeThemeManager.GetDefaultTheme(this));
+                GaugeThemeManager.ApplyTheme(this, GaugeThemeManager.GetDefaultTheme(this));
 
                 // Without a backup the classic style was never applied, and the flag stays.
                 HasDigitalDisplay = _bakHasDigitalDisplay ?? HasDigitalDisplay;

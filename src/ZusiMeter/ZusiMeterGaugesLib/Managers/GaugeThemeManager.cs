@@ -30,7 +30,7 @@ public static class GaugeThemeManager
     /// <summary>
     /// Sets the theme's brushes on the control; Unset and Default have none and change nothing.
     /// </summary>
-    public static void ApplyTheme_(DependencyObject d, GaugeTheme theme)
+    public static void ApplyTheme(DependencyObject d, GaugeTheme theme)
     {
         var bg = GetBackground(theme);
         var fg = GetForeground(theme);
@@ -59,6 +59,6 @@ public static class GaugeThemeManager
     private static void OnThemeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
         var theme = GetTheme(d);
-        ApplyTheme_(d, theme != GaugeTheme.Unset ? theme : GetDefaultTheme(d));
+        ApplyTheme(d, theme != GaugeTheme.Unset ? theme : GetDefaultTheme(d));
     }
 }
