@@ -189,27 +189,27 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Controls
                     continue;
                 }
 
-                IGaugeTemplate gauge = GaugeTemplates.GaugeTemplateFactory.CreateTemplate(e.Namespace, elem, version);
-                if (gauge != null)
+                IGaugeTemplate template = GaugeTemplates.GaugeTemplateFactory.CreateTemplate(e.Namespace, elem, version);
+                if (template != null)
                 {
                     // Exclusive end column, e.g. column 4 with SizeX 2 needs 6 columns.
-                    int col = gauge.Column + gauge.SizeX;
+                    int col = template.Column + template.SizeX;
                     if (col > maxColumn)
                         maxColumn = col;
 
-                    int row = gauge.Row + gauge.SizeY;
+                    int row = template.Row + template.SizeY;
                     if (row > maxRow)
                         maxRow = row;
 
                     // Create a copy of the position
                     // so the gauge can modify it without touching
                     // the settings itself
-                    Coordinate pos = new Coordinate(gauge.Row, gauge.Column);
+                    Coordinate pos = new Coordinate(template.Row, template.Column);
                     // The template is cast to DependencyObject, so every factory result must
                     // derive from it.
-                    SetInsertPosition((DependencyObject)gauge, pos);
+                    SetInsertPosition((DependencyObject)template, pos);
 
-                    templates.Add(gauge);
+                    templates.Add(template);
                 }
             }
 
