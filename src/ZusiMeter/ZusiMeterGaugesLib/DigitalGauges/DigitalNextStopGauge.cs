@@ -142,13 +142,13 @@ partial class DigitalNextStopGauge
 	{
 		// Train composition is read first so the half length is current before the distance is
 		// evaluated.
-		FtdIdValuePair pair = e.Values.Cast<FtdIdValuePair>().Where(p => p.ID == ZFtdID.StatusZugverband).FirstOrDefault();
+		FtdIdValuePair pair = e.Values.Where(p => p.ID == ZFtdID.StatusZugverband).FirstOrDefault();
 		if (pair != null)
 		{
 			EvaluateZugverband(pair.GetValue<Zugverband>());
 		}
 
-		pair = e.Values.Cast<FtdIdValuePair>().Where(p => p.ID == FtdID).FirstOrDefault();
+		pair = e.Values.Where(p => p.ID == FtdID).FirstOrDefault();
 		if (pair != null)
 		{
 			_coveredTrack = pair.GetValue<double>();
@@ -162,7 +162,7 @@ partial class DigitalNextStopGauge
 
 	public override void SetProgData(ProgDataReceivedEventArgs e)
 	{
-		if (e.Values.Cast<ProgIdValuePair>().Where(p => p.ID == ZProgID.Buchfahrplan)
+		if (e.Values.Where(p => p.ID == ZProgID.Buchfahrplan)
 			.Select(p => p.Value).FirstOrDefault() is Buchfahrplan plan)
 		{
 			// The previous list is emptied before being replaced; it is the gauge's own copy, so
@@ -303,12 +303,12 @@ partial class DigitalNextStopGauge
 			// vice versa; unmarked lines stay in both.
 			if (gegengleis)
 			{
-				_lines.AddRange(_allLines.Cast<FplZeile>()
+				_lines.AddRange(_allLines
 					.Where(z => z.RglGgl != FplRglGgl.Rgl && PrivateUtils.IsStop(z)));
 			}
 			else
 			{
-				_lines.AddRange(_allLines.Cast<FplZeile>()
+				_lines.AddRange(_allLines
 					.Where(z => z.RglGgl != FplRglGgl.Ggl && PrivateUtils.IsStop(z)));
 			}
 		}
