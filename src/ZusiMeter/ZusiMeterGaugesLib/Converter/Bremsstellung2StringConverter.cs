@@ -11,7 +11,7 @@ public class Bremsstellung2StringConverter : IValueConverter
 	{
 		// Non-Bremsstellung input shows as "---". A value outside the table throws
 		// IndexOutOfRange.
-		var bs = (value is Bremsstellung b) ? (Bremsstellung)value : 0;
+		var bs = (value is Bremsstellung b) ? b : 0;
 		return _strings[(int)bs];
 	}
 

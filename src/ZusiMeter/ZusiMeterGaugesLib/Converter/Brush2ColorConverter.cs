@@ -15,7 +15,6 @@ public class Brush2ColorConverter : IValueConverter
 
     public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 	{
-		var res = (value is Color c) ? new SolidColorBrush(c) : null;
-		return res;
+		return (value is Color c) ? new SolidColorBrush(c) : null;
 	}
 }

@@ -12,9 +12,8 @@ public class ControlLampColor2BrushConverter : IValueConverter
 {
 	public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 	{
-		ControlLampColor lampColor;
 		// Out-of-range or non-enum values show the off background rather than throwing.
-		if ((value is ControlLampColor) && ((lampColor = (ControlLampColor)value) >= 0) &&
+		if ((value is ControlLampColor lampColor) && (lampColor >= 0) &&
 			((int)lampColor < _brushes.Length))
 		{
 			return _brushes[(int)lampColor];

@@ -26,7 +26,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Converter
                 {
                     // Up to 4000, the value is rounded to whole metres using banker's rounding, so
                     // 2.5 becomes 2.
-                    return (int)Math.Round((double)f, 0);
+                    return (int)Math.Round(f, 0);
                 }
             }
             return 0;
