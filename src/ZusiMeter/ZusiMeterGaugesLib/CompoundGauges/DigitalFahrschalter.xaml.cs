@@ -60,7 +60,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
 
             // The timer is started on press and stopped either on an early release or on its own
             // first tick, so it fires at most once per press.
-            _timerSettings = new DispatcherTimer() { Interval = new System.TimeSpan((long)IntEx.MillisecondsToTicks(_settingsInterval)) };
+            _timerSettings = new DispatcherTimer() { Interval = new System.TimeSpan(IntEx.MillisecondsToTicks(_settingsInterval)) };
             _timerSettings.Tick += TimerSettings_Timeout;
 
             // The wheel is consumed only in settings mode; otherwise the event passes on.

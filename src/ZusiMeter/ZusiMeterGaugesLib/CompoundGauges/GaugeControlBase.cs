@@ -149,7 +149,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
 
             // Subclasses depend on the XAML child being named "device"; renaming it leaves Device
             // null.
-            var device = (this as FrameworkElement).FindNamedChild("device") as IGauge;
+            var device = this.FindNamedChild("device") as IGauge;
 
             if (device != null) template?.ApplyTemplate(device);
             // Loaded can run more than once; each run repeats the template and overwrites Device.
