@@ -45,7 +45,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
             }
 
             // An ID of zero means no data source, so no value is requested.
-            if ((short)fid != 0) {
+            if (fid != ZFtdID.None) {
                 device.UpdateValue(fid);
             }
         }
