@@ -56,7 +56,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
         /// </summary>
         protected override void UpdateDevice(uint value)
         {
-            device.SetupInternalID(value >>= 1);
+            device.SetupInternalID(value >> 1);
         }
     }
 }
