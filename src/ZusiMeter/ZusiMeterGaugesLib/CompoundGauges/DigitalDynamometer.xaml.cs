@@ -11,16 +11,16 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
             InitializeComponent();
         }
 
-        protected override void UpdateDevice(uint selectedNotch)
+        protected override void UpdateDevice(uint value)
         {
-            // The ID index is capped at 8, while the name uses selectedNotch >> 1; notches above 9
+            // The ID index is capped at 8, while the name uses value >> 1; values above 9
             // keep the previous name.
-            uint alternative = Math.Min(selectedNotch, 8);
+            uint alternative = Math.Min(value, 8);
 
             ZFtdID id;
             device.FtdID = id = device.GetAdditionalIDs().ElementAt((int)alternative);
 
-            switch (selectedNotch >> 1)
+            switch (value >> 1)
             {
                 case 0: device.GaugeName = "Zugkraft Gesamt"; break;
                 case 1: device.GaugeName = "Zugkraft pro Achse"; break;
