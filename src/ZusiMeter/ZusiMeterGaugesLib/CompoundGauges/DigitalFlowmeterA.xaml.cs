@@ -22,8 +22,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
         /// </summary>
         protected override void UpdateDevice(uint value)
         {
-            uint id = Math.Min(value, 5);
-            ZFtdID newId = device.GetAdditionalIDs().ElementAt((int)id);
+            uint index = Math.Min(value, 5);
+            ZFtdID newId = device.GetAdditionalIDs().ElementAt((int)index);
             device.FtdID = newId;
             switch (value >> 1)
             {

@@ -22,8 +22,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
         protected override void UpdateDevice(uint value)
         {
             value >>= 1;
-            uint id = Math.Min(value, 1);
-            ZFtdID newId = device.GetAdditionalIDs().ElementAt((int)id);
+            uint index = Math.Min(value, 1);
+            ZFtdID newId = device.GetAdditionalIDs().ElementAt((int)index);
             device.FtdID = newId;
             switch (value)
             {

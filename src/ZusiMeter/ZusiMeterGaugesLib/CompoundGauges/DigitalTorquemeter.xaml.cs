@@ -20,8 +20,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
         /// </summary>
         protected override void UpdateDevice(uint value)
         {
-            uint id = Math.Min(value, 1);
-            ZFtdID newId = device.GetAdditionalIDs().ElementAt((int)id);
+            uint index = Math.Min(value, 1);
+            ZFtdID newId = device.GetAdditionalIDs().ElementAt((int)index);
             device.FtdID = newId;
             device.UpdateValue(newId);
         }
