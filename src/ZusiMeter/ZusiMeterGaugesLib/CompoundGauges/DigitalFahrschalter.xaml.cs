@@ -81,7 +81,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
             }
         }
 
-        private void PB_Settings_StatusChanged(object sender, PushedChangedEventArgs e)
+        private void PB_Settings_PushedChanged(object sender, PushedChangedEventArgs e)
         {
             if (e.Pushed)
             {
@@ -104,7 +104,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
             }
         }
 
-        private void PB_Minus_StatusChanged(object sender, PushedChangedEventArgs e)
+        private void PB_Minus_PushedChanged(object sender, PushedChangedEventArgs e)
         {
             if (e.Pushed && IsSettingsMode)
             {
