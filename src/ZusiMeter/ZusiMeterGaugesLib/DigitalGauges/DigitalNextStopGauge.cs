@@ -61,7 +61,7 @@ public partial class DigitalNextStopGauge : Gauge
 
 		_volTestTimer = new DispatcherTimer()
 		{
-			Interval = new TimeSpan(_interval.MillisecondsToTicks())
+			Interval = new TimeSpan(_volTestInterval.MillisecondsToTicks())
 		};
 		_volTestTimer.Tick += VolTestTimer_Tick;
 
@@ -117,7 +117,7 @@ partial class DigitalNextStopGauge
 
 partial class DigitalNextStopGauge
 {
-	private const int _interval = 750;
+	private const int _volTestInterval = 750;
 	private static readonly ILog _log = LogManager.GetLogger(typeof(DigitalNextStopGauge));
 	private readonly Morse _morse = new();
 	private readonly List<FplZeile> _lines = new();
