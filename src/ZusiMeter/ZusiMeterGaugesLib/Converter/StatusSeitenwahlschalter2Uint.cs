@@ -9,50 +9,50 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Converter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            uint i = 0;
-            var o = (StatusSeitenwahlschalter)value;
+            uint number = 0;
+            var state = (StatusSeitenwahlschalter)value;
             // The numbers do not follow enum order: Right is 1, Both is 2, Left is 3, and every
             // other state, including Closed, is 0. ConvertBack must mirror this mapping.
-            switch (o)
+            switch (state)
             {
                 case StatusSeitenwahlschalter.Left:
-                    i = 3;
+                    number = 3;
                     break;
                 case StatusSeitenwahlschalter.Right:
-                    i = 1;
+                    number = 1;
                     break;
                 case StatusSeitenwahlschalter.Both:
-                    i = 2;
+                    number = 2;
                     break;
                 default:
-                    i = 0;
+                    number = 0;
                     break;
             }
-            return i;
+            return number;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            StatusSeitenwahlschalter i;
-            var o = (uint)value;
+            StatusSeitenwahlschalter state;
+            var number = (uint)value;
             // A non-uint value throws on unboxing. Any number other than 1 to 3 maps back to
             // Closed.
-            switch (o)
+            switch (number)
             {
                 case 1:
-                    i = StatusSeitenwahlschalter.Right;
+                    state = StatusSeitenwahlschalter.Right;
                     break;
                 case 2:
-                    i = StatusSeitenwahlschalter.Both;
+                    state = StatusSeitenwahlschalter.Both;
                     break;
                 case 3:
-                    i = StatusSeitenwahlschalter.Left;
+                    state = StatusSeitenwahlschalter.Left;
                     break;
                 default:
-                    i = StatusSeitenwahlschalter.Closed;
+                    state = StatusSeitenwahlschalter.Closed;
                     break;
             }
-            return i;
+            return state;
         }
     }
 }
