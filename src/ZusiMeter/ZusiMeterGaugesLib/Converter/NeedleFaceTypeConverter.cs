@@ -29,8 +29,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Converter
 
             if (value is Type t)
             {
-                var f = Enum.GetValues(t);
-                foreach (var v in f)
+                foreach (var v in Enum.GetValues(t))
                 {
                     // Values of other enum types are skipped. Members missing from the switch add
                     // no name, so list positions follow enum order only while every member has a
