@@ -32,8 +32,8 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
     private static readonly ILog _log = LogManager.GetLogger(typeof(GaugeTemplateBase));
 
     // these property names require special handling while writing the attributes
-    private static readonly string[] _attributeNames1 = new[] { "IsSteuerwagen", "SelectedVariant", "Indicator" };
-    private static readonly string[] _attributeNames2 = new[] { "FtdID", "Unit", "ValueMultiplier" };
+    private static readonly string[] _controlAttributeNames = new[] { "IsSteuerwagen", "SelectedVariant", "Indicator" };
+    private static readonly string[] _deviceAttributeNames = new[] { "FtdID", "Unit", "ValueMultiplier" };
 
     public static readonly DependencyProperty GaugeTemplateProperty =
         DependencyProperty.RegisterAttached("GaugeTemplate", typeof(IGaugeTemplate), typeof(GaugeTemplateBase),
@@ -52,14 +52,14 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
     private int _row;
     protected int _sizeX;
     private readonly int _sizeY;
-    private readonly string _typeName_;
+    private readonly string _typeName;
 
     private readonly double _valueMultiplier;
     protected ZFtdID _ftdId;
 
     protected uint _selectedMaximum;
 
-    protected string TypeName => _typeName_;
+    protected string TypeName => _typeName;
 
     public int Column => _column;
     public string DisplayGroup => _displayGroup;
@@ -70,7 +70,7 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
     public int SizeX => _sizeX;
     public int SizeY => _sizeY;
 
-    public GaugeTemplateBase(XNamespace a, XElement x, float version)
+    public GaugeTemplateBase(XNamespace ns, XElement x, float version)
     {
         _displayGroup = x.GetAttrValue("displayGroup", string.Empty);
         _displayName = x.GetAttrValue("displayName", string.Empty);
@@ -84,7 +84,7 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
         var sizeX = x.GetAttrValue("sizeX", 0);
         _sizeX = version <= 1.0f ? sizeX + sizeX : sizeX;
         _sizeY = x.GetAttrValue("sizeY", 0);
-        _typeName_ = x.GetAttrValue("type", string.Empty);
+        _typeName = x.GetAttrValue("type", string.Empty);
 
         _ftdId = x.GetAttrEnum("FtdID", ZFtdID.None);
         _gaugeName = x.GetAttrValue("Name", string.Empty);
@@ -137,12 +137,12 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
     {
         object g;
 
-        if (!string.IsNullOrEmpty(_typeName_))
+        if (!string.IsNullOrEmpty(_typeName))
         {
             var ct = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a.FullName.StartsWith("ZusiMeter,"))
                 .SelectMany(a => a.GetTypes())
-                .Where(t => t.Name == _typeName_)
+                .Where(t => t.Name == _typeName)
                 .FirstOrDefault();
             g = Activator.CreateInstance(ct);
         }
@@ -169,7 +169,7 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
 
         BeginSave(writer);
         WriteAttributes(writer, gc);
-        WriteChildren_(writer);
+        WriteChildren(writer);
         writer.WriteEndElement();
     }
 
@@ -225,12 +225,12 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
         writer.WriteAttributeIf(_row > 0, "row", _row);
         writer.WriteAttribute("sizeX", _sizeX);
         writer.WriteAttribute("sizeY", _sizeY);
-        writer.WriteAttributeStringIfNotEmpty("type", _typeName_);
+        writer.WriteAttributeStringIfNotEmpty("type", _typeName);
         // A gauge's name may have been changed in the editor since it was read; the editor shows
         // a compound control's device.
         writer.WriteAttributeStringIfNotEmpty("Name", gc.Device is Gauge gauge ? gauge.GaugeName : _gaugeName);
 
-        WriteAttributes(writer, gc, _attributeNames1);
+        WriteAttributes(writer, gc, _controlAttributeNames);
 
         // Device-level attributes are written only when the control has a Device property whose
         // value is an IGauge.
@@ -245,7 +245,7 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
         }
     }
 
-    protected virtual void WriteAttributes(XmlWriter writer, IGauge g) => WriteAttributes(writer, g, _attributeNames2);
+    protected virtual void WriteAttributes(XmlWriter writer, IGauge g) => WriteAttributes(writer, g, _deviceAttributeNames);
 
     /// <summary>
     /// Writes each listed property of obj that differs from its default. For dependency properties
@@ -301,7 +301,7 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
         }
     }
 
-    protected virtual void WriteChildren_(XmlWriter writer)
+    protected virtual void WriteChildren(XmlWriter writer)
     {
     }
 

@@ -40,9 +40,9 @@ public abstract class LinearGaugeTemplate : AnalogTemplateBase
         }
     }
 
-    protected override void WriteChildren_(XmlWriter writer)
+    protected override void WriteChildren(XmlWriter writer)
     {
-        base.WriteChildren_(writer);
+        base.WriteChildren(writer);
 
         foreach (ZFtdID altId in _altIds)
         {

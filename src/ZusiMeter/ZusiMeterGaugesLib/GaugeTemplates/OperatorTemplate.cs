@@ -34,7 +34,7 @@ public class OperatorTemplate : DependencyObject, IGaugeTemplate
     public int SizeX => _sizeX;
     public int SizeY => _sizeY;
 
-    public OperatorTemplate(XNamespace a, XElement x, float version)
+    public OperatorTemplate(XNamespace ns, XElement x, float version)
     {
         var col = x.GetAttrValue("col", 0);
         var sizeX = x.GetAttrValue("sizeX", 0);

@@ -63,9 +63,9 @@ public class TextGaugeTemplate : DigitalGaugeTemplate
     /// <summary>
     /// AltID children follow the base children, matching the order they are read back in.
     /// </summary>
-    protected override void WriteChildren_(XmlWriter writer)
+    protected override void WriteChildren(XmlWriter writer)
     {
-        base.WriteChildren_(writer);
+        base.WriteChildren(writer);
 
         foreach (ZFtdID altId in _altIds)
         {
