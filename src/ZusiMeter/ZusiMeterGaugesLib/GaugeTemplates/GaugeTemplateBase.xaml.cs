@@ -139,12 +139,12 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
 
         if (!string.IsNullOrEmpty(_typeName))
         {
-            var ct = AppDomain.CurrentDomain.GetAssemblies()
+            var type = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a.FullName.StartsWith("ZusiMeter,"))
                 .SelectMany(a => a.GetTypes())
                 .Where(t => t.Name == _typeName)
                 .FirstOrDefault();
-            g = Activator.CreateInstance(ct);
+            g = Activator.CreateInstance(type);
         }
         else
         {
@@ -211,8 +211,8 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
 
             // Set through reflection, so objects without a Style property are passed over
             // silently.
-            var sg = obj.GetType().GetProperty("Style");
-            sg?.SetValue(obj, style);
+            var styleProperty = obj.GetType().GetProperty("Style");
+            styleProperty?.SetValue(obj, style);
         }
     }
 
@@ -254,36 +254,36 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
     /// </summary>
     protected static void WriteAttributes(XmlWriter writer, object obj, string[] propertyNames)
     {
-        var type00 = obj.GetType();
+        var type = obj.GetType();
 
         var properties = TypeDescriptor.GetProperties(obj, new Attribute[]
         {
             new PropertyFilterAttribute(PropertyFilterOptions.All)
         });
 
-        foreach (PropertyDescriptor p00 in properties)
+        foreach (PropertyDescriptor property in properties)
         {
-            if (propertyNames.Contains(p00.Name))
+            if (propertyNames.Contains(property.Name))
             {
-                var dPropDescr = DependencyPropertyDescriptor.FromProperty(p00);
+                var dpDescriptor = DependencyPropertyDescriptor.FromProperty(property);
                 PropertyInfo nativePropInfo;
                 object defaultValue = null;
                 string attributeName;
-                if (dPropDescr != null)
+                if (dpDescriptor != null)
                 {
-                    attributeName = dPropDescr.Name;
-                    var prop00 = dPropDescr.DependencyProperty;
-                    var meta00 = prop00.DefaultMetadata;
-                    nativePropInfo = type00.GetProperty(prop00.Name);
+                    attributeName = dpDescriptor.Name;
+                    var dependencyProperty = dpDescriptor.DependencyProperty;
+                    var metadata = dependencyProperty.DefaultMetadata;
+                    nativePropInfo = type.GetProperty(dependencyProperty.Name);
                     if (nativePropInfo != null)
                     {
-                        defaultValue = meta00.DefaultValue;
+                        defaultValue = metadata.DefaultValue;
                     }
                 }
                 else
                 {
-                    attributeName = p00.Name;
-                    nativePropInfo = type00.GetProperty(p00.Name);
+                    attributeName = property.Name;
+                    nativePropInfo = type.GetProperty(property.Name);
                     if (nativePropInfo != null)
                     {
                         defaultValue = nativePropInfo.GetCustomAttribute<DefaultValueAttribute>()?.Value;

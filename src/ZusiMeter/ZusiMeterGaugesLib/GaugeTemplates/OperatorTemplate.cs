@@ -71,16 +71,16 @@ public class OperatorTemplate : DependencyObject, IGaugeTemplate
     {
         if (!string.IsNullOrEmpty(_typeName))
         {
-            var ct = AppDomain.CurrentDomain.GetAssemblies()
+            var type = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a.FullName.StartsWith("ZusiMeter,"))
                 .SelectMany(a => a.GetTypes())
                 .Where(t => t.Name == _typeName)
                 .FirstOrDefault();
-            if (ct == null)
+            if (type == null)
             {
                 return null;
             }
-            var op = Activator.CreateInstance(ct);
+            var op = Activator.CreateInstance(type);
 
             GaugeTemplateBase.SetGaugeTemplate(op as DependencyObject, this);
 
