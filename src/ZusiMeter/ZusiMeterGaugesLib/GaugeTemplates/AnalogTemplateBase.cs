@@ -112,14 +112,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 				writer.WriteAttribute("Foreground", fg);
 				return;
 			}
-			var v = GaugeThemeManager.GetBackground(theme);
-			// A brush is written only when it differs from the theme's brush. A null brush uses ==
-			// so that a null theme brush counts as equal.
-			if (!object.ReferenceEquals(null, bg)) { if (!(bg.Equals(v))) { writer.WriteAttributeIf(true, "Background", bg); } }
-			else { if (!(bg == v)) { writer.WriteAttributeIf(true, "Background", bg); } }
-			v = GaugeThemeManager.GetForeground(theme);
-			if (!object.ReferenceEquals(null, fg)) { if (!(fg.Equals(v))) { writer.WriteAttributeIf(true, "Foreground", fg); } }
-			else { if (!(fg == v)) { writer.WriteAttributeIf(true, "Foreground", fg); } }
+			var themeBrush = GaugeThemeManager.GetBackground(theme);
+			// A brush is written only when it differs from the theme's brush; a null brush counts
+			// as equal to a null theme brush.
+			writer.WriteAttributeIf(!Equals(bg, themeBrush), "Background", bg);
+			themeBrush = GaugeThemeManager.GetForeground(theme);
+			writer.WriteAttributeIf(!Equals(fg, themeBrush), "Foreground", fg);
 		}
 
 		private readonly Brush _background;
