@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Xml;
 using System.Xml.Linq;
 using Sovoma;
@@ -39,11 +38,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 				cl.SetPropertyValueIf("StatusMelderFtdID", _statusmelder, _statusmelder != ZFtdID.None);
 				cl.SetPropertyValueIf("SteuerwagenID", _steuerwagenId, _steuerwagenId != ZFtdID.None);
 			}
-			var sh = obj as SoundedMelderSifa;
-			if (sh != null)
+			var sifa = obj as SoundedMelderSifa;
+			if (sifa != null)
 			{
 				// NaN marks an absent volume, and then the gauge keeps its own volume.
-				sh.SetPropertyValueIf("Volume", _volume, !float.IsNaN(_volume));
+				sifa.SetPropertyValueIf("Volume", _volume, !float.IsNaN(_volume));
 			}
 		}
 		private static readonly string[] _propertyNames =
@@ -63,9 +62,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 		{
 			var cl = gc as ControlLamp;
 			var ftdId = cl?.FtdID ?? _id;
-			(gc as DependencyObject).SetPropertyValueIf("FtdID", ZFtdID.None, true);
+			gc.SetPropertyValueIf("FtdID", ZFtdID.None, true);
 			base.WriteAttributes(writer, gc);
-			(gc as DependencyObject).SetPropertyValueIf("FtdID", ftdId, true);
+			gc.SetPropertyValueIf("FtdID", ftdId, true);
 
 			if (cl != null)
 			{
@@ -75,12 +74,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 				writer.WriteAttributeIf(cl.StatusMelderFtdID != ZFtdID.None, "statusmelder", cl.StatusMelderFtdID);
 				writer.WriteAttributeIf(cl.SteuerwagenID != ZFtdID.None, "steuerwagenid", cl.SteuerwagenID);
 			}
-			var sh = gc as SoundedMelderSifa;
-			if (sh != null)
+			var sifa = gc as SoundedMelderSifa;
+			if (sifa != null)
 			{
 				// 0.5 is treated as the default volume and is omitted. Other values are written
 				// with 3 decimals.
-				writer.WriteAttributeDoubleIf(sh.Volume != 0.5, "volume", sh.Volume, 3);
+				writer.WriteAttributeDoubleIf(sifa.Volume != 0.5, "volume", sifa.Volume, 3);
 			}
 		}
 

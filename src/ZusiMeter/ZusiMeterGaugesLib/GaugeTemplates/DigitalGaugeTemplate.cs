@@ -22,17 +22,17 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 		public override void ApplyTemplate(object obj)
 		{
 			base.ApplyTemplate(obj);
-			var gns = obj as DigitalNextStopGauge;
-			if (gns != null)
+			var nextStopGauge = obj as DigitalNextStopGauge;
+			if (nextStopGauge != null)
 			{
 				// Volume applies only to DigitalNextStopGauge instances. NaN means not stored.
-				gns.SetPropertyValueIf("Volume", _volume, !double.IsNaN(_volume));
+				nextStopGauge.SetPropertyValueIf("Volume", _volume, !double.IsNaN(_volume));
 			}
-			var gg = obj as Gauge;
-			if (gg != null)
+			var gauge = obj as Gauge;
+			if (gauge != null)
 			{
-				gg.SetPropertyValueIf("DialScale", _dialScale, !double.IsNaN(_dialScale));
-				gg.SetPropertyValueIf("NumDecimals", _numDecimals, _numDecimals != 0);
+				gauge.SetPropertyValueIf("DialScale", _dialScale, !double.IsNaN(_dialScale));
+				gauge.SetPropertyValueIf("NumDecimals", _numDecimals, _numDecimals != 0);
 			}
 		}
 		protected override void BeginSave(XmlWriter writer)
@@ -51,12 +51,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates
 				"NumDecimals",
 				"DialScale"
 			});
-				var gns = gc.Device as DigitalNextStopGauge;
-				if (gns != null)
+				var nextStopGauge = gc.Device as DigitalNextStopGauge;
+				if (nextStopGauge != null)
 				{
 					names.Add("volume");
 					// Volume is written here directly, with 0.5 omitted as the default.
-					writer.WriteAttributeDoubleIf(gns.Volume != 0.5, "volume", gns.Volume, 3);
+					writer.WriteAttributeDoubleIf(nextStopGauge.Volume != 0.5, "volume", nextStopGauge.Volume, 3);
 				}
 				WriteAttributes(writer, gc.Device, names.ToArray());
 			}

@@ -34,7 +34,7 @@ public class RoundGaugeTemplate : AnalogTemplateBase
     private readonly NeedleFaceType _needleFace;
     private readonly uint _numDecimals;
 
-    private readonly bool? _suppresFirstTickLabel;
+    private readonly bool? _suppressFirstTickLabel;
 
     public RoundGaugeTemplate(XNamespace ns, XElement x, float version) : base(ns, x, version)
     {
@@ -44,7 +44,7 @@ public class RoundGaugeTemplate : AnalogTemplateBase
         _hasPassepartout = x.GetAttrValue<bool?>("HasPassepartout", null);
         _needleFace = x.GetAttrEnum("NeedleFace", NeedleFaceType.Simple);
         _numDecimals = x.GetAttrValue("NumDecimals", 0u);
-        _suppresFirstTickLabel = x.GetAttrValue<bool?>("SuppressFirstTickLabel", null);
+        _suppressFirstTickLabel = x.GetAttrValue<bool?>("SuppressFirstTickLabel", null);
         _dialEndAngle = x.GetAttrValue("DialEndAngle", double.NaN);
         _dialStartAngle = x.GetAttrValue("DialStartAngle", double.NaN);
         _dialStrokeThickness = x.GetAttrValue("DialStrokeThickness", double.NaN);
@@ -63,7 +63,7 @@ public class RoundGaugeTemplate : AnalogTemplateBase
         obj.SetPropertyValueIf("HasPassepartout", _hasPassepartout.GetValueOrDefault(), _hasPassepartout.HasValue);
         obj.SetPropertyValueIf("NeedleFace", _needleFace, _needleFace != NeedleFaceType.Simple);
         obj.SetPropertyValueIf("NumDecimals", _numDecimals, _numDecimals != 0);
-        obj.SetPropertyValueIf("SuppressFirstTickLabel", _suppresFirstTickLabel.GetValueOrDefault(), _suppresFirstTickLabel.HasValue);
+        obj.SetPropertyValueIf("SuppressFirstTickLabel", _suppressFirstTickLabel.GetValueOrDefault(), _suppressFirstTickLabel.HasValue);
         obj.SetPropertyValueIf("DialStartAngle", _dialStartAngle, !double.IsNaN(_dialStartAngle));
         obj.SetPropertyValueIf("DialEndAngle", _dialEndAngle, !double.IsNaN(_dialEndAngle));
         obj.SetPropertyValueIf("DialStrokeThickness", _dialStrokeThickness, !double.IsNaN(_dialStrokeThickness));
