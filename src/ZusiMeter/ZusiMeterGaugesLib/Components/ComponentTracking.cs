@@ -33,9 +33,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
 
         public void Update(IUpdateable source)
         {
-            if (source is Tracking var)
+            if (source is Tracking tracking)
             {
-                _value = var._value;
+                _value = tracking._value;
             }
         }
     }
@@ -105,21 +105,20 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
 
         private void ComponentTracking_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            ExecutedRoutedEventArgs nullarg = null;
             if (!_lmbDown)
             {
                 _lmbDown = true;
-                DataManager.Instance.main_window.OnOpenTrackingWindow(sender, nullarg);
+                DataManager.Instance.main_window.OnOpenTrackingWindow(sender, null);
             }
         }
 
-        public override bool SetFtdData(FtdDataReceivedEventArgs f)
+        public override bool SetFtdData(FtdDataReceivedEventArgs e)
         {
             bool XYDR_received = false;
 
-            if (f != null)
+            if (e != null)
             {
-                foreach (FtdIdValuePair v in f.Values)
+                foreach (FtdIdValuePair v in e.Values)
                 {
                     switch (v.ID)
                     {
@@ -162,11 +161,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 if (XYDR_received && DataManager.Instance.routeGraph2Control != null)
                 {
                     // map control - update map with current position
-                    Point myP = UTM2LatLon();
-                    DataManager.Instance.osmGmapControl.UpdateMarkerPosition(myP.Y, myP.X);
+                    Point position = UTM2LatLon();
+                    DataManager.Instance.osmGmapControl.UpdateMarkerPosition(position.Y, position.X);
                     // routeGrap2Control update
-                    double signalX = (double)_utmX + ((double)_xkoordinate / 1000.0d);
-                    double signalY = (double)_utmY + ((double)(_ykoordinate) / 1000.0d);
+                    double signalX = _utmX + (_xkoordinate / 1000.0d);
+                    double signalY = _utmY + (_ykoordinate / 1000.0d);
                     DataManager.Instance.routeGraph2Control.UpdateRGMarkerPosition(signalX, signalY, _drehwinkel_z);
                 }
             }
@@ -180,8 +179,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
         {
             // Reference plus position divided by 1000, then multiplied by 1000 again for the
             // conversion: reference 500 and x 250000 give 750, passed on as 750000.
-            double computeX = (double)_utmX + ((double)_xkoordinate / 1000.0d);
-            double computeY = (double)_utmY + ((double)_ykoordinate / 1000.0d);
+            double computeX = _utmX + (_xkoordinate / 1000.0d);
+            double computeY = _utmY + (_ykoordinate / 1000.0d);
             // Zusi's routes lie in the northern hemisphere.
             int iNorthHemi = 1;
             double lat = 0;
@@ -201,38 +200,37 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
 
         public override void SetProgData(ProgDataReceivedEventArgs e)
         {
-            var pair = e.Values.Cast<ProgIdValuePair>().Where(p => p.ID == ZProgID.Zugdatei)
+            var trainFile = e.Values.Cast<ProgIdValuePair>().Where(p => p.ID == ZProgID.Zugdatei)
                 .Select(p => p.Value).FirstOrDefault() as string;
-            if (pair != null)
+            if (trainFile != null)
             {
                 // Paths starting with this temporary timetable prefix are skipped and no route
                 // graph is opened.
-                if (!pair.StartsWith(@"Temp\ZusiStart\TempTimetable\ZusiStartTempTimeTable"))
+                if (!trainFile.StartsWith(@"Temp\ZusiStart\TempTimetable\ZusiStartTempTimeTable"))
                 {
-                    if (pair.StartsWith("Temp"))
+                    if (trainFile.StartsWith("Temp"))
                     {
                         // Replaces every occurrence of "Temp\" in the path, not only the leading
                         // one.
-                        pair = pair.Replace(@"Temp\", @"Timetables\");
+                        trainFile = trainFile.Replace(@"Temp\", @"Timetables\");
                     }
 
-                    string fname = Zusi.DataPath[DataPathType.DataDir] + @pair;
+                    string fname = Zusi.DataPath[DataPathType.DataDir] + trainFile;
                     // Falls back to the official data path when the file is missing under the data
                     // directory; the fallback is not checked for existence.
                     if (!File.Exists(fname))
                     {
-                        fname = Zusi.DataPath[DataPathType.Official] + @pair;
+                        fname = Zusi.DataPath[DataPathType.Official] + trainFile;
                     }
                     string folder = System.IO.Path.GetDirectoryName(fname);
                     DirectoryInfo directory = new DirectoryInfo(folder);
-                    string s1 = directory.Name;
-                    string s2 = directory.Name;
+                    string folderName = directory.Name;
                     string parent = directory.Parent.FullName;
                     // The timetable file is expected next to its folder, named after that folder:
                     // for ...\A\B\train.trn the result is ...\A\B.fpn.
-                    DataManager.Instance.routeGraphOpenFile = parent + @"\" + s2 + ".fpn";
+                    DataManager.Instance.routeGraphOpenFile = parent + @"\" + folderName + ".fpn";
 
-                    DataManager.Instance.main_window.UpdateRouteGraph2(@parent + @"\" + s2 + ".fpn");
+                    DataManager.Instance.main_window.UpdateRouteGraph2(parent + @"\" + folderName + ".fpn");
                 }
             }
         }
