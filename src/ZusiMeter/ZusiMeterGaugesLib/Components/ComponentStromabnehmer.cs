@@ -17,13 +17,13 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
         /// Both pantograph objects live for the lifetime of the control; incoming data updates them
         /// in place so the bound DataContext keeps seeing changes.
         /// </summary>
-        private readonly Dictionary<ZFtdID, Stromabnehmer> _additionalIDs = new Dictionary<ZFtdID, Stromabnehmer>
+        private readonly Dictionary<ZFtdID, Stromabnehmer> _pantographs = new Dictionary<ZFtdID, Stromabnehmer>
         {
             {ZFtdID.Stromabnehmer1, new Stromabnehmer() },
             {ZFtdID.Stromabnehmer2, new Stromabnehmer() }
         };
         private bool _lmbDown;
-        private int _curValue;
+        private int _shownIndex;
 
         private static readonly DependencyPropertyKey _keyMiddleFrameLit;
         public static readonly DependencyProperty MiddleFrameLitProperty;
@@ -41,7 +41,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
         {
             // Always reports the first pantograph ID; the setter ignores values so the ID cannot
             // be changed from XAML or the designer.
-            get => _additionalIDs.Keys.ElementAt(0);
+            get => _pantographs.Keys.ElementAt(0);
             set
             {
             }
@@ -70,12 +70,12 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
             // A button released outside sends no up event here, so leaving ends the press.
             MouseLeave += (s, e) => _lmbDown = false;
 
-            DataContext = _additionalIDs[ZFtdID.Stromabnehmer1];
+            DataContext = _pantographs[ZFtdID.Stromabnehmer1];
         }
 
         #endregion construtors
 
-        public override IEnumerable<ZFtdID> GetAdditionalIDs() => _additionalIDs.Keys;
+        public override IEnumerable<ZFtdID> GetAdditionalIDs() => _pantographs.Keys;
 
         public override bool SetFtdData(FtdDataReceivedEventArgs e)
         {
@@ -83,9 +83,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
             {
                 // Values whose ID is not one of the two pantographs, or whose payload is not a
                 // Stromabnehmer, are ignored.
-                if (_additionalIDs.ContainsKey(p.ID) && p.Value is Stromabnehmer var)
+                if (_pantographs.ContainsKey(p.ID) && p.Value is Stromabnehmer stromabnehmer)
                 {
-                    _additionalIDs[p.ID].Update(var);
+                    _pantographs[p.ID].Update(stromabnehmer);
                 }
             }
             // Always returns false, whatever was updated.
@@ -103,11 +103,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 // Toggles between index 0 and 1: (0+1)&1 = 1, (1+1)&1 = 0. The index selects a key
                 // by insertion order of the dictionary, so Stromabnehmer1 is 0 and Stromabnehmer2
                 // is 1.
-                _curValue = (_curValue + 1) & 1;
-                DataContext = _additionalIDs[_additionalIDs.Keys.ElementAt(_curValue)];
+                _shownIndex = (_shownIndex + 1) & 1;
+                DataContext = _pantographs[_pantographs.Keys.ElementAt(_shownIndex)];
 
                 // The middle frame is lit exactly while the second pantograph is shown.
-                MiddleFrameLit = (_curValue == 1);
+                MiddleFrameLit = (_shownIndex == 1);
             }
         }
 
