@@ -67,10 +67,10 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
         {
             // The DisplayName attribute is used when present, so two components that share a
             // display name also share this name.
-            var gaugeName = (GetType().GetCustomAttributes(typeof(DisplayNameAttribute), true).FirstOrDefault() as DisplayNameAttribute);
-            if (gaugeName != null)
+            var displayName = GetType().GetCustomAttributes(typeof(DisplayNameAttribute), true).FirstOrDefault() as DisplayNameAttribute;
+            if (displayName != null)
             {
-                return gaugeName.DisplayName;
+                return displayName.DisplayName;
             }
             return GetType().Name;
         }

@@ -59,8 +59,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
             return false;
         }
         private void ATC_PropertyChanged(object sender, PropertyChangedEventArgs e) {
-            var p = e.PropertyName;
-            _log.Debug("ATC_PropertyChanged:" + p);
+            _log.Debug("ATC_PropertyChanged:" + e.PropertyName);
             // Only a replaced RunningData object triggers this; changes inside it raise no event
             // here.
             if (e.PropertyName == nameof(_atc.RunningData)) {

@@ -24,7 +24,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(ComponentPZB_LZB));
 
-        private Border _brd;
+        private Border _border;
 
         private ControlLamp _clZAU;
         private ControlLamp _clZAM;
@@ -267,11 +267,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 // PART_Brd is optional; without it the mode cannot be cycled by clicking. A
                 // handler is added on every template application, so re-templating the same border
                 // would add another handler.
-                _brd = Template.FindName("PART_Brd", this) as Border;
+                _border = Template.FindName("PART_Brd", this) as Border;
 
-                if (_brd != null)
+                if (_border != null)
                 {
-                    _brd.MouseLeftButtonUp += (s, e) =>
+                    _border.MouseLeftButtonUp += (s, e) =>
                     {
                         // Cycles 0, 1, 2, 3, 0. OnDirty flags the change, and focus goes back to
                         // the simulator window.

@@ -192,10 +192,10 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
 
             // The gauge template is applied before the template parts are looked up; any part
             // missing from the template is left null and not hooked.
-            IGaugeTemplate iGaugeTemplate = GaugeTemplateBase.GetGaugeTemplate(this);
-            if (iGaugeTemplate is not null)
+            IGaugeTemplate gaugeTemplate = GaugeTemplateBase.GetGaugeTemplate(this);
+            if (gaugeTemplate is not null)
             {
-                iGaugeTemplate.ApplyTemplate(this);
+                gaugeTemplate.ApplyTemplate(this);
             }
 
             _btnDoorRelease = Template.FindName("PART_BtnDoorRelease", this) as PushButton;
