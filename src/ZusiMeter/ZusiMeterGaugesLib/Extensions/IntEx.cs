@@ -9,9 +9,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Extensions
             return ticks / 10000;
         }
 
-        public static int MillisecondsToTicks(this int millseconds) {
+        public static int MillisecondsToTicks(this int milliseconds) {
             // Overflows int above about 214748 ms.
-            return millseconds * 10000;
+            return milliseconds * 10000;
         }
 
     }
