@@ -14,8 +14,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Editors
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return value is BackgroundMode 
-                && (BackgroundMode)value != BackgroundMode.Text ? Visibility.Visible : Visibility.Collapsed;
+            return value is BackgroundMode mode
+                && mode != BackgroundMode.Text ? Visibility.Visible : Visibility.Collapsed;
         }
 
 

@@ -32,7 +32,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Editors
                     IsEnabled = false
                 };
                 bind.Mode = BindingMode.OneWay;
-                bind.Converter = _bsc;
+                bind.Converter = _bool2StrConverter;
                 BindingOperations.SetBinding(fe, TextBlock.TextProperty, bind);
             }
             else
@@ -48,7 +48,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Editors
         }
 
 
-        private static readonly Bool2StrConverter _bsc = new Bool2StrConverter();
+        private static readonly Bool2StrConverter _bool2StrConverter = new Bool2StrConverter();
 
         private class Bool2StrConverter : System.Windows.Data.IValueConverter
         {

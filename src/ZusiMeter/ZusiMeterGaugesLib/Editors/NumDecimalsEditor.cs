@@ -19,7 +19,7 @@ public class NumDecimalsEditor : ITypeEditor
 	/// Bridges the uint property to the int-typed IntegerUpDown. A negative or emptied value leaves
 	/// the property as it is.
 	/// </summary>
-	private static readonly UInt2IntConverter _uic = new();
+	private static readonly UInt2IntConverter _uint2IntConverter = new();
 
 	private class UInt2IntConverter : IValueConverter
 	{
@@ -46,7 +46,7 @@ public class NumDecimalsEditor : ITypeEditor
 			Binding binding = new Binding(nameof(propertyItem.Value))
 			{
 				Source = propertyItem,
-				Converter = _uic,
+				Converter = _uint2IntConverter,
 				Mode = BindingMode.TwoWay
 			};
 			res = new Xceed.Wpf.Toolkit.IntegerUpDown();
