@@ -12,7 +12,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.GaugeTemplates;
 /// </summary>
 public static class GaugeTemplateFactory
 {
-    private static readonly Dictionary<string, Type> _factoryPool = new Dictionary<string, Type>
+    private static readonly Dictionary<string, Type> _templateTypes = new Dictionary<string, Type>
     {
         { "RoundGauge", typeof(RoundGaugeTemplate) },
         { "HorzGauge", typeof(HorizontalGaugeTemplate) },
@@ -29,9 +29,9 @@ public static class GaugeTemplateFactory
     public static IGaugeTemplate CreateTemplate(XNamespace ns, XElement x, float version)
     {
         // Unknown element names return null instead of throwing, so callers must skip null.
-        if (_factoryPool.ContainsKey(x.Name.LocalName))
+        if (_templateTypes.ContainsKey(x.Name.LocalName))
         {
-            return (IGaugeTemplate)Activator.CreateInstance(_factoryPool[x.Name.LocalName], ns, x, version);
+            return (IGaugeTemplate)Activator.CreateInstance(_templateTypes[x.Name.LocalName], ns, x, version);
         }
 
         return null;
