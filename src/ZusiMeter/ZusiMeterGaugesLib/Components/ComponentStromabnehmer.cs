@@ -49,7 +49,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
 
         #endregion properties
 
-        #region construtors
+        #region constructors
 
         static ComponentStromabnehmer()
         {
@@ -73,7 +73,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
             DataContext = _pantographs[ZFtdID.Stromabnehmer1];
         }
 
-        #endregion construtors
+        #endregion constructors
 
         public override IEnumerable<ZFtdID> GetAdditionalIDs() => _pantographs.Keys;
 

@@ -80,7 +80,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
 
         #endregion properties
 
-        #region construtors
+        #region constructors
 
         static ComponentTracking()
         {
@@ -97,7 +97,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
             MouseLeave += (s, e) => _lmbDown = false;
         }
 
-        #endregion construtors
+        #endregion constructors
 
         public override IEnumerable<ZusiFahrpultLib.ZFtdID> GetAdditionalIDs() => _additionalIDs.Keys;
 
