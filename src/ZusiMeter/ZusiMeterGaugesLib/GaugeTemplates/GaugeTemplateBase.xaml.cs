@@ -234,13 +234,13 @@ public abstract class GaugeTemplateBase : DependencyObject, IGaugeTemplate
 
         // Device-level attributes are written only when the control has a Device property whose
         // value is an IGauge.
-        var device = gc.GetType().GetProperty("Device");
-        if (device != null)
+        var deviceProperty = gc.GetType().GetProperty("Device");
+        if (deviceProperty != null)
         {
-            var g = device.GetValue(gc) as IGauge;
-            if (g != null)
+            var device = deviceProperty.GetValue(gc) as IGauge;
+            if (device != null)
             {
-                WriteAttributes(writer, g);
+                WriteAttributes(writer, device);
             }
         }
     }
