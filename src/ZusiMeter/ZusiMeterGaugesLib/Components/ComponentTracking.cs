@@ -114,7 +114,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
 
         public override bool SetFtdData(FtdDataReceivedEventArgs e)
         {
-            bool XYDR_received = false;
+            bool positionReceived = false;
 
             if (e != null)
             {
@@ -138,15 +138,15 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                             break;
                         case ZFtdID.xKoordinate:
                             _xkoordinate = v.GetValue<int>();
-                            XYDR_received = true;
+                            positionReceived = true;
                             break;
                         case ZFtdID.yKoordinate:
                             _ykoordinate = v.GetValue<int>();
-                            XYDR_received = true;
+                            positionReceived = true;
                             break;
                         case ZFtdID.Drehwinkel_z_Achse:
                             _drehwinkel_z = v.GetValue<double>();
-                            XYDR_received = true;
+                            positionReceived = true;
                             break;
                         case ZFtdID.zKoordinate:
                             break;
@@ -158,7 +158,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Components
                 // Markers are moved once per batch, after all values of that batch have been
                 // stored, so x, y and rotation from one batch are used together.
                 // The UTM reference and zone are kept while no tracking window is open.
-                if (XYDR_received && DataManager.Instance.routeGraph2Control != null)
+                if (positionReceived && DataManager.Instance.routeGraph2Control != null)
                 {
                     // map control - update map with current position
                     Point position = UTM2LatLon();
