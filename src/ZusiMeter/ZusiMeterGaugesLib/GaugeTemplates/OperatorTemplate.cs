@@ -34,7 +34,7 @@ public class OperatorTemplate : DependencyObject, IGaugeTemplate
     public int SizeX => _sizeX;
     public int SizeY => _sizeY;
 
-    public OperatorTemplate(XNamespace a, XElement x, float version)
+    public OperatorTemplate(XNamespace ns, XElement x, float version)
     {
         var col = x.GetAttrValue("col", 0);
         var sizeX = x.GetAttrValue("sizeX", 0);
@@ -71,16 +71,16 @@ public class OperatorTemplate : DependencyObject, IGaugeTemplate
     {
         if (!string.IsNullOrEmpty(_typeName))
         {
-            var ct = AppDomain.CurrentDomain.GetAssemblies()
+            var type = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a.FullName.StartsWith("ZusiMeter,"))
                 .SelectMany(a => a.GetTypes())
                 .Where(t => t.Name == _typeName)
                 .FirstOrDefault();
-            if (ct == null)
+            if (type == null)
             {
                 return null;
             }
-            var op = Activator.CreateInstance(ct);
+            var op = Activator.CreateInstance(type);
 
             GaugeTemplateBase.SetGaugeTemplate(op as DependencyObject, this);
 
