@@ -90,15 +90,13 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 			// The 0.5 insets used below put one-pixel lines on pixel centres; +1 starts the lower
 			// shape just below the middle.
 			double offset = Math.Round(ActualHeight * 0.5) + 1.0;
-			double neutralGroup1 = Neutral;
-			double neutralGroup = Value;
 			StreamGeometry geometry = new StreamGeometry();
 			points.Clear();
 			using (StreamGeometryContext sgc = geometry.Open())
 			{
 				// Below Neutral the triangle rises towards the left edge, otherwise towards the
 				// right edge, so the shape shows braking or driving.
-				if (neutralGroup < neutralGroup1)
+				if (Value < Neutral)
 				{
 					sgc.BeginFigure(new Point(4.5, offset), true, true);
 					points.Add(new Point(ActualWidth - 4.5, ActualHeight - 0.5));
