@@ -25,7 +25,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 					ZFtdID.SteuerwagenZugkraftSollProAchse,
 					ZFtdID.ZugkraftvorschlagAutopilot
 				};
-			DefaultStyleKeyProperty.OverrideMetadata(typeof(DynamometerGauge), new FrameworkPropertyMetadata((object)typeof(DynamometerGauge)));
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(DynamometerGauge), new FrameworkPropertyMetadata(typeof(DynamometerGauge)));
 		}
 
 		public DynamometerGauge()

@@ -17,7 +17,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 					ZFtdID.Fahrstufe,
 					ZFtdID.SteuerwagenFahrstufe
 				};
-			DefaultStyleKeyProperty.OverrideMetadata(typeof(FahrstufenGauge), new FrameworkPropertyMetadata((object)typeof(FahrstufenGauge)));
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(FahrstufenGauge), new FrameworkPropertyMetadata(typeof(FahrstufenGauge)));
 		}
 
 		public FahrstufenGauge()

@@ -101,7 +101,7 @@ public class HorizontalTachometerGauge : HorizontalGauge, IDialRange
 
     private uint OnCoerceSelectedMaximum(uint baseValue)
     {
-        // Clamps the index to 0..6 so _maxima[(int)value] in the change handler can never go out
+        // Clamps the index to 0..6 so _maxima[value] in the change handler can never go out
         // of range; e.g. 9 becomes 6.
         return (uint)Math.Max(0, Math.Min(_maxima.Length - 1, (int)baseValue));
     }
@@ -115,7 +115,7 @@ public class HorizontalTachometerGauge : HorizontalGauge, IDialRange
     {
         OnDirty();
 
-        Maximum = _maxima[(int)value];
+        Maximum = _maxima[value];
         // Only the 100 scale labels every tick; larger scales label every second tick.
         LabelingFrequency = (uint)((value == 0) ? 1 : 2);
         // Indexes 0 to 3 (100 to 160) use 10 per tick, 200 and above use 20, so e.g. 300 with 20

@@ -78,11 +78,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         /// </summary>
         public override bool SetFtdData(FtdDataReceivedEventArgs e)
         {
-            object _value = e.Values.Where(x => x.ID == FtdID).Select(x => x.Value).FirstOrDefault();
+            object value = e.Values.Where(x => x.ID == FtdID).Select(x => x.Value).FirstOrDefault();
 
-            if (_value is Zugverband)
+            if (value is Zugverband zugverband)
             {
-                _bremsstellung = (_value as Zugverband).EffectiveBrakeSetting;
+                _bremsstellung = zugverband.EffectiveBrakeSetting;
                 OnSelectedVariantChanged(SelectedVariant);
             }
 
