@@ -69,7 +69,7 @@ public class HorizontalTachometerGauge : HorizontalGauge, IDialRange
     }
 
     /// <summary>
-    /// Raises the LocalIndicatorChanged event.
+    /// Sets the marker colour and value for the new indicator type.
     /// </summary>
     /// <param name="value">The new indicator.</param>
     protected override void OnIndicatorChanged(IndicatorType value)
@@ -143,14 +143,14 @@ public class HorizontalTachometerGauge : HorizontalGauge, IDialRange
                 if (Indicator == IndicatorType.TrackMaxSpeed)
                 {
                     IndicatorValue = _additionalIDs[pair.ID];
-                };
+                }
             }
             else if (pair.ID == ZFtdID.AFBSollgeschwindigkeit)
             {
                 if (Indicator == IndicatorType.AFBTargetSpeed)
                 {
                     IndicatorValue = _additionalIDs[pair.ID];
-                };
+                }
             }
         }
 
