@@ -727,7 +727,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             // A right click steps clockwise to the next unlocked notch. The simulator window is
             // brought to the front even when the knob is not interactive.
             RightButtonDown();
-                    AppHelper.BringZusiToFront();
+            AppHelper.BringZusiToFront();
         }
 
         /// <summary>RightButtonDown</summary>
@@ -744,7 +744,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         private void Knob_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             LeftButtonDown();
-                    AppHelper.BringZusiToFront();
+            AppHelper.BringZusiToFront();
         }
 
         /// <summary>LeftButtonDown</summary>
