@@ -348,9 +348,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             if (!_lmbDown)
             {
                 _lmbDown = true;
-                // Toggling only happens when a cab-car ID is configured, which assumes ZFtdID.None
-                // has the value 0.
-                if (((ushort)SteuerwagenID) != 0)
+                // Toggling only happens when a cab-car ID is configured.
+                if (SteuerwagenID != ZFtdID.None)
                 {
                     _curOn++;
                     // Keeps the index at 0 or 1, so two clicks return to the locomotive.
