@@ -52,7 +52,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             DependencyProperty.Register(nameof(AutoGenerateNotches), typeof(bool), typeof(Knob),
                 new FrameworkPropertyMetadata(true,
                     FrameworkPropertyMetadataOptions.AffectsRender,
-                    OnGenerateNotchesFromLabelsChanged));
+                    OnAutoGenerateNotchesChanged));
 
         /// <summary>CanRoundAbout</summary>
         public static readonly DependencyProperty CanRoundAboutProperty =
@@ -488,15 +488,15 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                     // no vertical adjustment for position == +/-90
                     notchY += ftext.Height * (sin - 1) * 0.4;
 
-                    double right2 = notchX + ftext.Width;
-                    double bottom2 = notchY + ftext.Height;
+                    double labelRight = notchX + ftext.Width;
+                    double labelBottom = notchY + ftext.Height;
 
                     // The label box widens the bounds. Values go negative when a label reaches
                     // past the disc's top or left edge.
                     if (notchX < left) left = notchX;
-                    if (right2 > right) right = right2;
+                    if (labelRight > right) right = labelRight;
                     if (notchY < top) top = notchY;
-                    if (bottom2 > bottom) bottom = bottom2;
+                    if (labelBottom > bottom) bottom = labelBottom;
                 }
             }
 
@@ -617,20 +617,20 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         }
 
         /// <summary>
-        /// Generate notches from the labels if true, otherwise the
-        /// labels should be set manually
+        /// Spreads the notches evenly if true, otherwise their
+        /// positions should be set manually
         /// </summary>
-        private static void OnGenerateNotchesFromLabelsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnAutoGenerateNotchesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as Knob)?.OnGenerateNotchesFromLabelsChanged();
+            (d as Knob)?.OnAutoGenerateNotchesChanged();
         }
 
         /// <summary>
-        /// Generate notches from the labels if true, otherwise the
-        /// labels should be set manually
+        /// Spreads the notches evenly if true, otherwise their
+        /// positions should be set manually
         /// </summary>
         /// <remarks>Refresh notches</remarks>
-        private void OnGenerateNotchesFromLabelsChanged()
+        private void OnAutoGenerateNotchesChanged()
         {
             UpdateNotches();
         }
