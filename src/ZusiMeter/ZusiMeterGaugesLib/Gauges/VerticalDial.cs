@@ -36,10 +36,10 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 double y1 = 13;
                 double y2 = _dial.ActualHeight - 13;
 
-                Pen pen1 = new Pen(_dial.Foreground, _dial.StrokeThickness);
-                Pen pen2 = new Pen(_dial.Foreground, 1);
+                Pen pen = new Pen(_dial.Foreground, _dial.StrokeThickness);
+                Pen penSmall = new Pen(_dial.Foreground, 1);
 
-                _dc.DrawLine(pen1, new Point(x1, 12), new Point(x1, _dial.ActualHeight - 12));
+                _dc.DrawLine(pen, new Point(x1, 12), new Point(x1, _dial.ActualHeight - 12));
 
                 if (_dial.SmallTickFrequency != 0)
                 {
@@ -49,7 +49,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                     // The dist > 0 check stops an endless loop when Maximum is not above Minimum.
                     for (double y = y1 + dist; dist > 0 && y < y2; y += dist)
                     {
-                        _dc.DrawLine(pen2, new Point(x1, y), new Point(x2, y));
+                        _dc.DrawLine(penSmall, new Point(x1, y), new Point(x2, y));
                     }
                 }
 
@@ -71,7 +71,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 x2 = x1 - _dial.TickLength;
                 for (double y = y1; y < yBottom; y += dist)
                 {
-                    _dc.DrawLine(pen1, new Point(x1, y), new Point(x2, y));
+                    _dc.DrawLine(pen, new Point(x1, y), new Point(x2, y));
                     FormattedText labelText;
                     if (_dial.LabelingFrequency > 0 && i % _dial.LabelingFrequency == 0)
                     {
@@ -97,8 +97,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 }
                 // The end marks are 2 pixels longer than the major ticks.
                 x2 = x1 - _dial.TickLength - 2;
-                _dc.DrawLine(pen1, new Point(x1, y1), new Point(x2, y1));
-                _dc.DrawLine(pen1, new Point(x1, y2), new Point(x2, y2));
+                _dc.DrawLine(pen, new Point(x1, y1), new Point(x2, y1));
+                _dc.DrawLine(pen, new Point(x1, y2), new Point(x2, y2));
             }
         }
 
