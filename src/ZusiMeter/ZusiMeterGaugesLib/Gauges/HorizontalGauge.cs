@@ -36,6 +36,6 @@ public class HorizontalGauge : LinearGaugeBase
 
         // 4.5 px is kept back from the track width, so 1.0 lands that far short of the right edge;
         // without a template part the position is 0.
-        return _rect != null ? (_rect.ActualWidth - 4.5d) * relval : 0.0;
+        return _trench != null ? (_trench.ActualWidth - 4.5d) * relval : 0.0;
     }
 }

@@ -38,7 +38,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         /// <summary>Plus/minus knob template part</summary>
         protected PlusMinusKnob _plusMinusKnob = null;
         /// <summary>Trench</summary>
-        protected Rectangle _rect = null;
+        protected Rectangle _trench = null;
 
         /// <summary>
         /// AltIDs
@@ -90,7 +90,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                     _plusMinusKnob.Tick += PlusMinusKnob_Tick;
                 }
 
-                _rect = Sovoma.WPF.ControlTemplateEx.FindMandatoryTemplatePart<Rectangle>(template, "PART_Trench", this);
+                _trench = ControlTemplateEx.FindMandatoryTemplatePart<Rectangle>(template, "PART_Trench", this);
             }
 
             IGaugeTemplate t = GaugeTemplateBase.GetGaugeTemplate(this);

@@ -20,7 +20,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             double pos = (value - Minimum) / (Maximum - Minimum);
             if (pos < 0 || pos > 1) Overflow = true;
             pos = 1 - Math.Max(0, Math.Min(1, pos));
-            return _rect != null ? (_rect.ActualHeight - 4.5) * pos : 0;
+            return _trench != null ? (_trench.ActualHeight - 4.5) * pos : 0;
         }
     }
 }
