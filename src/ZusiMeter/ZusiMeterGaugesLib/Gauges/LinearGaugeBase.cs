@@ -83,7 +83,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             if (template != null)
             {
                 // The plus/minus knob is optional; when present, its ticks are forwarded to
-                // MaximumChanged.
+                // StepMaximum.
                 _plusMinusKnob = template.FindName("PART_PlusMinusKnob", this) as PlusMinusKnob;
                 if (_plusMinusKnob != null)
                 {
@@ -99,8 +99,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             t.ApplyTemplate(this);
         }
 
-        /// <summary>MaximumChanged</summary>
-        protected virtual void MaximumChanged(bool upwards)
+        /// <summary>Steps the selectable maximum up or down</summary>
+        protected virtual void StepMaximum(bool upwards)
         {
         }
 
@@ -123,7 +123,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
         private void PlusMinusKnob_Tick(object sender, PlusMinusKnobEventArgs e)
         {
-            MaximumChanged(e.Upwards);
+            StepMaximum(e.Upwards);
         }
     }
 }

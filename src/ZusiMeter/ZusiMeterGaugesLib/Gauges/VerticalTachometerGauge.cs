@@ -57,7 +57,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         /// (4294967295), which the coerce callback then clamps to the last index, so stepping below
         /// the lowest scale selects the highest.
         /// </summary>
-        protected override void MaximumChanged(bool upwards)
+        protected override void StepMaximum(bool upwards)
         {
             SelectedMaximum = (uint)((long)SelectedMaximum + (upwards ? 1 : -1));
         }
