@@ -434,7 +434,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         public virtual void ResetValue()
         {
             // Value property can be bound to train network value, which must be reset (e.g. while loading)
-            Binding b = BindingOperations.GetBinding(this, Gauge.ValueProperty);
+            Binding b = BindingOperations.GetBinding(this, ValueProperty);
             MultiBinding mb = BindingOperations.GetMultiBinding(this, ValueProperty);
 
             if (b == null && mb == null)

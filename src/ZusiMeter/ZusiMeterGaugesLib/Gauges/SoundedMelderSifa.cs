@@ -27,7 +27,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         private VolumeDial _volDial;
         #endregion
 
-        private readonly NAudio.Wave.WaveFileReader _sifaReader;
+        private readonly WaveFileReader _sifaReader;
         private readonly string _sifaPath;
         private bool _loaded;
 
@@ -85,7 +85,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 try
                 {
                     // Read into memory, so the file is not held open for the control's lifetime.
-                    _sifaReader = new NAudio.Wave.WaveFileReader(new MemoryStream(File.ReadAllBytes(_sifaPath)));
+                    _sifaReader = new WaveFileReader(new MemoryStream(File.ReadAllBytes(_sifaPath)));
                 }
                 catch
                 {
