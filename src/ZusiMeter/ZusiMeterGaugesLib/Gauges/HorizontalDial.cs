@@ -95,11 +95,11 @@ public class HorizontalDial : Dial
             // Half a spacing of slack lets floating-point drift still draw the tick at right; e.g.
             // spacing 25 runs the loop until right + 12.5.
             var end = right + tickSpacing * 0.5;
-            var top2 = height - _dial.TickLength;
+            var tickTop = height - _dial.TickLength;
 
             for (double tickX = left; tickX < end; tickX += tickSpacing)
             {
-                _dc.DrawLine(pen, new Point(tickX, height), new Point(tickX, top2));
+                _dc.DrawLine(pen, new Point(tickX, height), new Point(tickX, tickTop));
 
                 // LabelingFrequency 0 means no labels; otherwise every n-th tick, counted from the
                 // first, gets one.
@@ -142,9 +142,9 @@ public class HorizontalDial : Dial
             }
 
             // End ticks are 2 px longer so the scale ends stand out from the regular ticks.
-            top2 = height - _dial.TickLength - 2.0d;
-            _dc.DrawLine(pen, new Point(left, height), new Point(left, top2));
-            _dc.DrawLine(pen, new Point(right, height), new Point(right, top2));
+            tickTop = height - _dial.TickLength - 2.0d;
+            _dc.DrawLine(pen, new Point(left, height), new Point(left, tickTop));
+            _dc.DrawLine(pen, new Point(right, height), new Point(right, tickTop));
         }
     }
 }
