@@ -18,7 +18,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
     {
         #region Static properties
 
-        private static readonly MeasuringUnit2String _mu2s = new MeasuringUnit2String();
+        private static readonly MeasuringUnit2String _unitToString = new MeasuringUnit2String();
         #endregion
 
         #region Control templates
@@ -109,7 +109,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         {
             if (_content == null) return;
 
-            string text = (string)_mu2s.Convert(value, typeof(string), null, System.Globalization.CultureInfo.CurrentCulture);
+            string text = (string)_unitToString.Convert(value, typeof(string), null, System.Globalization.CultureInfo.CurrentCulture);
             
             List<Run> runs = new List<Run>();
             StringBuilder sb = new StringBuilder();
