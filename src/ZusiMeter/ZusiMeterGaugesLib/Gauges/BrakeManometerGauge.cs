@@ -35,13 +35,13 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         {
             var result = base.SetFtdData(e);
 
-            foreach (var val in e.Values)
+            foreach (var pair in e.Values)
             {
-                if (val.ID == ZFtdID.DruckHauptluftleitung)
+                if (pair.ID == ZFtdID.DruckHauptluftleitung)
                 {
                     // The indicator follows the main-line pressure; this runs after
                     // base.SetFtdData, so the value read back is the one from this same update.
-                    IndicatorValue = _additionalIDs[val.ID];
+                    IndicatorValue = _additionalIDs[pair.ID];
                 }
             }
             

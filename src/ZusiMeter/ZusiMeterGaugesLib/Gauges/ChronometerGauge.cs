@@ -173,9 +173,9 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                 _showRealtime = false;
             }
 
-            foreach (var val in e.Values)
+            foreach (var pair in e.Values)
             {
-                if (val.ID == FtdID)
+                if (pair.ID == FtdID)
                 {
                     // Value is a fraction of a day; for example, 0.5 gives 43200 seconds, which
                     // splits into 12:00:00.
@@ -195,7 +195,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                         UpdateTimeString();
                     }
                 }
-                else if (val.ID == _ids[1])
+                else if (pair.ID == _ids[1])
                 {
                     UpdateTimeString();
                 }

@@ -261,23 +261,23 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
         public virtual bool SetFtdData(FtdDataReceivedEventArgs e)
         {
-            foreach (var value in e.Values)
+            foreach (var pair in e.Values)
             {
                 // The Sifa status comes as a structured value rather than a bool, and it drives
                 // both sources at once.
-                if (this.FtdID == ZFtdID.StatusSifa && value.ID == this.FtdID)
+                if (this.FtdID == ZFtdID.StatusSifa && pair.ID == this.FtdID)
                 {
-                    _sifa.Update(value.Value as Sifa);
+                    _sifa.Update(pair.Value as Sifa);
                     On = _status[0] = _status[1] = _sifa.LMSifa;
                 }
                 else
                 {
                     // Index 0 is the locomotive ID and index 1 the cab-car ID; any other ID is
                     // ignored.
-                    int ind = value.ID == FtdID ? 0 : value.ID == SteuerwagenID ? 1 : -1;
+                    int ind = pair.ID == FtdID ? 0 : pair.ID == SteuerwagenID ? 1 : -1;
                     if (ind < 0) continue;
 
-                    bool val = value.GetValue<bool>();
+                    bool val = pair.GetValue<bool>();
                     _status[ind] = val;
                     // The value of the source that is not shown is stored without changing the
                     // display.
