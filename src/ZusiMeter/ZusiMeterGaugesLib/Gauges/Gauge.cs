@@ -568,7 +568,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             // _dial. OnApplyTemplate does not call this, so a ClassicStyle value set before the
             // template is applied does not change the look by itself. Dirty is raised only when a
             // style was actually applied.
-            if (_dial is RoundDial rd)
+            if (_dial is RoundDial)
             {
                 if (value) ApplyClassicStyle();
                 else ApplyDefaultStyle();

@@ -93,7 +93,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             // The first row is the gauge's main ID, and the other nine are requested as additional
             // IDs.
             FtdID = _values[0].FtdID;
-            SetAdditionalIDs(_values.Cast<VehicleInternItem>()
+            SetAdditionalIDs(_values
                 .Where(vii => vii.FtdID != FtdID)
                 .Select(vii => vii.FtdID).ToArray());
         }
