@@ -44,8 +44,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                                                                   typeof(ZugInfoGauge),
                                                                   new PropertyMetadata(0U, OnSelectedVariantChanged));
 
-            // Read-only key so only this class can set the displayed text; the public property
-            // hides the base StringValue.
+            // Read-only key so only this class can set the displayed text.
             _keyStringValue = DependencyProperty.RegisterReadOnly("StringValue",
                                                                   typeof(string),
                                                                   typeof(ZugInfoGauge),
@@ -175,8 +174,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
         #region Property: StringValue
         private static readonly DependencyPropertyKey _keyStringValue;
-        public new static readonly DependencyProperty StringValueProperty;
-        public new string StringValue
+        public static readonly DependencyProperty StringValueProperty;
+        public string StringValue
         {
             get { return (string)GetValue(StringValueProperty); }
             private set { SetValue(_keyStringValue, value); }
