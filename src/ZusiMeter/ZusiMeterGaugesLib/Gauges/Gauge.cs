@@ -434,7 +434,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         public virtual void ResetValue()
         {
             // Value property can be bound to train network value, which must be reset (e.g. while loading)
-            Binding b = BindingOperations.GetBinding(this, Gauge.ValueProperty);
+            Binding b = BindingOperations.GetBinding(this, ValueProperty);
             MultiBinding mb = BindingOperations.GetMultiBinding(this, ValueProperty);
 
             if (b == null && mb == null)
@@ -568,7 +568,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             // _dial. OnApplyTemplate does not call this, so a ClassicStyle value set before the
             // template is applied does not change the look by itself. Dirty is raised only when a
             // style was actually applied.
-            if (_dial is RoundDial rd)
+            if (_dial is RoundDial)
             {
                 if (value) ApplyClassicStyle();
                 else ApplyDefaultStyle();

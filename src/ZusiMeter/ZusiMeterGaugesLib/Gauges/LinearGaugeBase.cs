@@ -38,7 +38,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         /// <summary>Plus/minus knob template part</summary>
         protected PlusMinusKnob _plusMinusKnob = null;
         /// <summary>Trench</summary>
-        protected Rectangle _rect = null;
+        protected Rectangle _trench = null;
 
         /// <summary>
         /// AltIDs
@@ -83,14 +83,14 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             if (template != null)
             {
                 // The plus/minus knob is optional; when present, its ticks are forwarded to
-                // MaximumChanged.
+                // StepMaximum.
                 _plusMinusKnob = template.FindName("PART_PlusMinusKnob", this) as PlusMinusKnob;
                 if (_plusMinusKnob != null)
                 {
                     _plusMinusKnob.Tick += PlusMinusKnob_Tick;
                 }
 
-                _rect = Sovoma.WPF.ControlTemplateEx.FindMandatoryTemplatePart<Rectangle>(template, "PART_Trench", this);
+                _trench = ControlTemplateEx.FindMandatoryTemplatePart<Rectangle>(template, "PART_Trench", this);
             }
 
             IGaugeTemplate t = GaugeTemplateBase.GetGaugeTemplate(this);
@@ -99,8 +99,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
             t.ApplyTemplate(this);
         }
 
-        /// <summary>MaximumChanged</summary>
-        protected virtual void MaximumChanged(bool upwards)
+        /// <summary>Steps the selectable maximum up or down</summary>
+        protected virtual void StepMaximum(bool upwards)
         {
         }
 
@@ -123,7 +123,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
         private void PlusMinusKnob_Tick(object sender, PlusMinusKnobEventArgs e)
         {
-            MaximumChanged(e.Upwards);
+            StepMaximum(e.Upwards);
         }
     }
 }

@@ -44,8 +44,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                                                                   typeof(ZugInfoGauge),
                                                                   new PropertyMetadata(0U, OnSelectedVariantChanged));
 
-            // Read-only key so only this class can set the displayed text; the public property
-            // hides the base StringValue.
+            // Read-only key so only this class can set the displayed text.
             _keyStringValue = DependencyProperty.RegisterReadOnly("StringValue",
                                                                   typeof(string),
                                                                   typeof(ZugInfoGauge),
@@ -78,11 +77,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         /// </summary>
         public override bool SetFtdData(FtdDataReceivedEventArgs e)
         {
-            object _value = e.Values.Where(x => x.ID == FtdID).Select(x => x.Value).FirstOrDefault();
+            object value = e.Values.Where(x => x.ID == FtdID).Select(x => x.Value).FirstOrDefault();
 
-            if (_value is Zugverband)
+            if (value is Zugverband zugverband)
             {
-                _bremsstellung = (_value as Zugverband).EffectiveBrakeSetting;
+                _bremsstellung = zugverband.EffectiveBrakeSetting;
                 OnSelectedVariantChanged(SelectedVariant);
             }
 
@@ -175,8 +174,8 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
         #region Property: StringValue
         private static readonly DependencyPropertyKey _keyStringValue;
-        public new static readonly DependencyProperty StringValueProperty;
-        public new string StringValue
+        public static readonly DependencyProperty StringValueProperty;
+        public string StringValue
         {
             get { return (string)GetValue(StringValueProperty); }
             private set { SetValue(_keyStringValue, value); }
