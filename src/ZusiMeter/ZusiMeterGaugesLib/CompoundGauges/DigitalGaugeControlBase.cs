@@ -22,7 +22,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
         /// Only the press edge toggles the flag; the release event is ignored so one push flips it
         /// once.
         /// </summary>
-        private void PB_Steuerwagen_PushedChanged(object sender, PushedChangedEventArgs e)
+        protected void PB_Steuerwagen_PushedChanged(object sender, PushedChangedEventArgs e)
         {
             if (e.Pushed)
             {
@@ -35,7 +35,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.CompoundGauges
         /// Each press advances the variant and wraps to 0 after the last, e.g. with 4 variants 3
         /// goes to 0; with zero variants the modulo is skipped to avoid dividing by zero.
         /// </summary>
-        private void PB_Variants_PushedChanged(object sender, PushedChangedEventArgs e)
+        protected void PB_Variants_PushedChanged(object sender, PushedChangedEventArgs e)
         {
             if (e.Pushed)
             {
