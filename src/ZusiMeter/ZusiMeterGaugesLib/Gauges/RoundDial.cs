@@ -55,8 +55,11 @@ public class RoundDial : Dial
     {
         double r = Math.Min(ActualWidth, ActualHeight) * 0.5;
         double range = Maximum - Minimum;
-        // A zero range or step would divide by zero or never end the tick loop.
-        if (r <= 0 || range <= 0 || TickFrequency <= 0) return;
+        // Steps run from Minimum toward Maximum in their own direction, so a range may fall, e.g.
+        // 0 to -100000 in steps of -10000. A zero range or step, or a step leading away from
+        // Maximum, would divide by zero or never end the tick loop.
+        if (r <= 0 || range == 0 || TickFrequency * range <= 0) return;
+        double direction = Math.Sign(range);
 
         var c = new Point(ActualWidth * 0.5, ActualHeight * 0.5);
         var pen = new Pen(Foreground, StrokeThickness);
@@ -77,9 +80,9 @@ public class RoundDial : Dial
             dc.DrawGeometry(null, pen, arc);
         }
 
-        if (SmallTickFrequency > 0)
+        if (SmallTickFrequency * range > 0)
         {
-            for (double v = Minimum + SmallTickFrequency; v < Maximum; v += SmallTickFrequency)
+            for (double v = Minimum + SmallTickFrequency; (Maximum - v) * direction > 0; v += SmallTickFrequency)
             {
                 dc.DrawLine(penSmall, At(c, AngleOf(v), r), At(c, AngleOf(v), r - SmallTickLength));
             }
@@ -91,14 +94,15 @@ public class RoundDial : Dial
         int tickIndex = 0;
 
         // Half a step of slack lets floating-point drift still draw the tick at Maximum.
-        for (double v = Minimum; v < Maximum + TickFrequency * 0.5; v += TickFrequency)
+        for (double v = Minimum; (Maximum + TickFrequency * 0.5 - v) * direction > 0; v += TickFrequency)
         {
             double angle = AngleOf(v);
             dc.DrawLine(pen, At(c, angle, r), At(c, angle, r - TickLength));
 
             if (LabelingFrequency > 0u && tickIndex % LabelingFrequency == 0 && !(tickIndex == 0 && SuppressFirstTickLabel))
             {
-                string text = labelValue == 0d || labelStep >= 1.0d ? labelValue.ToString() : labelValue.ToString("N1");
+                // A zero divided by a negative scale is -0, which would print as "-0".
+                string text = labelValue == 0d ? "0" : Math.Abs(labelStep) >= 1.0d ? labelValue.ToString() : labelValue.ToString("N1");
                 var ft = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, FontSize, Foreground,
                     VisualTreeHelper.GetDpi(this).PixelsPerDip);
                 // The label's centre keeps half its larger side clear of the tick circle.
