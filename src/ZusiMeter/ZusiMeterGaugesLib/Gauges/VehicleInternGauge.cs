@@ -90,12 +90,7 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
 
         public VehicleInternGauge()
         {
-            // The first row is the gauge's main ID, and the other nine are requested as additional
-            // IDs.
-            FtdID = _values[0].FtdID;
-            SetAdditionalIDs(_values
-                .Where(vii => vii.FtdID != FtdID)
-                .Select(vii => vii.FtdID).ToArray());
+            RegisterRowIDs();
         }
         #endregion
 
@@ -133,9 +128,10 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
         #region Util
 
         /// <summary>
-        /// 0..3 select a console block (0/1 from _01, 2/3 from _21) and 4 and up select a vehicle
-        /// block; the captions count on from value*10, e.g. 1 gives 11..20 and 5 gives 11..20 of
-        /// the vehicle block.
+        /// 0..3 select a console block (0 from _01, 1 from _11, 2 from _21, 3 from _31) and 4 and
+        /// up select a vehicle block; the captions count on from value*10, e.g. 1 gives 11..20 and
+        /// 5 gives 11..20 of the vehicle block. Each row shows the ID of its caption, and the rows'
+        /// IDs are registered so that Connect requests them.
         /// </summary>
         internal void SetupInternalID(uint value)
         {
@@ -153,6 +149,11 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                     idBase = ZFtdID.Fahrzeugintern_01;
                     value -= 4;
                 }
+                // The odd blocks start ten IDs on.
+                if (value % 2 == 1)
+                {
+                    idBase += 10;
+                }
                 // The pre-increment in the loop makes the captions start at value*10+1.
                 value = value * 10;
                 for (int i = 0; i < 10; i++)
@@ -161,7 +162,20 @@ namespace ZusiMeter.ZusiMeterGaugesLib.Gauges
                     _values[i].FtdID = idBase;
                     idBase++;
                 }
+                RegisterRowIDs();
             }
+        }
+
+        /// <summary>
+        /// The first row is the gauge's main ID, and the other nine are requested as additional
+        /// IDs.
+        /// </summary>
+        private void RegisterRowIDs()
+        {
+            FtdID = _values[0].FtdID;
+            SetAdditionalIDs(_values
+                .Where(vii => vii.FtdID != FtdID)
+                .Select(vii => vii.FtdID).ToArray());
         }
         #endregion
 
